@@ -1,0 +1,29 @@
+namespace Melrilin.WebApp.skyNews.Pages
+{
+    using System;
+    using System.Web;
+    using System.Web.UI;
+    using System.Web.UI.WebControls;
+    using System.Data.OleDb;
+    using Melrilin.Strings;
+
+    public class QuickLogin: basePage
+    {
+        private void Page_Load(object sender, System.EventArgs e){}
+
+        protected override void OnInit(EventArgs e)
+        {
+            InitializeComponent();
+            base.OnInit(e);
+        }
+        
+        /// <summary>
+        ///		Required method for Designer support - do not modify
+        ///		the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.Load += new System.EventHandler(this.Page_Load);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Melrilin.WebApp.Utility.Service
+{
+	/// <summary>
+	/// User actions a service call can request.
+	/// </summary>
+	public enum ServiceMethod
+	{
+		CheckUser,AddUser,ChangeUser,DeleteUser
+	}
+}
