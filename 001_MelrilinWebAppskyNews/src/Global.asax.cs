@@ -7,7 +7,6 @@ namespace Melrilin.WebApp.skyNews
     using Melrilin.LogProvider;
     using Melrilin.Strings;
     using Melrilin.WebApp.Utility;
-    using Melrilin.Database;
     using System.Text;
 
     public class Global : HttpApplication

@@ -7,7 +7,6 @@ namespace Melrilin.WebApp.skyNews
     using System.Web.UI.WebControls;
     using System.IO;
     using System.Security.Principal;
-    using Melrilin.Database;
     using Melrilin.WebApp.Utility;
     using Melrilin.LogProvider;
     using Melrilin.Strings;

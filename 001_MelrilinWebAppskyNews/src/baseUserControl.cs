@@ -46,22 +46,6 @@ namespace Melrilin.WebApp.skyNews
 
         #region 定义属性
         /// <summary>
-        /// 系统参数
-        /// </summary>
-        public OwnSession site
-        {
-            get
-            {
-                // A new OwnSession is built on every read of this property, so callers that need
-                // several values should hold the result rather than read site repeatedly. It also
-                // depends on user, which is only set in the Init handler, so reading it earlier
-                // fails.
-                OwnSession session = new OwnSession(Function.GetRealPath(user.GetAppSettings("ConfigPath"))+"Config.config", "siteConst", "Configs");
-                return session;
-
-            }
-        }
-        /// <summary>
         /// 应用程序名称
         /// </summary>
         protected string appName = Globals.appName;

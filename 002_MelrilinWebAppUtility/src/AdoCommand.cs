@@ -3,13 +3,9 @@ using  System.Data;
 using  System.Configuration;
 using  System.Web;
 using  System.Web.Caching;
-using  Melrilin.Configuration;
 using  Melrilin.AdoProvider;
 using  Melrilin.XML;
 using  Melrilin.Strings;
-using  xmlNode = System.Xml.XmlNode;
-using  cfgFunction = Melrilin.Configuration.Function;
-using  xmlFunction = Melrilin.XML.Function;
 using  strFunction = Melrilin.Strings.Function;
 
 namespace Melrilin.WebApp.Utility

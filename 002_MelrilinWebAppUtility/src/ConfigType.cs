@@ -5,6 +5,6 @@ namespace Melrilin.WebApp.Utility
 	/// </summary>
 	public enum ConfigType
 	{
-		SiteConfig,Modules,AdoCmd,Language
+		SiteConfig,Modules,AdoCmd,Language,System,AppSetting
 	}
 }

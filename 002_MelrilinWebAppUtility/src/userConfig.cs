@@ -53,6 +53,11 @@ namespace Melrilin.WebApp.Utility
 				DataTable languageDt = ubase.ConvertXmlToDataTable();
 				languageDt.TableName = "languageConfig";
 				configDs.Tables.Add(languageDt);
+				//<systemConfig>
+				ubase.xPath = "//Configs/systemConfig";
+				DataTable systemDt = ubase.ConvertXmlToDataTable();
+				systemDt.TableName = "systemConfig";
+				configDs.Tables.Add(systemDt);
 				// Cache.Add leaves an existing entry alone, so if two requests build the DataSet
 				// at once, the first one stored is the one later instances read.
 				HttpContext.Current.Cache.Add("configCache",
@@ -85,10 +90,7 @@ namespace Melrilin.WebApp.Utility
 				try
 				{
 					DataRow row = configDs.Tables["siteConfig"].Rows[0];
-					// The Proposed version is asked for, which exists only while a row is being
-					// edited; any failure, including a missing column, is rethrown as "node not
-					// found".
-					return row[configName,DataRowVersion.Proposed].ToString();
+					return row[configName].ToString();
 				}
 				catch
 				{
@@ -127,11 +129,14 @@ namespace Melrilin.WebApp.Utility
 						case ConfigType.Language:
 							sType = "languageConfig";
 							break;
+						case ConfigType.System:
+							sType = "systemConfig";
+							break;
+						case ConfigType.AppSetting:
+							return ubase.GetAppSettings(name);
 					}
-					// An enum value outside the four cases leaves sType empty, and the lookup
-					// fails and is reported as a missing node.
 					DataRow row = configDs.Tables[sType].Rows[0];
-					return row[name,DataRowVersion.Proposed].ToString();
+					return row[name].ToString();
 				}
 				catch
 				{

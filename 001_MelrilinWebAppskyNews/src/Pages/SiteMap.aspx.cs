@@ -13,6 +13,8 @@ namespace Melrilin.WebApp.skyNews.Pages
 
         private void Page_Load(object sender, System.EventArgs e)
         {
+            Repeater1.DataSource = ci.GetClassInfo("");
+            Repeater1.DataBind();
         }
 
         protected override void OnInit(EventArgs e)

@@ -40,6 +40,8 @@ namespace Melrilin.WebApp.skyNews.Pages
             else
             {
                 allPanel.Visible = true;
+                dp.CommandText = cmd["aBulletin", "SELECT"];
+                bind.BindInfo_Repeater(Repeater1, dp, "当前还没有任何公告");
             }
         }
 

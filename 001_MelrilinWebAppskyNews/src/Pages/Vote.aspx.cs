@@ -35,9 +35,11 @@ namespace Melrilin.WebApp.skyNews.Pages
                     break;
                 case "vote":
                     votePanel.Visible = true;
+                    PollBind();
                     break;
                 case "view":
                     viewPanel.Visible = true;
+                    PollBind();
                     break;
                 case "result":
                     resultPanel.Visible = true;
@@ -45,6 +47,7 @@ namespace Melrilin.WebApp.skyNews.Pages
                     break;
                 default:
                     allPolls.Visible = true;
+                    AllPolls();
                     break;
             }
         }
@@ -79,6 +82,13 @@ namespace Melrilin.WebApp.skyNews.Pages
 
             dp.CommandText = cmd["aPoll","SELECT"];
             bind.BindInfo_SplitPageRepeater(allRepeater,dp,"当前还没有任何调查");
+        }
+
+        private void PollBind()
+        {
+            dp.CommandText = cmd["aPoll","SELECT_INDEX"];
+            dp.Parameter.Add("id",id);
+            bind.BindInfo_Repeater(voteRepeater,dp,"您查看的调查不存在！");
         }
 
         private void pollResult()

@@ -17,6 +17,7 @@ namespace Melrilin.WebApp.skyNews.Pages
         private void Page_Load(object sender, EventArgs e)
         {
             ArticleRow = ai[base.Request.QueryString["articleID"]];
+            if (ArticleRow == null) return;
             ResetTitle("对 “" + ArticleRow["title"] + "” 的评论 - " + config["siteName"]);
             if (base.Request.Form["sessionID"] == base.Session.SessionID)
             {

@@ -11,7 +11,6 @@ using System.Web.UI.WebControls;
 
 using Melrilin.AdoProvider;
 using Melrilin.Strings;
-using Melrilin.Strings.IO;
 using Melrilin.WebApp.Utility;
 
 namespace Melrilin.WebApp.skyNews.Pages.AdminMSC

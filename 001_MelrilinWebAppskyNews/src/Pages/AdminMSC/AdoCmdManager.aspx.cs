@@ -6,8 +6,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using Melrilin.Data;
-using Melrilin.DataAccess;
 using Melrilin.WebApp.Utility;
 using Melrilin.Strings;
 

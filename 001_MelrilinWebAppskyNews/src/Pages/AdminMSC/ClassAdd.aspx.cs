@@ -6,8 +6,6 @@ using System.Web.UI.HtmlControls;
 using System.Data;
 using Melrilin.WebApp.Utility;
 using Melrilin.Strings;
-using Melrilin.Data;
-using Melrilin.DataAccess;
 
 namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 {

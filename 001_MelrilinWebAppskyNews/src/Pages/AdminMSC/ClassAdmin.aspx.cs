@@ -12,7 +12,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 	/// <summary>
 	///		ClassAdmin 的摘要说明。
 	/// </summary>
-	public class ClassAdmin : Melrilin.WebApp.Utility.basePage
+	public class ClassAdmin : basePage
 	{
 		protected System.Web.UI.WebControls.DataGrid DataGrid1;
 		protected System.Web.UI.WebControls.Label message;

@@ -9,7 +9,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 	/// <summary>
 	///		DataBackup 的摘要说明。
 	/// </summary>
-	public class DataBackup : Melrilin.WebApp.Utility.basePage
+	public class DataBackup : basePage
 	{
 		protected System.Web.UI.WebControls.Panel Panel1;
 		protected System.Web.UI.WebControls.Label label;

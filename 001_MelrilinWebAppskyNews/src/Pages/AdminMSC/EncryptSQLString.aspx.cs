@@ -7,7 +7,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 	/// <summary>
 	///		EncryptSQLString 的摘要说明。
 	/// </summary>
-	public class EncryptSQLString : Melrilin.WebApp.Utility.basePage
+	public class EncryptSQLString : basePage
 	{
 		protected System.Web.UI.WebControls.DropDownList dbtype;
 		protected System.Web.UI.WebControls.TextBox beforeString;
@@ -46,12 +46,14 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 		{
             string encryptMode = this.dbtype.SelectedValue;
             string before = this.beforeString.Text;
+            this.afterString.Text = Config.EncryptString(before, user.KeyValue, user.PrivateKeyFilePath);
 		}
 
         protected void Decrypt_OnClick(object sender, System.EventArgs e)
         {
             string encryptMode = this.dbtype.SelectedValue;
             string before = this.beforeString.Text;
+            this.afterString.Text = Config.DecryptString(before, user.PrivateKeyFilePath, user.KeyValue);
         }      
 	}
 }

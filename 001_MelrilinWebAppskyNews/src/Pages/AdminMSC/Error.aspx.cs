@@ -6,7 +6,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 	/// <summary>
 	///		Error 的摘要说明。
 	/// </summary>
-	public class Error : Melrilin.WebApp.Utility.basePage
+	public class Error : basePage
 	{
 		protected string[] strArray;
         protected string err;

@@ -11,7 +11,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 	/// <summary>
 	///		GroupAdd 的摘要说明。
 	/// </summary>
-	public class GroupAdd : Melrilin.WebApp.Utility.basePage
+	public class GroupAdd : basePage
 	{
 
 		protected System.Web.UI.WebControls.TextBox GroupID;

@@ -13,7 +13,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 	/// <summary>
 	///		GroupAdmin 的摘要说明。
 	/// </summary>
-	public class GroupAdmin : Melrilin.WebApp.Utility.basePage
+	public class GroupAdmin : basePage
 	{
 		protected System.Web.UI.WebControls.Panel Panel1;
 		protected System.Web.UI.WebControls.Panel Panel2;
@@ -145,6 +145,9 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 			string[] groupid = Function.SplitArray(Request.Form["chk"], ',');
 			for (int i = 0; i < groupid.Length; i++)
 			{
+				this.dp.CommandText = "DELETE FROM [UserGroup] WHERE GroupID = @GroupID";
+				this.dp.Parameter.Add("GroupID", groupid[i]);
+				this.dp.NonQuerySQL();
 			}
 			BindGroup();
 		}

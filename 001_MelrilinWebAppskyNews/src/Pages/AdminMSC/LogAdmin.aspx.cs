@@ -6,13 +6,9 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
-using Melrilin;
-using Melrilin.Strings.Function;
+using Melrilin.Strings;
 using Melrilin.FSO;
-using Melrilin.AdoManager;
 using Melrilin.AdoProvider;
-using Melrilin.Tracker;
-using Melrilin.Utility;
 
 namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 {
@@ -171,7 +167,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 		/// <returns></returns>
 		protected string FormatNUM(string size)
 		{
-			return Str.FormatNUM(long.Parse(size));
+			return Function.Str.FormatNUM(long.Parse(size));
 		}
 
 	}

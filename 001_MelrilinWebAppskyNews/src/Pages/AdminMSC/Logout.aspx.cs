@@ -6,13 +6,8 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Web.Security;
 
-using Melrilin;
-using Melrilin.Strings.Function;
 using Melrilin.FSO;
-using Melrilin.AdoManager;
 using Melrilin.AdoProvider;
-using Melrilin.Tracker;
-using Melrilin.Utility;
 
 namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 {

@@ -7,13 +7,8 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
-using Melrilin;
-using Melrilin.Strings.Function;
 using Melrilin.FSO;
-using Melrilin.AdoManager;
 using Melrilin.AdoProvider;
-using Melrilin.Tracker;
-using Melrilin.Utility;
 
 namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 {
@@ -291,7 +286,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 			}
 			dt.AcceptChanges();
 			bind.BindInfo_SplitPageDataGrid(DataGrid1,dt,"");
-			pageLabel.Text = GetSplitPageString("/skyNews/AdminMSC/ArtcleAdmin.aspx?");
+			pageLabel.Text = GetSplitPageString("/skyNews/Admin/MemberAdmin.aspx?");
 			AdminPanel.Visible = true;
 			DelBtn.Visible = true;
 		}

@@ -7,12 +7,8 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
-using Melrilin;
 using Melrilin.FSO;
-using Melrilin.AdoManager;
 using Melrilin.AdoProvider;
-using Melrilin.Tracker;
-using Melrilin.Utility;
 
 namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 {

@@ -11,7 +11,7 @@ using Melrilin.WebApp.skyNews.Pages;
 
 namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 {
-	public class SysConfig : Melrilin.WebApp.skyNews.Pages.basePage
+	public class SysConfig : basePage
 	{
 		protected System.Web.UI.WebControls.Label label;
 

@@ -11,7 +11,7 @@ using Melrilin.WebApp.skyNews.Pages;
 
 namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 {
-	public class TemplateAdd : Melrilin.WebApp.skyNews.Pages.basePage
+	public class TemplateAdd : basePage
 	{
 		protected System.Web.UI.HtmlControls.HtmlInputHidden id;
 

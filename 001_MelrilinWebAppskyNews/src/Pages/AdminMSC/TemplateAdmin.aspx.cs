@@ -2,7 +2,6 @@ using System;
 using System.Drawing ;
 using System.Web;
 using System.Web.UI.WebControls;
-using Melrilin;
 using Melrilin.FSO;
 using Melrilin.Strings;
 using Melrilin.WebApp.Utility;

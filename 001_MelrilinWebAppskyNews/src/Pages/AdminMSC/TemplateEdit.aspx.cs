@@ -4,7 +4,6 @@ using System.Data ;
 using System.IO ;
 using System.Drawing ;
 
-using Melrilin ;
 using Melrilin.FSO ;
 using Melrilin.Strings ;
 

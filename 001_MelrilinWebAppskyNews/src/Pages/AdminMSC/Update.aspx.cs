@@ -6,9 +6,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
-using Melrilin ;
 using Melrilin.FSO ;
-using Melrilin.Xml;
 using Melrilin.Strings;
 using Melrilin.WebApp.Utility ;
 

@@ -3,8 +3,6 @@ using System.Web;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
-using Melrilin.Strings.Conn ;
-using Melrilin.Xml;
 
 namespace Melrilin.WebApp.skyNews.Pages.CUserControls
 {

@@ -2,9 +2,7 @@ using System;
 using System.Data ;
 using System.Drawing ;
 using System.Web.UI.WebControls;
-using Melrilin ;
 using Melrilin.Strings ;
-using Melrilin.WebApp.Custom ;
 
 using Melrilin.WebApp.skyNews.Pages.UserMSC.CUserControls ;
 

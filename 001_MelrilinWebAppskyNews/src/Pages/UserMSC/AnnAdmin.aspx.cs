@@ -1,7 +1,6 @@
 using System;
 using System.Drawing ;
 
-using Melrilin.WebApp.Custom ;
 
 namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 {

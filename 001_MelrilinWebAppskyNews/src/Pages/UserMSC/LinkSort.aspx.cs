@@ -7,7 +7,6 @@ using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using Melrilin.WebApp.skyNews;
 using Melrilin.Strings;
-using Melrilin.Strings.NoWorldFilter;
 
 namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 {

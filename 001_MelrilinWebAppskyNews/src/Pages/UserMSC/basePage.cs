@@ -1,9 +1,7 @@
 using System;
 using System.Web;
 using System.Web.UI.WebControls;
-using Melrilin ;
 using Melrilin.Strings ;
-using Melrilin.Strings.Conn ;
 using Melrilin.WebApp.Utility ;
 using Melrilin.WebApp.skyNews.Pages.UserMSC.CUserControls ;
 

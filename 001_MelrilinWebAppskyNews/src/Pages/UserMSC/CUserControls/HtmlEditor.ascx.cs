@@ -46,7 +46,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC.CUserControls
 
 		private void Page_Load(object sender, System.EventArgs e)
 		{
-			string id = Function.SplitArray( this.UniqueID , ':' )[1] ;
+			string id = Function.SplitArray( this.UniqueID , '$' )[1] ;
 			
 			if( Page.IsPostBack )
 			{
@@ -120,7 +120,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC.CUserControls
 
 		protected override void Render(  HtmlTextWriter output  ) 
 		{
-			string id = Function.SplitArray( this.UniqueID , ':' )[1] ;
+			string id = Function.SplitArray( this.UniqueID , '$' )[1] ;
 			
 			string editorSiteFile = "/skyNews/DralatiaEditor/Editor.html?id=" + id ;
 			

@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
-using Melrilin.Strings.Conn ;
 
 
 namespace Melrilin.WebApp.skyNews.Pages.UserMSC.CUserControls

@@ -1,0 +1,1 @@
+<%@ Application Inherits="Melrilin.WebApp.skyNews.Global" %>

@@ -1,0 +1,528 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Web;
+using Xunit;
+
+namespace skyNews.Tests
+{
+	/// <summary>
+	/// 管理控制台 (/skyNews/Admin/X.aspx)：每个任务一个测试，以 admin/admin888 登录；
+	/// 改动的设置与命令在测试结束时恢复，增加的数据行在测试结束时删除。
+	/// </summary>
+	public class AdminConsoleTests
+	{
+		const string Refused = "只有授权用户登陆后才能管理。";
+
+		#region 登录与验证码识别
+		/// <summary>登录网站与管理控制台的浏览器。</summary>
+		static Browser Admin()
+		{
+			Browser b = Site.SignedIn("admin", "admin888");
+			b.Get("Admin.aspx");
+			b.Post(F("Username", "admin", "Password", "admin888", "VertifyCode", ReadCode(Bytes(b, "SignCode.ashx"))), "LoginButton");
+			Assert.Contains("Admin/Main.aspx?Action=Left", b.Html);
+			return b;
+		}
+
+		/// <summary>用浏览器的 Cookie 取得二进制内容(验证码图片)，不改变 b.Html。</summary>
+		static byte[] Bytes(Browser b, string url)
+		{
+			HttpWebRequest req = (HttpWebRequest)WebRequest.Create(new Uri(new Uri(Site.BaseUrl), url));
+			req.CookieContainer = b.Cookies;
+			using (WebResponse res = req.GetResponse())
+			using (MemoryStream ms = new MemoryStream())
+			{
+				res.GetResponseStream().CopyTo(ms);
+				return ms.ToArray();
+			}
+		}
+
+		/// <summary>按验证码的画法(每格 16x24，等宽粗体 14px，距顶 4px)画出 0-9，逐格取像素差最小者。</summary>
+		static string ReadCode(byte[] png)
+		{
+			StringBuilder code = new StringBuilder();
+			using (Bitmap img = new Bitmap(new MemoryStream(png)))
+				for (int cell = 0; cell < img.Width / 16; cell++)
+				{
+					char best = '?';
+					long bestDiff = long.MaxValue;
+					foreach (char c in "0123456789")
+						using (Bitmap glyph = new Bitmap(16, 24))
+						{
+							using (Graphics g = Graphics.FromImage(glyph))
+							using (Font font = new Font(FontFamily.GenericMonospace, 14, FontStyle.Bold, GraphicsUnit.Pixel))
+							{
+								g.Clear(Color.White);
+								g.DrawString(c.ToString(), font, Brushes.Black, 0, 4);
+							}
+							long diff = 0;
+							for (int x = 0; x < 16; x++)
+								for (int y = 0; y < 24; y++)
+									diff += Math.Abs(img.GetPixel(cell * 16 + x, y).R - glyph.GetPixel(x, y).R);
+							if (diff < bestDiff) { bestDiff = diff; best = c; }
+						}
+					code.Append(best);
+				}
+			return code.ToString();
+		}
+		#endregion
+
+		#region 工具
+		static Dictionary<string, string> F(params string[] kv)
+		{
+			Dictionary<string, string> d = new Dictionary<string, string>();
+			for (int i = 0; i < kv.Length; i += 2)
+				d[kv[i]] = kv[i + 1];
+			return d;
+		}
+
+		static string Tag()
+		{
+			return Guid.NewGuid().ToString("N").Substring(0, 8);
+		}
+
+		/// <summary>名称以 id 结尾的 input 的 value。</summary>
+		static string InputValue(string html, string id)
+		{
+			Match m = Regex.Match(html, "<input[^>]*name=\"([^\"]*[$:])?" + id + "\"[^>]*>");
+			Match v = Regex.Match(m.Value, "value=\"([^\"]*)\"");
+			return HttpUtility.HtmlDecode(v.Groups[1].Value);
+		}
+
+		/// <summary>名称以 id 结尾的 textarea 的内容。</summary>
+		static string Textarea(string html, string id)
+		{
+			Match m = Regex.Match(html, "<textarea[^>]*name=\"([^\"]*[$:])?" + id + "\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline);
+			return HttpUtility.HtmlDecode(m.Groups[2].Value).TrimStart('\r', '\n');
+		}
+
+		/// <summary>DataGrid 中含 marker 的行里各个 __doPostBack 的目标。</summary>
+		static List<string> PostBackTargets(string html, string marker)
+		{
+			List<string> targets = new List<string>();
+			foreach (Match row in Regex.Matches(html, "<tr[^>]*>(?:(?!</tr>).)*</tr>", RegexOptions.Singleline))
+				if (row.Value.Contains(marker))
+					foreach (Match t in Regex.Matches(row.Value, "__doPostBack\\((?:'|&#39;)([^'&]+)(?:'|&#39;)"))
+						targets.Add(t.Groups[1].Value);
+			return targets;
+		}
+
+		static int Int(object o)
+		{
+			return Convert.ToInt32(o);
+		}
+
+		static string SiteRoot
+		{
+			get
+			{
+				for (DirectoryInfo d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); d != null; d = d.Parent)
+					if (Directory.Exists(Path.Combine(d.FullName, "001_MelrilinWebAppskyNews")))
+						return Path.Combine(d.FullName, "001_MelrilinWebAppskyNews", "src");
+				throw new DirectoryNotFoundException("001_MelrilinWebAppskyNews");
+			}
+		}
+		#endregion
+
+		[Fact]
+		public void SignIn_NeedsSiteLoginThenCodeAndPassword()
+		{
+			Browser visitor = new Browser();
+			visitor.Get("Admin.aspx");
+			Assert.Contains("Index/Login.aspx", visitor.Url.ToString());
+
+			Browser b = Site.SignedIn("admin", "admin888");
+			b.Get("Admin.aspx");
+			string wrong = ((int.Parse(ReadCode(Bytes(b, "SignCode.ashx"))) + 1) % 10000).ToString("0000");
+			b.Post(F("Username", "admin", "Password", "admin888", "VertifyCode", wrong), "LoginButton");
+			Assert.Contains("验证码输入错误", b.Html);
+
+			b.Get("Admin.aspx");
+			b.Post(F("Username", "admin", "Password", "wrong", "VertifyCode", ReadCode(Bytes(b, "SignCode.ashx"))), "LoginButton");
+			Assert.Contains("密码错误！", b.Html);
+
+			b.Get("Admin.aspx");
+			b.Post(F("Username", "admin", "Password", "admin888", "VertifyCode", ReadCode(Bytes(b, "SignCode.ashx"))), "LoginButton");
+			Assert.Contains("Admin/Main.aspx", b.Url.ToString());
+			Assert.Contains("frameset", b.Html);
+		}
+
+		[Fact]
+		public void Main_ShowsFramesMenuTopAndWelcome()
+		{
+			Assert.Contains(Refused, new Browser().Get("Admin/Main.aspx?Action=Left"));
+
+			Browser b = Admin();
+			Assert.Contains("Admin/Main.aspx?Action=Welcome", b.Get("Admin/Main.aspx"));
+			Assert.Contains("/skyNews/Admin/SysConfig.aspx", b.Get("Admin/Main.aspx?Action=Left"));
+			Assert.Contains("管理控制台", b.Get("Admin/Main.aspx?Action=Top"));
+			b.Get("Admin/Main.aspx?Action=Welcome");
+			Assert.Matches("用户组</td>\\s*<td>" + Site.Scalar("SELECT COUNT(*) FROM UserGroup") + "</td>", b.Html);
+		}
+
+		[Fact]
+		public void SysConfig_SavesSettingsAndTheSiteShowsTheNewName()
+		{
+			Assert.Contains(Refused, new Browser().Get("Admin/SysConfig.aspx"));
+
+			Browser b = Admin();
+			b.Get("Admin/SysConfig.aspx");
+			string old = InputValue(b.Html, "siteName");
+			Assert.False(string.IsNullOrEmpty(old));
+			string name = "测试站点" + Tag();
+			try
+			{
+				b.Post(F("siteName", name), "Submit");
+				Assert.Contains("系统设置修改成功！", b.Html);
+				Assert.Contains("<siteName>" + name + "</siteName>", File.ReadAllText(Path.Combine(SiteRoot, "Config", "Config.config")));
+				Assert.Contains(name, new Browser().Get("Index.aspx"));
+			}
+			finally
+			{
+				b.Get("Admin/SysConfig.aspx");
+				b.Post(F("siteName", old), "Submit");
+			}
+			Assert.Equal(old, InputValue(b.Get("Admin/SysConfig.aspx"), "siteName"));
+		}
+
+		[Fact]
+		public void Classes_AddEditReorderAndDeleteWithArticles()
+		{
+			Browser b = Admin();
+			string tag = Tag();
+			try
+			{
+				b.Get("Admin/ClassAdd.aspx");
+				b.Post(F("className", "测试分类" + tag), "Button1");
+				Assert.Contains("添加成功", b.Html);
+				int parent = Int(Site.Scalar("SELECT ClassID FROM aClass WHERE className = ?", "测试分类" + tag));
+				foreach (string child in new[] { "甲" + tag, "乙" + tag })
+				{
+					b.Get("Admin/ClassAdd.aspx");
+					b.Post(F("className", child, "parentID", parent.ToString()), "Button1");
+					Assert.Contains("添加成功", b.Html);
+				}
+				int a = Int(Site.Scalar("SELECT ClassID FROM aClass WHERE className = ?", "甲" + tag));
+				int c = Int(Site.Scalar("SELECT ClassID FROM aClass WHERE className = ?", "乙" + tag));
+				Assert.Equal(parent, Int(Site.Scalar("SELECT ParentID FROM aClass WHERE ClassID = ?", c)));
+
+				// 修改
+				b.Get("Admin/ClassAdd.aspx?classid=" + a);
+				Assert.Equal("甲" + tag, InputValue(b.Html, "className"));
+				b.Post(F("className", "甲改" + tag), "Button1");
+				Assert.Contains("修改成功", b.Html);
+				Assert.Equal(1, Int(Site.Scalar("SELECT COUNT(*) FROM aClass WHERE ClassID = ? AND className = ?", a, "甲改" + tag)));
+
+				// 排序：乙 上移到 甲 之前
+				b.Get("Admin/ClassAdmin.aspx");
+				b.Post(F("__EVENTTARGET", PostBackTargets(b.Html, ">" + c + "</td>")[0], "__EVENTARGUMENT", ""));
+				b.Post(null, "UpSort");
+				b.Post(null, "SortSubmit");
+				Assert.Contains("分类更新成功！", b.Html);
+				Assert.True(Int(Site.Scalar("SELECT SortID FROM aClass WHERE ClassID = ?", c)) < Int(Site.Scalar("SELECT SortID FROM aClass WHERE ClassID = ?", a)));
+
+				// 删除父分类及下级分类和其中的新闻；被改动的编号被拒绝
+				Site.Exec("INSERT INTO Article (ClassID, Title) VALUES (?, ?)", c, "测试新闻" + tag);
+				b.Get("Admin/ClassAdmin.aspx");
+				string delete = PostBackTargets(b.Html, ">" + parent + "</td>")[1];
+				b.Post(F("__EVENTTARGET", delete, "__EVENTARGUMENT", ""));
+				b.Post(F("classid", "1 OR 1=1"), "DeleSubmit");
+				Assert.Contains("分类删除失败！", b.Html);
+				b.Get("Admin/ClassAdmin.aspx");
+				b.Post(F("__EVENTTARGET", delete, "__EVENTARGUMENT", ""));
+				b.Post(F("delenewsCheck", "on"), "DeleSubmit");
+				Assert.Contains("分类及其相关新闻删除成功！", b.Html);
+				Assert.Equal(0, Int(Site.Scalar("SELECT COUNT(*) FROM aClass WHERE ClassID IN (?, ?, ?)", parent, a, c)));
+				Assert.Equal(0, Int(Site.Scalar("SELECT COUNT(*) FROM Article WHERE Title = ?", "测试新闻" + tag)));
+			}
+			finally
+			{
+				Site.Exec("DELETE FROM Article WHERE Title = ?", "测试新闻" + tag);
+				if (Site.Exec("DELETE FROM aClass WHERE className LIKE ?", "%" + tag) > 0)
+				{
+					b.Get("Admin/SysConfig.aspx");
+					b.Post(null, "ClearCache");
+				}
+			}
+		}
+
+		[Fact]
+		public void Templates_RegisterListEditFileAndDelete()
+		{
+			Browser b = Admin();
+			string tag = Tag();
+			string file = Path.Combine(SiteRoot, "Pages", "AdminTest" + tag + ".ascx");
+			try
+			{
+				b.Get("Admin/TemplateAdd.aspx");
+				b.Post(F("newSort", "admintest" + tag + ".ascx", "tName", "测试模板" + tag, "tFile", "Pages/AdminTest" + tag + ".ascx"), "Submit");
+				Assert.Contains("添加成功", b.Html);
+				int id = Int(Site.Scalar("SELECT ID FROM Template WHERE Name = ?", "测试模板" + tag));
+
+				Assert.Contains("测试模板" + tag, b.Get("Admin/TemplateAdmin.aspx"));
+
+				b.Get("Admin/TemplateAdd.aspx?templateID=" + id);
+				b.Post(F("tName", "测试模板改" + tag), "Submit");
+				Assert.Contains("修改成功", b.Html);
+
+				// 文件不存在时创建，之后读出
+				b.Get("Admin/TemplateEdit.aspx?templateID=" + id);
+				Assert.Contains("您要找的模板文件不存在", b.Html);
+				string body = "<%@ Control Language=\"C#\" %>\n<p>测试模板" + tag + "</p>";
+				b.Post(F("Body", body), "Submit");
+				Assert.Contains("操作成功", b.Html);
+				Assert.Equal(body, File.ReadAllText(file));
+				Assert.Equal(body, Textarea(b.Get("Admin/TemplateEdit.aspx?templateID=" + id), "Body"));
+
+				// 未选中时删除被拒绝，选中后删除
+				b.Get("Admin/TemplateAdmin.aspx");
+				b.Post(null, "Delete");
+				Assert.Contains("请先选中要删除的记录(可多选)", b.Html);
+				b.Get("Admin/TemplateAdmin.aspx");
+				b.Post(F("chk", id.ToString()), "Delete");
+				Assert.Contains("1条记录删除成功！", b.Html);
+				Assert.Equal(0, Int(Site.Scalar("SELECT COUNT(*) FROM Template WHERE ID = ?", id)));
+			}
+			finally
+			{
+				Site.Exec("DELETE FROM Template WHERE `type` = ?", "admintest" + tag + ".ascx");
+				File.Delete(file);
+			}
+		}
+
+		[Fact]
+		public void Groups_AddEditGrantPowerAndDelete()
+		{
+			Browser b = Admin();
+			string tag = Tag();
+			int group = 900 + new Random().Next(100);
+			while (Int(Site.Scalar("SELECT COUNT(*) FROM UserGroup WHERE GroupID = ?", group)) > 0) group++;
+			string user = "grp" + tag;
+			try
+			{
+				b.Get("Admin/GroupAdd.aspx");
+				b.Post(F("GroupID", "1", "GroupName", "测试组" + tag), "Submit");
+				Assert.Contains("组ID “1” 已经存在！", b.Html);
+				b.Get("Admin/GroupAdd.aspx");
+				b.Post(F("GroupID", group.ToString(), "GroupName", "测试组" + tag), "Submit");
+				Assert.Contains("添加成功！", b.Html);
+				b.Get("Admin/GroupAdd.aspx?groupid=" + group);
+				b.Post(F("GroupName", "测试组改" + tag), "Submit");
+				Assert.Contains("修改成功！", b.Html);
+				Assert.Equal("测试组改" + tag, Site.Scalar("SELECT GroupName FROM UserGroup WHERE GroupID = ?", group));
+
+				// 组员：密码同 admin
+				Site.Exec("INSERT INTO ssUser (UserID, UserPwd, UserMail, Addtime) SELECT ?, UserPwd, '', 0 FROM ssUser WHERE UserID = 'admin'", user);
+				Site.Exec("INSERT INTO UserInfo (UID, UserID, GroupID, UserStatus) SELECT UID, UserID, ?, 0 FROM ssUser WHERE UserID = ?", group, user);
+				const string denied = "对不起，您没有访问此页面的权限！";
+				Assert.Contains(denied, Site.SignedIn(user, "admin888").Get("UserMSC/ControlPanel.aspx"));
+
+				b.Get("Admin/GroupAdmin.aspx?Action=ManagePower&groupid=" + group + "&groupname=" + HttpUtility.UrlEncode("测试组改" + tag));
+				Assert.Contains("power0usermsc_controlpanel0View", b.Html);
+				b.Post(F("PowerItem:power0usermsc_controlpanel0View", "on"), "Submit");
+				Assert.Contains("成功", b.Html);
+				Assert.DoesNotContain(denied, Site.SignedIn(user, "admin888").Get("UserMSC/ControlPanel.aspx"));
+
+				b.Get("Admin/GroupAdmin.aspx");
+				b.Post(null, "Delete");
+				Assert.Contains("请选择您要删除的组(可多选)。", b.Html);
+				b.Get("Admin/GroupAdmin.aspx");
+				b.Post(F("chk", group.ToString()), "Delete");
+				Assert.Equal(0, Int(Site.Scalar("SELECT COUNT(*) FROM UserGroup WHERE GroupID = ?", group)));
+				Assert.DoesNotContain("测试组改" + tag, b.Html);
+			}
+			finally
+			{
+				Site.Exec("DELETE FROM UserInfo WHERE UserID = ?", user);
+				Site.Exec("DELETE FROM ssUser WHERE UserID = ?", user);
+				Site.Exec("DELETE FROM UserGroup WHERE GroupID = ?", group);
+			}
+		}
+
+		[Fact]
+		public void Members_ListPagedChangeMoveAndDelete()
+		{
+			Browser b = Admin();
+			string tag = Tag();
+			int first = 900000 + new Random().Next(90000);
+			try
+			{
+				for (int i = 0; i < 11; i++)
+					Site.Exec("INSERT INTO UserInfo (UID, UserID, GroupID, UserStatus) VALUES (?, ?, 2, 0)", first + i, "mem" + tag + i);
+
+				b.Get("Admin/MemberAdmin.aspx");
+				Assert.Contains("mem" + tag + "10", b.Html);
+				Assert.Contains("/skyNews/Admin/MemberAdmin.aspx?page=2", b.Html);
+				Assert.Contains("第 2/", b.Get("Admin/MemberAdmin.aspx?page=2"));
+
+				b.Get("Admin/MemberAdmin.aspx?Action=Modi&UID=" + first);
+				Assert.Equal("mem" + tag + "0", InputValue(b.Html, "username"));
+				b.Post(F("usergroup", "3", "userstatus", "1"), "Modi");
+				Assert.Contains("用户信息修改成功！", b.Html);
+				Assert.Equal(1, Int(Site.Scalar("SELECT COUNT(*) FROM UserInfo WHERE UID = ? AND GroupID = 3 AND UserStatus = 1", first)));
+
+				b.Get("Admin/MemberAdmin.aspx");
+				b.Post(null, "DelBtn");
+				Assert.Contains("请先选中要删除的记录(可多选)", b.Html);
+
+				b.Get("Admin/MemberAdmin.aspx");
+				b.Post(F("chk", (first + 1) + "," + (first + 2), "ModiGroup", "3"), "MultiModiBtn");
+				Assert.Contains("2 个会员信息修改成功！", b.Html);
+				Assert.Equal(2, Int(Site.Scalar("SELECT COUNT(*) FROM UserInfo WHERE UID IN (?, ?) AND GroupID = 3", first + 1, first + 2)));
+
+				b.Get("Admin/MemberAdmin.aspx");
+				b.Post(F("chk", (first + 3) + "," + (first + 4)), "DelBtn");
+				Assert.Contains("2个会员删除成功！", b.Html);
+				Assert.Equal(0, Int(Site.Scalar("SELECT COUNT(*) FROM UserInfo WHERE UID IN (?, ?)", first + 3, first + 4)));
+			}
+			finally
+			{
+				Site.Exec("DELETE FROM UserInfo WHERE UserID LIKE ?", "mem" + tag + "%");
+			}
+		}
+
+		[Fact]
+		public void LogAdmin_ListsFilesEntriesAndOneEntry()
+		{
+			string tag = Tag();
+			new Browser().Get("Admin/NoSuchPage" + tag + ".aspx");
+			string fileName = DateTime.Now.ToString("yyyyMMdd") + ".config";
+			Match entry = Regex.Match(File.ReadAllText(Path.Combine(SiteRoot, "Log", fileName)), "<log ID=\"(\\d+)\">(?:(?!</log>).)*NoSuchPage" + tag, RegexOptions.Singleline);
+			Assert.True(entry.Success);
+
+			Browser b = Admin();
+			Assert.Contains("fileName=" + fileName, b.Get("Admin/LogAdmin.aspx"));
+			Assert.Contains("&amp;ID=1'", b.Get("Admin/LogAdmin.aspx?fileName=" + fileName));
+			Assert.Contains("NoSuchPage" + tag, b.Get("Admin/LogAdmin.aspx?fileName=" + fileName + "&ID=" + entry.Groups[1].Value));
+			Assert.Contains("您查看的日志不存在！", b.Get("Admin/LogAdmin.aspx?fileName=" + fileName + "&ID=999999"));
+		}
+
+		[Fact]
+		public void SqlCommand_RunsQueriesAndShowsStructure()
+		{
+			Assert.Contains(Refused, new Browser().Get("Admin/SqlCommand.aspx?action=console"));
+
+			Browser b = Admin();
+			b.Get("Admin/SqlCommand.aspx?action=console");
+			Assert.Contains("commandScreen", b.Html);
+			b.Post(F("body", "SELECT * FROM UserGroup ORDER BY GroupID"));
+			Assert.Contains("共提取符合条件的记录 <font color=red>" + Site.Scalar("SELECT COUNT(*) FROM UserGroup") + "</font> 条", b.Html);
+			Assert.Contains("['1_output']", b.Html);
+
+			b.Get("Admin/SqlCommand.aspx?action=console");
+			b.Post(F("body", "STRUCT * FROM UserGroup"));
+			Assert.Contains("共提取符合条件的字段 <font color=red>7</font> 个", b.Html);
+
+			b.Get("Admin/SqlCommand.aspx?action=console");
+			b.Post(F("body", "SELECT * FROM NoSuchTable"));
+			Assert.Contains("数据库操作错误！", b.Html);
+		}
+
+		[Fact]
+		public void AdoCmdManager_EditsCommandsTheSiteUses()
+		{
+			Browser b = Admin();
+			string tag = Tag();
+			Assert.Contains("AdoCmdManager.aspx?tableName=UserInfo", b.Get("Admin/AdoCmdManager.aspx"));
+			Assert.Contains("UPDATE_Group", b.Get("Admin/AdoCmdManager.aspx?tableName=UserInfo"));
+
+			b.Get("Admin/AdoCmdManager.aspx?tableName=UserInfo&indexID=COUNT");
+			string old = Textarea(b.Html, "sqlStr");
+			Assert.Contains("COUNT(*)", old);
+			try
+			{
+				b.Post(F("sqlStr", "SELECT 0"), "Submit");
+				Assert.Contains("还没有添加任何会员", b.Get("Admin/MemberAdmin.aspx"));
+			}
+			finally
+			{
+				b.Get("Admin/AdoCmdManager.aspx?tableName=UserInfo&indexID=COUNT");
+				b.Post(F("sqlStr", old), "Submit");
+			}
+			Assert.DoesNotContain("还没有添加任何会员", b.Get("Admin/MemberAdmin.aspx"));
+
+			string id = "TEST_" + tag;
+			try
+			{
+				b.Get("Admin/AdoCmdManager.aspx?Action=AddNew&tableName=UserInfo");
+				b.Post(F("CmdID", id, "sqlStr", "SELECT 1", "description", "测试命令"), "Submit");
+				Assert.Contains(id, b.Html);
+				b.Get("Admin/AdoCmdManager.aspx?Action=AddNew&tableName=UserInfo");
+				b.Post(F("CmdID", id, "sqlStr", "SELECT 1"), "Submit");
+				Assert.Contains("您所添加的命令ID “" + id + "”在表“UserInfo”中已经存在。", b.Html);
+
+				b.Get("Admin/AdoCmdManager.aspx?tableName=UserInfo&indexID=" + id);
+				b.Post(null, "Copy");
+				Assert.Contains("复件_" + id, b.Html);
+			}
+			finally
+			{
+				b.Get("Admin/AdoCmdManager.aspx?tableName=UserInfo");
+				b.Post(F("chk", id + ",复件_" + id), "Delete");
+			}
+			Assert.DoesNotContain(id, b.Html);
+		}
+
+		[Fact]
+		public void EncryptSQLString_EncryptsAndDecryptsBack()
+		{
+			Assert.Contains(Refused, new Browser().Get("Admin/EncryptSQLString.aspx"));
+
+			Browser b = Admin();
+			b.Get("Admin/EncryptSQLString.aspx");
+			b.Post(F("beforeString", Site.ConnectionString), "Encrypt");
+			string encrypted = Textarea(b.Html, "afterString");
+			Assert.False(string.IsNullOrEmpty(encrypted));
+			Assert.NotEqual(Site.ConnectionString, encrypted);
+			b.Post(F("beforeString", encrypted), "Decrypt");
+			Assert.Equal(Site.ConnectionString, Textarea(b.Html, "afterString"));
+		}
+
+		[Fact]
+		public void Update_FindsTheNewVersionAndInstallsItsFiles()
+		{
+			string installed = Path.Combine(SiteRoot, "UpdateReadme.txt");
+			Browser b = Admin();
+			try
+			{
+				b.Get("Admin/Update.aspx");
+				b.Post(F("updateServer", "127.0.0.1:1"), "Submit1");
+				Assert.Contains("请确定您已经联网，或检查升级服务器的IP地址是否正确", b.Html);
+				b.Get("Admin/Update.aspx");
+				b.Post(F("updateServer", "127.0.0.1:8080/no-update-server"), "Submit1");
+				Assert.Contains("升级失败，找不到服务器上的升级文件。", b.Html);
+
+				b.Get("Admin/Update.aspx");
+				b.Post(F("updateServer", "127.0.0.1:8080/update-server"), "Submit1");
+				Assert.Contains("1.2.0.0", b.Html);
+				b.Post(null, "BeginUpdate");
+				Assert.Contains("在线升级成功", b.Html);
+				Assert.Equal(File.ReadAllText(Path.Combine(SiteRoot, "..", "..", "stubs", "update-server", "skyNews", "ODBC", "files", "UpdateReadme.txt")), File.ReadAllText(installed));
+			}
+			finally
+			{
+				File.Delete(installed);
+			}
+		}
+
+		[Fact]
+		public void DataBackup_RefusesOnThisProvider()
+		{
+			Assert.Contains("对不起，该操作只支持Access版本！", Admin().Get("Admin/DataBackup.aspx"));
+		}
+
+		[Fact]
+		public void Logout_EndsTheConsoleSession()
+		{
+			Browser b = Admin();
+			b.Get("Admin/Logout.aspx");
+			Assert.EndsWith("/skyNews/Index.aspx", b.Url.AbsolutePath);
+			Assert.Contains(Refused, b.Get("Admin/Main.aspx?Action=Left"));
+		}
+	}
+}
