@@ -1,3 +1,3 @@
 <%@ Page Language="C#" Inherits="Melrilin.WebApp.skyNews.baseCommon" %>
 <%@ Register TagPrefix="skyNews" Namespace="Melrilin.WebApp.skyNews" Assembly="Melrilin.WebApp.skyNews" %>
-<skyNews:UserControlBase ID="UserControlBase1" runat="server" ControlDir="AdminMSC" DefaultControlName="AdminLogin.ascx" ErrorUrl="~/Admin.aspx?g=Error" DirectUrl="~/Index.aspx?g=RedirectURL" />
+<skyNews:UserControlBase ID="UserControlBase1" runat="server" showError="false" ControlDir="AdminMSC" DefaultControlName="AdminLogin.ascx" ErrorUrl="~/Admin.aspx?g=Error" DirectUrl="~/Index.aspx?g=RedirectURL" />

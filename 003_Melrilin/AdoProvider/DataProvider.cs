@@ -8,6 +8,7 @@ namespace Melrilin.AdoProvider
 	using System.Data.OleDb;
 	using System.Data.OracleClient;
 	using System.Data.SqlClient;
+	using System.IO;
 	using System.Text;
 	using System.Text.RegularExpressions;
 
@@ -123,6 +124,8 @@ namespace Melrilin.AdoProvider
 		public DataTable DataTableSQL()
 		{
 			DataTable dt = new DataTable();
+			if (type == AdoProviderType.ODBC)
+				return FillOdbc(dt, 0, int.MaxValue);
 			using (DbDataAdapter da = CreateAdapter())
 			using (da.SelectCommand)
 				da.Fill(dt);
@@ -137,6 +140,11 @@ namespace Melrilin.AdoProvider
 		public DataSet DataSetSQL(int start, int count)
 		{
 			DataSet ds = new DataSet();
+			if (type == AdoProviderType.ODBC)
+			{
+				ds.Tables.Add(FillOdbc(new DataTable("Table"), start, count));
+				return ds;
+			}
 			using (DbDataAdapter da = CreateAdapter())
 			using (da.SelectCommand)
 				da.Fill(ds, start, count, "Table");
@@ -177,6 +185,52 @@ namespace Melrilin.AdoProvider
 				object value = cmd.ExecuteScalar();
 				return value is DBNull ? null : value;
 			}
+		}
+
+		/// <summary>
+		/// ODBC：MariaDB Connector/ODBC 按 Unicode 返回某些中文字符串时长度有误，会丢失末尾的字符，
+		/// 所以逐行读取，字符串列按字节取回 UTF-8 再解码。只保留第 start 条起的 count 条记录。
+		/// </summary>
+		private DataTable FillOdbc(DataTable dt, int start, int count)
+		{
+			using (DbCommand cmd = CreateCommand())
+			using (DbDataReader dr = cmd.ExecuteReader())
+			{
+				for (int i = 0; i < dr.FieldCount; i++)
+				{
+					string name = dr.GetName(i);
+					dt.Columns.Add(dt.Columns.Contains(name) ? name + i : name, dr.GetFieldType(i));
+				}
+				object[] values = new object[dr.FieldCount];
+				for (long row = 0; row < (long)start + count && dr.Read(); row++)
+				{
+					if (row < start) continue;
+					for (int i = 0; i < values.Length; i++)
+						values[i] = dt.Columns[i].DataType == typeof(string) ? ReadUtf8(dr, i) : dr.GetValue(i);
+					dt.Rows.Add(values);
+				}
+			}
+			return dt;
+		}
+
+		private static string ReadUtf8(DbDataReader dr, int i)
+		{
+			MemoryStream ms = new MemoryStream();
+			byte[] buffer = new byte[4096];
+			long n;
+			try
+			{
+				while ((n = dr.GetBytes(i, ms.Length, buffer, 0, buffer.Length)) > 0)
+				{
+					ms.Write(buffer, 0, (int)n);
+					if (n < buffer.Length) break;
+				}
+			}
+			catch (InvalidCastException)
+			{
+				// Mono 对 NULL 和空字符串都抛出此异常，两者都作为空字符串
+			}
+			return Encoding.UTF8.GetString(ms.ToArray());
 		}
 
 		private DbDataAdapter CreateAdapter()

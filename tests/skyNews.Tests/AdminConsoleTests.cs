@@ -171,6 +171,8 @@ namespace skyNews.Tests
 			Assert.Contains(Refused, new Browser().Get("Admin/SysConfig.aspx"));
 
 			Browser b = Admin();
+			string file = Path.Combine(SiteRoot, "Config", "Config.config");
+			byte[] original = File.ReadAllBytes(file);
 			b.Get("Admin/SysConfig.aspx");
 			string old = InputValue(b.Html, "siteName");
 			Assert.False(string.IsNullOrEmpty(old));
@@ -179,13 +181,15 @@ namespace skyNews.Tests
 			{
 				b.Post(F("siteName", name), "Submit");
 				Assert.Contains("系统设置修改成功！", b.Html);
-				Assert.Contains("<siteName>" + name + "</siteName>", File.ReadAllText(Path.Combine(SiteRoot, "Config", "Config.config")));
+				Assert.Contains("<siteName>" + name + "</siteName>", File.ReadAllText(file));
 				Assert.Contains(name, new Browser().Get("Index.aspx"));
 			}
 			finally
 			{
 				b.Get("Admin/SysConfig.aspx");
 				b.Post(F("siteName", old), "Submit");
+				// 保存会重写整个文件的格式：值已恢复，再放回原来的文件
+				File.WriteAllBytes(file, original);
 			}
 			Assert.Equal(old, InputValue(b.Get("Admin/SysConfig.aspx"), "siteName"));
 		}
@@ -431,8 +435,10 @@ namespace skyNews.Tests
 			Assert.Contains("AdoCmdManager.aspx?tableName=UserInfo", b.Get("Admin/AdoCmdManager.aspx"));
 			Assert.Contains("UPDATE_Group", b.Get("Admin/AdoCmdManager.aspx?tableName=UserInfo"));
 
+			string file = Path.Combine(SiteRoot, "Config", "AdoCmd.config");
+			byte[] original = File.ReadAllBytes(file);
 			b.Get("Admin/AdoCmdManager.aspx?tableName=UserInfo&indexID=COUNT");
-			string old = Textarea(b.Html, "sqlStr");
+			string old = Textarea(b.Html, "sqlStr").Trim();
 			Assert.Contains("COUNT(*)", old);
 			try
 			{
@@ -464,6 +470,8 @@ namespace skyNews.Tests
 			{
 				b.Get("Admin/AdoCmdManager.aspx?tableName=UserInfo");
 				b.Post(F("chk", id + ",复件_" + id), "Delete");
+				// 保存会重写整个文件的格式：值已恢复，再放回原来的文件
+				File.WriteAllBytes(file, original);
 			}
 			Assert.DoesNotContain(id, b.Html);
 		}
@@ -494,7 +502,7 @@ namespace skyNews.Tests
 				b.Post(F("updateServer", "127.0.0.1:1"), "Submit1");
 				Assert.Contains("请确定您已经联网，或检查升级服务器的IP地址是否正确", b.Html);
 				b.Get("Admin/Update.aspx");
-				b.Post(F("updateServer", "127.0.0.1:8080/no-update-server"), "Submit1");
+				b.Post(F("updateServer", "127.0.0.1:8080/update-server/nope"), "Submit1");
 				Assert.Contains("升级失败，找不到服务器上的升级文件。", b.Html);
 
 				b.Get("Admin/Update.aspx");

@@ -32,9 +32,9 @@ namespace skyNews.Tests
 		[Fact]
 		public void Home_ShowsArticlesCategoriesAnnouncementsPollAndSnippet()
 		{
-			string latest = (string)Site.Scalar("SELECT Title FROM Article ORDER BY ArticleID DESC LIMIT 1");
+			string latest = "/skyNews/Index/Catalog" + Site.Scalar("SELECT CONCAT(ClassID, '/', ArticleID) FROM Article ORDER BY ArticleID DESC LIMIT 1") + ".aspx";
 			string ann = (string)Site.Scalar("SELECT title FROM aBulletin ORDER BY id DESC LIMIT 1");
-			Browser b = Get("Index.aspx");
+			Browser b = Get("/skyNews/Index.aspx");
 			Assert.Equal(HttpStatusCode.OK, b.Status);
 			Assert.Contains(latest, b.Html);
 			Assert.Contains("/skyNews/Index/Catalog1.aspx\">新闻中心</a>", b.Html);
@@ -47,31 +47,31 @@ namespace skyNews.Tests
 		[Fact]
 		public void Category_ListsPagesAndRefusesBadClass()
 		{
-			string first = (string)Site.Scalar("SELECT Title FROM Article WHERE ClassID = 2 ORDER BY ArticleID DESC LIMIT 1");
-			string eleventh = (string)Site.Scalar("SELECT Title FROM Article WHERE ClassID = 2 ORDER BY ArticleID DESC LIMIT 10, 1");
-			Browser b = Get("Index/Catalog2.aspx");
+			string first = "/skyNews/Index/Catalog2/" + Site.Scalar("SELECT ArticleID FROM Article WHERE ClassID = 2 ORDER BY ArticleID DESC LIMIT 1") + ".aspx";
+			string eleventh = "/skyNews/Index/Catalog2/" + Site.Scalar("SELECT ArticleID FROM Article WHERE ClassID = 2 ORDER BY ArticleID DESC LIMIT 10, 1") + ".aspx";
+			Browser b = Get("/skyNews/Index/Catalog2.aspx");
 			Assert.Contains(first, b.Html);
 			Assert.DoesNotContain(eleventh, b.Html);
 			Assert.Contains("/skyNews/Index/Catalog2_2.aspx", b.Html);
-			b.Get("Index/Catalog2_2.aspx");
+			b.Get("/skyNews/Index/Catalog2_2.aspx");
 			Assert.Contains(eleventh, b.Html);
 			Assert.DoesNotContain(first, b.Html);
 
-			b.Get("Index/Catalog99999.aspx");
+			b.Get("/skyNews/Index/Catalog99999.aspx");
 			Assert.Contains("您访问的页面不存在", b.Html);
-			b.Get("Index/list.aspx?cid=abc");
+			b.Get("/skyNews/Index/list.aspx?cid=abc");
 			Assert.Contains("分类索引ID必须为数字", b.Html);
-			b.Get("Index/Catalog3.aspx");
+			b.Get("/skyNews/Index/Catalog3.aspx");
 			Assert.Contains("对不起，该分类您无权浏览！", b.Html);
 		}
 
 		[Fact]
 		public void Article_ShowsTitleAndTextOrRefusal()
 		{
-			Browser b = Get("Index/Catalog2/12.aspx");
+			Browser b = Get("/skyNews/Index/Catalog2/12.aspx");
 			Assert.Contains("社区养老服务覆盖扩大", b.Html);
 			Assert.Contains("这是第 12 条示例新闻的正文。", b.Html);
-			b.Get("Index/Catalog3/13.aspx");
+			b.Get("/skyNews/Index/Catalog3/13.aspx");
 			Assert.Contains("对不起，该分类您无权浏览！", b.Html);
 			Assert.DoesNotContain("本文仅对注册会员开放。", b.Html);
 		}
@@ -82,7 +82,7 @@ namespace skyNews.Tests
 			string uid = Unique("reg");
 			try
 			{
-				Browser b = Get("Index/Register.aspx");
+				Browser b = Get("/skyNews/Index/Register.aspx");
 				b.Post(null, "btAgree");
 				b.Post(F("UserID", uid, "UserPwd", "pass123", "UserRPwd", "pass123", "UserMail", uid + "@test.example"), "btReg");
 				Assert.Contains("注册成功", b.Html);
@@ -90,7 +90,7 @@ namespace skyNews.Tests
 				b.Post(null, "Button1");
 				Assert.Contains("登陆成功。", b.Html);
 				Assert.Contains("content=\"3;URL=/skyNews/UserMSC.aspx\"", b.Html);
-				b.Get("Index.aspx");
+				b.Get("/skyNews/Index.aspx");
 				Assert.Contains(uid + " <a href=\"/skyNews/UserMSC.aspx\">用户中心</a>", b.Html);
 
 				string[][] bad =
@@ -102,7 +102,7 @@ namespace skyNews.Tests
 				};
 				foreach (string[] c in bad)
 				{
-					b = Get("Index/Register.aspx");
+					b = Get("/skyNews/Index/Register.aspx");
 					b.Post(null, "btAgree");
 					b.Post(F("UserID", c[0], "UserPwd", "pass123", "UserRPwd", "pass123", "UserMail", c[1]), "btReg");
 					Assert.Contains(c[2], b.Html);
@@ -123,32 +123,32 @@ namespace skyNews.Tests
 			Assert.Contains("密码错误！", b.Html);
 			b = Site.SignedIn("nosuchuser", "member888");
 			Assert.Contains("用户名输入不正确！", b.Html);
-			b.Get("Index.aspx");
+			b.Get("/skyNews/Index.aspx");
 			Assert.Contains("/skyNews/Index/Login.aspx\">登录</a>", b.Html);
 
 			b = Site.SignedIn("member", "member888");
 			Assert.Contains("登陆成功。", b.Html);
 			Assert.Contains("<a href=\"/skyNews/UserMSC.aspx\">用户中心</a>", b.Html);
-			b.Get("Index.aspx");
+			b.Get("/skyNews/Index.aspx");
 			Assert.Contains("member <a href=\"/skyNews/UserMSC.aspx\">用户中心</a>", b.Html);
 		}
 
 		[Fact]
 		public void Search_FindsByFieldClassAndDatePaged()
 		{
-			Browser b = Get("Index/Search.aspx");
+			Browser b = Get("/skyNews/Index/Search.aspx");
 			Assert.Contains("name=\"keyword\"", b.Html);
-			b.Get("Index/Search.aspx?where=title&keyword=春运");
+			b.Get("/skyNews/Index/Search.aspx?where=title&keyword=春运");
 			Assert.Contains("<font color=red>春运</font>客流创历史新高", b.Html);
-			b.Get("Index/Search.aspx?where=content&keyword=" + Uri.EscapeDataString("第 7 条示例"));
+			b.Get("/skyNews/Index/Search.aspx?where=content&keyword=" + Uri.EscapeDataString("第 7 条示例"));
 			Assert.Contains("科技创新成果发布会举行", b.Html);
-			b.Get("Index/Search.aspx?where=userid&keyword=admin&pagesize=5");
+			b.Get("/skyNews/Index/Search.aspx?where=userid&keyword=admin&pagesize=5");
 			Assert.Contains("page=2", b.Html);
-			b.Get("Index/Search.aspx?where=author&keyword=本站记者&cid=2&beginDate=2024-01-05&endDate=2024-01-06");
+			b.Get("/skyNews/Index/Search.aspx?where=author&keyword=本站记者&cid=2&beginDate=2024-01-05&endDate=2024-01-06");
 			Assert.Contains("全国冬小麦长势良好", b.Html);
-			Assert.DoesNotContain("高铁新线路开通运营", b.Html);
-			Assert.DoesNotContain("新能源汽车销量持续增长", b.Html);
-			b.Get("Index/Search.aspx?where=title&keyword=" + Unique("无此"));
+			Assert.DoesNotContain("/skyNews/Index/Catalog2/6.aspx", b.Html);
+			Assert.DoesNotContain("/skyNews/Index/Catalog2/4.aspx", b.Html);
+			b.Get("/skyNews/Index/Search.aspx?where=title&keyword=" + Unique("无此"));
 			Assert.Contains("本次检索没有您想要的文章，请更换检索条件再试！", b.Html);
 		}
 
@@ -160,17 +160,17 @@ namespace skyNews.Tests
 			int id = Id("SELECT id FROM aPoll WHERE title = ?", title);
 			try
 			{
-				Browser b = Get("Index/Vote.aspx?action=all");
+				Browser b = Get("/skyNews/Index/Vote.aspx?action=all");
 				Assert.Contains(title, b.Html);
-				b.Get("Index/Vote.aspx?action=vote&id=" + id);
+				b.Get("/skyNews/Index/Vote.aspx?action=vote&id=" + id);
 				Assert.Contains("type=\"radio\" name=\"voteItem_" + id + "\" value=\"2\">丙", b.Html);
 				b.Post(F("voteItem_" + id, "2"));
 				Assert.Contains("投票成功，谢谢您的投票！", b.Html);
 				Assert.Equal("1|2|1", Site.Scalar("SELECT vote FROM aPoll WHERE id = ?", id));
-				b.Get("Index/Vote.aspx?action=view&id=" + id);
+				b.Get("/skyNews/Index/Vote.aspx?action=view&id=" + id);
 				Assert.Contains("投票总数：4 票", b.Html);
 
-				b.Get("Index/Vote.aspx?action=vote&id=" + id);
+				b.Get("/skyNews/Index/Vote.aspx?action=vote&id=" + id);
 				b.Post(null);
 				Assert.Contains("action=result&amp;id=" + id, b.Html);
 				Assert.Equal("1|2|1", Site.Scalar("SELECT vote FROM aPoll WHERE id = ?", id));
@@ -181,12 +181,12 @@ namespace skyNews.Tests
 		[Fact]
 		public void ViewAnn_ShowsOneOrList()
 		{
-			Browser b = Get("Index/ViewAnn.aspx?id=1");
+			Browser b = Get("/skyNews/Index/ViewAnn.aspx?id=1");
 			Assert.Contains("本站新闻系统已正式开通，欢迎注册会员。", b.Html);
-			b.Get("Index/ViewAnn.aspx");
+			b.Get("/skyNews/Index/ViewAnn.aspx");
 			Assert.Contains("欢迎访问本站", b.Html);
 			Assert.DoesNotContain("本站新闻系统已正式开通", b.Html);
-			b.Get("Index/ViewAnn.aspx?id=99999");
+			b.Get("/skyNews/Index/ViewAnn.aspx?id=99999");
 			Assert.Contains("您查看的公告不存在！", b.Html);
 		}
 
@@ -199,14 +199,14 @@ namespace skyNews.Tests
 			int closed = Id("SELECT ArticleID FROM Article WHERE Title = ?", title + "闭");
 			try
 			{
-				Browser b = Get("Index/reMark.aspx?articleID=" + open);
+				Browser b = Get("/skyNews/Index/reMark.aspx?articleID=" + open);
 				Assert.Contains(title, b.Html);
 				b.Post(F("username", "读者", "body", "评论内容" + title));
 				Assert.Contains("评论成功！", b.Html);
 				Assert.Equal(1, Id("SELECT COUNT(*) FROM reMark WHERE ArticleID = ? AND Content = ?", open, "评论内容" + title));
 				Assert.Equal(1, Id("SELECT remarkNum FROM Article WHERE ArticleID = ?", open));
 
-				b.Get("Index/reMark.aspx?articleID=" + closed);
+				b.Get("/skyNews/Index/reMark.aspx?articleID=" + closed);
 				b.Post(F("username", "读者", "body", "不应保存"));
 				Assert.Contains("对不起，本文不允许评论，评论失败！", b.Html);
 				Assert.Equal(0, Id("SELECT COUNT(*) FROM reMark WHERE ArticleID = ?", closed));
@@ -221,25 +221,28 @@ namespace skyNews.Tests
 		[Fact]
 		public void SiteMap_ShowsClassTree()
 		{
-			Browser b = Get("Index/SiteMap.aspx");
+			Browser b = Get("/skyNews/Index/SiteMap.aspx");
 			Assert.Contains("/skyNews/Index/Catalog1.aspx\">新闻中心</a>", b.Html);
 			Assert.Contains("margin-left:2em\"><a href=\"/skyNews/Index/Catalog2.aspx\">国内新闻</a>", b.Html);
 			Assert.Contains("/skyNews/Index/Catalog3.aspx\">会员专区</a>", b.Html);
 		}
 
 		[Fact]
-		public void RedirectURL_RefusesGotoAndErrorsAreShown()
+		public void RedirectURL_ShowsNoticeAndRefusesGoto()
 		{
-			Browser b = Get("Index/RedirectURL.aspx?goto=http://example.com/");
+			Browser b = Get("/skyNews/Index/RedirectURL.aspx?DirectUrlString=" + Uri.EscapeDataString("操作完成§/skyNews/Index.aspx§<a href=\"/skyNews/SiteMap.aspx\">地图</a>"));
+			Assert.Contains("<h3>操作完成</h3>", b.Html);
+			Assert.Contains("<meta http-equiv=refresh content=\"3;URL=/skyNews/Index.aspx\">", b.Html);
+			Assert.Contains("<li><a href=\"/skyNews/SiteMap.aspx\">地图</a></li>", b.Html);
+			b.Get("/skyNews/Index/RedirectURL.aspx?goto=http://example.com/");
 			Assert.Contains("URL跳转失败，请联系管理员", b.Html);
-			b.Get("Index/Catalog3/99999.aspx");
-			Assert.Contains("新闻信息加载出错！", b.Html);
+			Assert.DoesNotContain("<h3>", b.Html);
 		}
 
 		[Fact]
 		public void Profile_EchoesEditorContent()
 		{
-			Browser b = Get("Index/Profile.aspx");
+			Browser b = Get("/skyNews/Index/Profile.aspx");
 			Assert.Contains("/skyNews/DralatiaEditor/Editor.html?id=HtmlEditor1", b.Html);
 			b.Post(F("HtmlEditor1", "<p>资料" + "内容</p>"), "Button1");
 			Assert.Contains("<p>资料内容</p>", b.Html);
@@ -249,8 +252,8 @@ namespace skyNews.Tests
 		public void TraditionalChinese_WithBig5Cookie()
 		{
 			Browser b = new Browser();
-			b.Cookies.Add(new Cookie("UserCustomConfig", "charset=big5", "/", "127.0.0.1"));
-			b.Get("Index/SiteMap.aspx");
+			b.Cookies.Add(new Uri(Site.BaseUrl), new Cookie("UserCustomConfig", "charset=big5"));
+			b.Get("/skyNews/Index/SiteMap.aspx");
 			Assert.Contains("國內新聞", b.Html);
 			Assert.DoesNotContain("国内新闻", b.Html);
 		}

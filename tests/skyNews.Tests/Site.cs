@@ -15,7 +15,7 @@ namespace skyNews.Tests
 	public static class Site
 	{
 		public const string BaseUrl = "http://127.0.0.1:8080/skyNews/";
-		public const string ConnectionString = "Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=skynews;User=skynews;Password=skynews;InitStmt=SET sql_mode='MSSQL'";
+		public const string ConnectionString = "Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=skynews;User=skynews;Password=skynews;Option=2;InitStmt=SET sql_mode='MSSQL'";
 
 		/// <summary>A browser signed in to the site (Index/Login.aspx).</summary>
 		public static Browser SignedIn(string userID, string password)
@@ -71,9 +71,10 @@ namespace skyNews.Tests
 		public Uri Url = new Uri(Site.BaseUrl);
 		public HttpStatusCode Status;
 
+		/// <summary>GET a path relative to /skyNews/, or an absolute path or URL.</summary>
 		public string Get(string url)
 		{
-			return Send(new Uri(Url, url), null);
+			return Send(new Uri(new Uri(Site.BaseUrl), url), null);
 		}
 
 		/// <summary>

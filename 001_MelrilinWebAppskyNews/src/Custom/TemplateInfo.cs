@@ -66,9 +66,7 @@ namespace Melrilin.WebApp.skyNews.Custom
                         strError.Add("分类索引ID必须为数字");
                     }
                     ClassInfo @class = new ClassInfo(mp);
-                    // Looked up even when classid is not numeric; the null check that follows
-                    // handles a missing class.
-                    DataRow drClass = @class[classid];
+                    DataRow drClass = Strings.Function.Str.IsNum(classid) ? @class[classid] : null;
                     if (!user.CheckValiable(drClass))
                     {
                         strError.Add("您访问的页面不存在");

@@ -3,7 +3,7 @@
 <%@ Register TagPrefix="uc" TagName="Footer" Src="CUserControls/Footer.ascx" %>
 <html>
 <head>
-<title>用户注册 - <%= baseTitle %></title>
+<title><%= baseTitle %></title>
 <%= headCode %>
 </head>
 <body>

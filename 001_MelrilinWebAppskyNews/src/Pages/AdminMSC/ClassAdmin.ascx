@@ -11,9 +11,9 @@
 <Columns>
 <asp:BoundColumn DataField="ClassID" HeaderText="编号" />
 <asp:TemplateColumn HeaderText="分类名称"><ItemTemplate><%# new string('　', 2 * Convert.ToInt32(DataBinder.Eval(Container.DataItem,"Depth"))) %><%# DataBinder.Eval(Container.DataItem,"className") %></ItemTemplate></asp:TemplateColumn>
-<asp:ButtonColumn CommandName="Edit" Text="排序" HeaderText="排序" />
+<asp:TemplateColumn HeaderText="排序"><ItemTemplate><asp:LinkButton id="SortBtn" runat="server" CommandName="Edit" Text="排序" /></ItemTemplate></asp:TemplateColumn>
 <asp:TemplateColumn HeaderText="修改"><ItemTemplate><asp:HyperLink id="btnChange" runat="server" Text="修改" /></ItemTemplate></asp:TemplateColumn>
-<asp:ButtonColumn CommandName="Delete" Text="删除" HeaderText="删除" />
+<asp:TemplateColumn HeaderText="删除"><ItemTemplate><asp:LinkButton id="DeleteBtn" runat="server" CommandName="Delete" Text="删除" /></ItemTemplate></asp:TemplateColumn>
 </Columns>
 </asp:DataGrid>
 <asp:Panel id="DeleteConfirm" runat="server">

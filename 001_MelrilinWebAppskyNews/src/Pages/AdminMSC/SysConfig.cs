@@ -282,6 +282,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 			PageCode.Text = config["pageCode"];
 			FootCode.Text = config["footCode"];
 			denyRegUserID.Text = config["denyRegUserID"];
+			refreshTimeSpan.Text = config["refreshTimeSpan"];
 
 			//填充模型
 			tb = config.GetModuleConfig();

@@ -8,7 +8,7 @@ using System.Web.UI.HtmlControls;
 
 namespace Melrilin.WebApp.skyNews.Pages.CUserControls
 {
-	[PartialCaching(60, null, "State", null)]
+	[PartialCaching(60, "none", "State", null)]
 	public class Header_Clean : baseUserControl
 	{
 

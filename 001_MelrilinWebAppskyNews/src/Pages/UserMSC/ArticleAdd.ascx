@@ -19,7 +19,7 @@
 <tr><td>新闻分类：</td><td><asp:DropDownList id="ClassID" runat="server"><asp:ListItem Value="">请选择分类</asp:ListItem></asp:DropDownList>
 <asp:RequiredFieldValidator id="Requiredfieldvalidator1" runat="server" ControlToValidate="ClassID" ErrorMessage="请选择新闻分类" Display="None" /></td></tr>
 <tr><td>新闻标题：</td><td><asp:TextBox id="Title" runat="server" Columns="50" />
-<asp:DropDownList id="TitleCss" runat="server"><asp:ListItem Value="">默认样式</asp:ListItem></asp:DropDownList>
+<asp:DropDownList id="TitleCss" runat="server" />
 <asp:RequiredFieldValidator id="Requiredfieldvalidator2" runat="server" ControlToValidate="Title" ErrorMessage="请填写新闻标题" Display="None" /></td></tr>
 <tr><td>所属专题：</td><td><asp:DropDownList id="Topic" runat="server"><asp:ListItem Value="0">不属于任何专题</asp:ListItem></asp:DropDownList></td></tr>
 <tr><td>新闻属性：</td><td><asp:CheckBox id="Headline" runat="server" Text="焦点新闻" />
