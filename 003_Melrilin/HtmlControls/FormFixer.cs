@@ -25,6 +25,13 @@ namespace Melrilin.WebApp.HtmlControls
 		{
 			base.WriteAttribute(name, FormAction.Fix(name, value), fEncode);
 		}
+
+		/// <summary>
+		/// 不输出缩进：Mono 会把缩进写进多行文本框的内容，每次回发都多出制表符。
+		/// </summary>
+		protected override void OutputTabs()
+		{
+		}
 	}
 
 	/// <summary>
@@ -45,6 +52,13 @@ namespace Melrilin.WebApp.HtmlControls
 		public override void WriteAttribute(string name, string value, bool fEncode)
 		{
 			base.WriteAttribute(name, FormAction.Fix(name, value), fEncode);
+		}
+
+		/// <summary>
+		/// 不输出缩进：Mono 会把缩进写进多行文本框的内容，每次回发都多出制表符。
+		/// </summary>
+		protected override void OutputTabs()
+		{
 		}
 	}
 

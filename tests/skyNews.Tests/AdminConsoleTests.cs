@@ -437,43 +437,37 @@ namespace skyNews.Tests
 
 			string file = Path.Combine(SiteRoot, "Config", "AdoCmd.config");
 			byte[] original = File.ReadAllBytes(file);
-			b.Get("Admin/AdoCmdManager.aspx?tableName=UserInfo&indexID=COUNT");
-			string old = Textarea(b.Html, "sqlStr").Trim();
-			Assert.Contains("COUNT(*)", old);
-			try
-			{
-				b.Post(F("sqlStr", "SELECT 0"), "Submit");
-				Assert.Contains("还没有添加任何会员", b.Get("Admin/MemberAdmin.aspx"));
-			}
-			finally
-			{
-				b.Get("Admin/AdoCmdManager.aspx?tableName=UserInfo&indexID=COUNT");
-				b.Post(F("sqlStr", old), "Submit");
-			}
-			Assert.DoesNotContain("还没有添加任何会员", b.Get("Admin/MemberAdmin.aspx"));
-
 			string id = "TEST_" + tag;
 			try
 			{
+				// 修改网站使用的命令，再改回
+				b.Get("Admin/AdoCmdManager.aspx?tableName=UserInfo&indexID=COUNT");
+				string old = Textarea(b.Html, "sqlStr").Trim();
+				Assert.Contains("COUNT(*)", old);
+				b.Post(F("sqlStr", "SELECT 0"), "Submit");
+				Assert.Contains("还没有添加任何会员", b.Get("Admin/MemberAdmin.aspx"));
+				b.Get("Admin/AdoCmdManager.aspx?tableName=UserInfo&indexID=COUNT");
+				b.Post(F("sqlStr", old), "Submit");
+				Assert.DoesNotContain("还没有添加任何会员", b.Get("Admin/MemberAdmin.aspx"));
+
+				// 新建、重复的命令ID被拒绝、复制、删除
 				b.Get("Admin/AdoCmdManager.aspx?Action=AddNew&tableName=UserInfo");
 				b.Post(F("CmdID", id, "sqlStr", "SELECT 1", "description", "测试命令"), "Submit");
 				Assert.Contains(id, b.Html);
 				b.Get("Admin/AdoCmdManager.aspx?Action=AddNew&tableName=UserInfo");
 				b.Post(F("CmdID", id, "sqlStr", "SELECT 1"), "Submit");
 				Assert.Contains("您所添加的命令ID “" + id + "”在表“UserInfo”中已经存在。", b.Html);
-
 				b.Get("Admin/AdoCmdManager.aspx?tableName=UserInfo&indexID=" + id);
 				b.Post(null, "Copy");
 				Assert.Contains("复件_" + id, b.Html);
+				b.Post(F("chk", id + ",复件_" + id), "Delete");
+				Assert.DoesNotContain(id, b.Html);
 			}
 			finally
 			{
-				b.Get("Admin/AdoCmdManager.aspx?tableName=UserInfo");
-				b.Post(F("chk", id + ",复件_" + id), "Delete");
-				// 保存会重写整个文件的格式：值已恢复，再放回原来的文件
+				// 保存会重写整个文件的格式：放回原来的文件
 				File.WriteAllBytes(file, original);
 			}
-			Assert.DoesNotContain(id, b.Html);
 		}
 
 		[Fact]

@@ -192,7 +192,7 @@ namespace skyNews.Tests
 					ctx.Response.OutputStream.Write(png, 0, png.Length);
 					ctx.Response.Close();
 				}
-				catch (HttpListenerException) { }
+				catch (Exception) { }
 			});
 			server.Start();
 			try
@@ -319,7 +319,7 @@ namespace skyNews.Tests
 		public void LinkCheck_ApprovesPendingLink()
 		{
 			string name = Unique("待审链接");
-			Site.Exec("INSERT INTO aLink (name, url, userid, passed) VALUES (?, 'http://example.com/', 'guest', 0)", name);
+			Site.Exec("INSERT INTO aLink (name, url, userid, passed) VALUES (?, 'http://example.com/', 'guest', 0), (?, 'http://example.net/', 'guest', 0)", name, name + "乙");
 			int id = Id("SELECT id FROM aLink WHERE name = ?", name);
 			try
 			{
@@ -330,7 +330,7 @@ namespace skyNews.Tests
 				Assert.Contains("1条记录通过审核成功！", b.Html);
 				Assert.Equal(1, Id("SELECT passed FROM aLink WHERE id = ?", id));
 			}
-			finally { Site.Exec("DELETE FROM aLink WHERE id = ?", id); }
+			finally { Site.Exec("DELETE FROM aLink WHERE name LIKE ?", name + "%"); }
 		}
 
 		[Fact]
@@ -343,9 +343,7 @@ namespace skyNews.Tests
 			b.Post(F("SortName", name), "saveBtn");
 			Assert.Contains("链接分类“" + name + "”添加成功！", b.Html);
 			int id = Id("SELECT id FROM aLinkSort WHERE name = ?", name);
-			// 新分类排在最后一页
-			int last = (Id("SELECT COUNT(*) FROM aLinkSort") + 9) / 10;
-			b.Get("UserMSC/LinkSort.aspx?page=" + last);
+			Assert.Contains("每页 10 条", b.Html);
 			b.Post(F("__EVENTTARGET", PostBackTarget(b.Html, name, "修改")));
 			string renamed = Unique("改名");
 			b.Post(F("__EVENTTARGET", PostBackTarget(b.Html, "保存", "保存"), "EditName", renamed));
@@ -361,8 +359,8 @@ namespace skyNews.Tests
 		{
 			string who = Unique("评");
 			Site.Exec("INSERT INTO reMark (ArticleID, userName, Content, Passed) VALUES (0, ?, '甲评', 0)", who);
-			Site.Exec("INSERT INTO reMark (ArticleID, userName, Content, Passed) VALUES (0, ?, '乙评', 0)", who);
-			int first = Id("SELECT MIN(ID) FROM reMark WHERE userName = ?", who), second = Id("SELECT MAX(ID) FROM reMark WHERE userName = ?", who);
+			Site.Exec("INSERT INTO reMark (ArticleID, userName, Content, Passed) VALUES (0, ?, '乙评', 0), (0, ?, '丙评', 0)", who, who);
+			int first = Id("SELECT ID FROM reMark WHERE userName = ? AND Content = '甲评'", who), second = Id("SELECT ID FROM reMark WHERE userName = ? AND Content = '乙评'", who);
 			try
 			{
 				Browser b = Admin();
