@@ -259,6 +259,12 @@ namespace Melrilin.AdoProvider
 				DataBuilder builder = value as DataBuilder;
 				p.Value = (builder == null ? value : builder.Value) ?? DBNull.Value;
 				if (builder != null) p.DbType = builder.Type;
+				// MariaDB Connector/ODBC 转换某些中文字符串时长度有误（末尾多出 \0），ODBC 下字符串按 UTF-8 字节传送
+				if (type == AdoProviderType.ODBC && p.Value is string)
+				{
+					p.DbType = DbType.Binary;
+					p.Value = Encoding.UTF8.GetBytes((string)p.Value);
+				}
 				cmd.Parameters.Add(p);
 			}
 			parameter.Clear();

@@ -37,7 +37,7 @@ namespace skyNews.Tests
 		/// <summary>The __doPostBack target of the link whose text is <paramref name="text"/> in the grid row containing <paramref name="rowText"/>.</summary>
 		static string PostBackTarget(string html, string rowText, string text)
 		{
-			Match row = Regex.Matches(html, "<tr[^>]*>(.*?)</tr>", RegexOptions.Singleline).Cast<Match>().First(m => m.Value.Contains(rowText));
+			Match row = Regex.Matches(html, "<tr[^>]*>((?:(?!<tr).)*?)</tr>", RegexOptions.Singleline).Cast<Match>().First(m => m.Value.Contains(rowText));
 			Match link = Regex.Match(row.Value, "__doPostBack\\((?:'|&#39;)([^'&]+)(?:'|&#39;)[^>]*>" + Regex.Escape(text) + "<");
 			Assert.True(link.Success, "no postback link " + text);
 			return link.Groups[1].Value;
@@ -231,88 +231,108 @@ namespace skyNews.Tests
 			string title = Unique("待删");
 			Site.Exec("INSERT INTO Article (ClassID, Title, HtmlContent, TextContent, AddUserID) VALUES (?, ?, '', '', 'admin')", cid, title);
 			int aid = Id("SELECT ArticleID FROM Article WHERE Title = ?", title);
-			Browser b = Admin();
-			b.Get("UserMSC/ArticleAdmin.aspx?cid=" + cid);
-			Assert.Contains(title, b.Html);
-			Assert.Contains("ArticleAdd.aspx?articleid=" + aid, b.Html);
-			Assert.Contains("每页 10 条", b.Html);
-			b.Post(F("chk", aid.ToString()), "delBtn");
-			Assert.Contains("1条新闻删除成功！", b.Html);
-			Assert.Equal(0, Id("SELECT COUNT(*) FROM Article WHERE ArticleID = ?", aid));
+			try
+			{
+				Browser b = Admin();
+				b.Get("UserMSC/ArticleAdmin.aspx?cid=" + cid);
+				Assert.Contains(title, b.Html);
+				Assert.Contains("ArticleAdd.aspx?articleid=" + aid, b.Html);
+				Assert.Contains("每页 10 条", b.Html);
+				b.Post(F("chk", aid.ToString()), "delBtn");
+				Assert.Contains("1条新闻删除成功！", b.Html);
+				Assert.Equal(0, Id("SELECT COUNT(*) FROM Article WHERE ArticleID = ?", aid));
+			}
+			finally { Site.Exec("DELETE FROM Article WHERE Title = ?", title); }
 		}
 
 		[Fact]
 		public void Announcement_AddListDelete()
 		{
 			string title = Unique("公告");
-			Browser b = Admin();
-			b.Get("UserMSC/AnnAdd.aspx");
-			b.Post(F("title", title, "HtmlEditor1", "<p>公告内容</p>"), "Button1");
-			Assert.Contains("公告添加成功！", b.Html);
-			int id = Id("SELECT id FROM aBulletin WHERE title = ?", title);
-			b.Get("UserMSC/AnnAdmin.aspx");
-			Assert.Contains(title, b.Html);
-			b.Post(F("chk", id.ToString()), "delBtn");
-			Assert.Contains("1条记录删除成功！", b.Html);
-			Assert.Equal(0, Id("SELECT COUNT(*) FROM aBulletin WHERE id = ?", id));
+			try
+			{
+				Browser b = Admin();
+				b.Get("UserMSC/AnnAdd.aspx");
+				b.Post(F("title", title, "HtmlEditor1", "<p>公告内容</p>"), "Button1");
+				Assert.Contains("公告添加成功！", b.Html);
+				int id = Id("SELECT id FROM aBulletin WHERE title = ?", title);
+				b.Get("UserMSC/AnnAdmin.aspx");
+				Assert.Contains(title, b.Html);
+				b.Post(F("chk", id.ToString()), "delBtn");
+				Assert.Contains("1条记录删除成功！", b.Html);
+				Assert.Equal(0, Id("SELECT COUNT(*) FROM aBulletin WHERE id = ?", id));
+			}
+			finally { Site.Exec("DELETE FROM aBulletin WHERE title = ?", title); }
 		}
 
 		[Fact]
 		public void Poll_AddEditListDelete()
 		{
 			string title = Unique("调查");
-			Browser b = Admin();
-			b.Get("UserMSC/PollAdd.aspx");
-			b.Post(F("title", title, "items", "甲\n乙", "votetype", "1"), "Button1");
-			Assert.Contains("调查添加成功！", b.Html);
-			int id = Id("SELECT id FROM aPoll WHERE title = ?", title);
-			Assert.Equal("甲|乙", Site.Scalar("SELECT items FROM aPoll WHERE id = ?", id));
-			b.Get("UserMSC/PollAdd.aspx?pollid=" + id);
-			b.Post(F("items", "甲\n乙\n丙"), "Button1");
-			Assert.Contains("调查修改成功！", b.Html);
-			Assert.Equal("甲|乙|丙", Site.Scalar("SELECT items FROM aPoll WHERE id = ?", id));
-			b.Get("UserMSC/PollAdmin.aspx");
-			Assert.Contains(title, b.Html);
-			Assert.Contains("记Cookie", b.Html);
-			b.Post(F("chk", id.ToString()), "delBtn");
-			Assert.Contains("1条记录删除成功！", b.Html);
-			Assert.Equal(0, Id("SELECT COUNT(*) FROM aPoll WHERE id = ?", id));
+			try
+			{
+				Browser b = Admin();
+				b.Get("UserMSC/PollAdd.aspx");
+				b.Post(F("title", title, "items", "甲\n乙", "votetype", "1"), "Button1");
+				Assert.Contains("调查添加成功！", b.Html);
+				int id = Id("SELECT id FROM aPoll WHERE title = ?", title);
+				Assert.Equal("甲|乙", Site.Scalar("SELECT items FROM aPoll WHERE id = ?", id));
+				b.Get("UserMSC/PollAdd.aspx?pollid=" + id);
+				b.Post(F("items", "甲\n乙\n丙"), "Button1");
+				Assert.Contains("调查修改成功！", b.Html);
+				Assert.Equal("甲|乙|丙", Site.Scalar("SELECT items FROM aPoll WHERE id = ?", id));
+				b.Get("UserMSC/PollAdmin.aspx");
+				Assert.Contains(title, b.Html);
+				Assert.Contains("记Cookie", b.Html);
+				b.Post(F("chk", id.ToString()), "delBtn");
+				Assert.Contains("1条记录删除成功！", b.Html);
+				Assert.Equal(0, Id("SELECT COUNT(*) FROM aPoll WHERE id = ?", id));
+			}
+			finally { Site.Exec("DELETE FROM aPoll WHERE title = ?", title); }
 		}
 
 		[Fact]
 		public void Keyword_AddRejectsDuplicateAndDeletes()
 		{
 			string name = Unique("词");
-			Browser b = Admin();
-			b.Get("UserMSC/KeywordAdd.aspx");
-			b.Post(F("name", name, "url", "http://example.com/", "alt", "说明"), "Button1");
-			Assert.Contains("关键字添加成功！", b.Html);
-			b.Get("UserMSC/KeywordAdd.aspx");
-			b.Post(F("name", name, "url", "http://example.com/", "alt", "说明"), "Button1");
-			Assert.Contains("关键字“" + name + "”已经存在，操作失败！", b.Html);
-			int id = Id("SELECT id FROM aKey WHERE name = ?", name);
-			b.Get("UserMSC/KeywordAdmin.aspx");
-			Assert.Contains(name, b.Html);
-			b.Post(F("chk", id.ToString()), "delBtn");
-			Assert.Contains("1条记录删除成功！", b.Html);
-			Assert.Equal(0, Id("SELECT COUNT(*) FROM aKey WHERE name = ?", name));
+			try
+			{
+				Browser b = Admin();
+				b.Get("UserMSC/KeywordAdd.aspx");
+				b.Post(F("name", name, "url", "http://example.com/", "alt", "说明"), "Button1");
+				Assert.Contains("关键字添加成功！", b.Html);
+				b.Get("UserMSC/KeywordAdd.aspx");
+				b.Post(F("name", name, "url", "http://example.com/", "alt", "说明"), "Button1");
+				Assert.Contains("关键字“" + name + "”已经存在，操作失败！", b.Html);
+				int id = Id("SELECT id FROM aKey WHERE name = ?", name);
+				b.Get("UserMSC/KeywordAdmin.aspx");
+				Assert.Contains(name, b.Html);
+				b.Post(F("chk", id.ToString()), "delBtn");
+				Assert.Contains("1条记录删除成功！", b.Html);
+				Assert.Equal(0, Id("SELECT COUNT(*) FROM aKey WHERE name = ?", name));
+			}
+			finally { Site.Exec("DELETE FROM aKey WHERE name = ?", name); }
 		}
 
 		[Fact]
 		public void Link_AddListDelete()
 		{
 			string name = Unique("链接");
-			Browser b = Admin();
-			b.Get("UserMSC/LinkAdd.aspx");
-			b.Post(F("linkName", name, "linkUrl", "http://example.com/", "linkInIndex", "on"), "Button1");
-			Assert.Contains("友情链接添加成功！", b.Html);
-			int id = Id("SELECT id FROM aLink WHERE name = ?", name);
-			Assert.Equal(1, Id("SELECT inIndex FROM aLink WHERE id = ?", id));
-			b.Get("UserMSC/LinkAdmin.aspx");
-			Assert.Contains(name, b.Html);
-			b.Post(F("chk", id.ToString()), "delBtn");
-			Assert.Contains("1条记录删除成功！", b.Html);
-			Assert.Equal(0, Id("SELECT COUNT(*) FROM aLink WHERE id = ?", id));
+			try
+			{
+				Browser b = Admin();
+				b.Get("UserMSC/LinkAdd.aspx");
+				b.Post(F("linkName", name, "linkUrl", "http://example.com/", "linkInIndex", "on"), "Button1");
+				Assert.Contains("友情链接添加成功！", b.Html);
+				int id = Id("SELECT id FROM aLink WHERE name = ?", name);
+				Assert.Equal(1, Id("SELECT inIndex FROM aLink WHERE id = ?", id));
+				b.Get("UserMSC/LinkAdmin.aspx");
+				Assert.Contains(name, b.Html);
+				b.Post(F("chk", id.ToString()), "delBtn");
+				Assert.Contains("1条记录删除成功！", b.Html);
+				Assert.Equal(0, Id("SELECT COUNT(*) FROM aLink WHERE id = ?", id));
+			}
+			finally { Site.Exec("DELETE FROM aLink WHERE name = ?", name); }
 		}
 
 		[Fact]
@@ -336,22 +356,25 @@ namespace skyNews.Tests
 		[Fact]
 		public void LinkSort_AddRenameDelete()
 		{
-			string name = Unique("分类");
-			Browser b = Admin();
-			b.Get("UserMSC/LinkSort.aspx");
-			b.Post(null, "addBtn");
-			b.Post(F("SortName", name), "saveBtn");
-			Assert.Contains("链接分类“" + name + "”添加成功！", b.Html);
-			int id = Id("SELECT id FROM aLinkSort WHERE name = ?", name);
-			Assert.Contains("每页 10 条", b.Html);
-			b.Post(F("__EVENTTARGET", PostBackTarget(b.Html, name, "修改")));
-			string renamed = Unique("改名");
-			b.Post(F("__EVENTTARGET", PostBackTarget(b.Html, "保存", "保存"), "EditName", renamed));
-			Assert.Contains("链接分类修改成功！", b.Html);
-			Assert.Equal(renamed, Site.Scalar("SELECT name FROM aLinkSort WHERE id = ?", id));
-			b.Post(F("chk", id.ToString()), "delBtn");
-			Assert.Contains("1条记录删除成功！", b.Html);
-			Assert.Equal(0, Id("SELECT COUNT(*) FROM aLinkSort WHERE id = ?", id));
+			string name = Unique("分类"), renamed = Unique("改名");
+			try
+			{
+				Browser b = Admin();
+				b.Get("UserMSC/LinkSort.aspx");
+				b.Post(null, "addBtn");
+				b.Post(F("SortName", name), "saveBtn");
+				Assert.Contains("链接分类“" + name + "”添加成功！", b.Html);
+				int id = Id("SELECT id FROM aLinkSort WHERE name = ?", name);
+				Assert.Contains("每页 10 条", b.Html);
+				b.Post(F("__EVENTTARGET", PostBackTarget(b.Html, name, "修改")));
+				b.Post(F("__EVENTTARGET", PostBackTarget(b.Html, "保存", "保存"), "EditName", renamed));
+				Assert.Contains("链接分类修改成功！", b.Html);
+				Assert.Equal(renamed, Site.Scalar("SELECT name FROM aLinkSort WHERE id = ?", id));
+				b.Post(F("chk", id.ToString()), "delBtn");
+				Assert.Contains("1条记录删除成功！", b.Html);
+				Assert.Equal(0, Id("SELECT COUNT(*) FROM aLinkSort WHERE id = ?", id));
+			}
+			finally { Site.Exec("DELETE FROM aLinkSort WHERE name IN (?, ?)", name, renamed); }
 		}
 
 		[Fact]
@@ -382,12 +405,16 @@ namespace skyNews.Tests
 			string who = Unique("评");
 			Site.Exec("INSERT INTO reMark (ArticleID, userName, Content, Passed) VALUES (0, ?, '已审评论', 1)", who);
 			int id = Id("SELECT ID FROM reMark WHERE userName = ?", who);
-			Browser b = Admin();
-			b.Get("UserMSC/ReMarkAdmin.aspx");
-			Assert.Contains(who, b.Html);
-			b.Post(F("chk", id.ToString()), "delBtn");
-			Assert.Contains("1条记录删除成功！", b.Html);
-			Assert.Equal(0, Id("SELECT COUNT(*) FROM reMark WHERE ID = ?", id));
+			try
+			{
+				Browser b = Admin();
+				b.Get("UserMSC/ReMarkAdmin.aspx");
+				Assert.Contains(who, b.Html);
+				b.Post(F("chk", id.ToString()), "delBtn");
+				Assert.Contains("1条记录删除成功！", b.Html);
+				Assert.Equal(0, Id("SELECT COUNT(*) FROM reMark WHERE ID = ?", id));
+			}
+			finally { Site.Exec("DELETE FROM reMark WHERE userName = ?", who); }
 		}
 
 		[Fact]
