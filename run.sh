@@ -13,8 +13,9 @@ mkdir -p "$RUN"
 stop() {
 	for p in nginx fastcgi mariadb; do
 		if [ -f "$RUN/$p.pid" ]; then
-			kill "$(cat "$RUN/$p.pid")" 2>/dev/null
-			for i in $(seq 50); do kill -0 "$(cat "$RUN/$p.pid")" 2>/dev/null || break; sleep 0.2; done
+			pid=$(cat "$RUN/$p.pid")
+			kill "$pid" 2>/dev/null
+			for i in $(seq 50); do kill -0 "$pid" 2>/dev/null || break; sleep 0.2; done
 			rm -f "$RUN/$p.pid"
 		fi
 	done
@@ -47,7 +48,7 @@ start() {
 		"$ROOT/nginx.conf" >"$RUN/nginx.conf"
 	nginx -c "$RUN/nginx.conf" -p "$RUN" || exit 1
 	for i in $(seq 120); do
-		curl -s -o /dev/null -m 60 "http://127.0.0.1:$PORT/skyNews/Index.aspx" && break; sleep 1
+		curl -sf -o /dev/null -m 60 "http://127.0.0.1:$PORT/skyNews/Index.aspx" && break; sleep 1
 	done
 	echo "http://127.0.0.1:$PORT/skyNews/Index.aspx"
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Xml;
 
@@ -87,7 +88,7 @@ namespace Melrilin.XML
 			XmlElement el = (XmlElement)ContextNode(doc).AppendChild(doc.CreateElement(nodeName));
 			if (values.Rows.Count > 0)
 				SetValues(el, values.Rows[0]);
-			doc.Save(filePath);
+			Save(doc);
 		}
 
 		/// <summary>
@@ -97,7 +98,7 @@ namespace Melrilin.XML
 		{
 			XmlDocument doc = Load();
 			SetValues((XmlElement)ContextNode(doc), values.Rows[0]);
-			doc.Save(filePath);
+			Save(doc);
 		}
 
 		/// <summary>
@@ -109,7 +110,7 @@ namespace Melrilin.XML
 			XmlNodeList list = ContextNode(doc).SelectNodes(childXPath);
 			for (int i = list.Count - 1; i >= 0; i--)
 				list[i].ParentNode.RemoveChild(list[i]);
-			doc.Save(filePath);
+			Save(doc);
 		}
 
 		#region 内部方法
@@ -121,6 +122,15 @@ namespace Melrilin.XML
 			else
 				doc.Load(filePath);
 			return doc;
+		}
+
+		/// <summary>
+		/// 先写入临时文件再替换原文件，同时读取此文件的请求不会读到写了一半的内容。
+		/// </summary>
+		void Save(XmlDocument doc)
+		{
+			doc.Save(filePath + ".tmp");
+			File.Replace(filePath + ".tmp", filePath, null);
 		}
 
 		XmlNode ContextNode(XmlDocument doc)

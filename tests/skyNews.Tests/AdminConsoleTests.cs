@@ -14,7 +14,7 @@ namespace skyNews.Tests
 	/// 管理控制台 (/skyNews/Admin/X.aspx)：每个任务一个测试，以 admin/admin888 登录；
 	/// 改动的设置与命令在测试结束时恢复，增加的数据行在测试结束时删除。
 	/// </summary>
-	public class AdminConsoleTests
+	public class AdminConsoleTests : WebTest
 	{
 		const string Refused = "只有授权用户登陆后才能管理。";
 
@@ -73,14 +73,6 @@ namespace skyNews.Tests
 		#endregion
 
 		#region 工具
-		static Dictionary<string, string> F(params string[] kv)
-		{
-			Dictionary<string, string> d = new Dictionary<string, string>();
-			for (int i = 0; i < kv.Length; i += 2)
-				d[kv[i]] = kv[i + 1];
-			return d;
-		}
-
 		static string Tag()
 		{
 			return Guid.NewGuid().ToString("N").Substring(0, 8);

@@ -9,19 +9,8 @@ namespace skyNews.Tests
 	/// <summary>
 	/// 前台（Index.aspx）各项工作，经由运行中的站点测试；每个测试自建并清理它所改动的记录。
 	/// </summary>
-	public class PublicSiteTests
+	public class PublicSiteTests : WebTest
 	{
-		static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 8); }
-
-		static int Id(string sql, params object[] args) { return Convert.ToInt32(Site.Scalar(sql, args)); }
-
-		static Dictionary<string, string> F(params string[] kv)
-		{
-			Dictionary<string, string> d = new Dictionary<string, string>();
-			for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-			return d;
-		}
-
 		static Browser Get(string url)
 		{
 			Browser b = new Browser();

@@ -6,6 +6,10 @@ using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
+using Xunit;
+
+// The tests share one running site and database, and some rewrite its config files: run them one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace skyNews.Tests
 {
@@ -58,6 +62,24 @@ namespace skyNews.Tests
 			foreach (object a in args)
 				cmd.Parameters.AddWithValue("p" + cmd.Parameters.Count, a);
 			return cmd;
+		}
+	}
+
+	/// <summary>
+	/// Helpers shared by the HTTP tests.
+	/// </summary>
+	public abstract class WebTest
+	{
+		protected static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 8); }
+
+		protected static int Id(string sql, params object[] args) { return Convert.ToInt32(Site.Scalar(sql, args)); }
+
+		/// <summary>Form fields from name, value pairs.</summary>
+		protected static Dictionary<string, string> F(params string[] kv)
+		{
+			Dictionary<string, string> d = new Dictionary<string, string>();
+			for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
+			return d;
 		}
 	}
 

@@ -15,24 +15,13 @@ namespace skyNews.Tests
 	/// <summary>
 	/// 用户中心（UserMSC）各项工作，经由运行中的站点测试；每个测试自建并清理它所改动的记录。
 	/// </summary>
-	public class UserCentreTests
+	public class UserCentreTests : WebTest
 	{
 		const string Denied = "对不起，您没有访问此页面的权限！";
 
 		static Browser Admin() { return Site.SignedIn("admin", "admin888"); }
 
 		static Browser Member() { return Site.SignedIn("member", "member888"); }
-
-		static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 8); }
-
-		static int Id(string sql, params object[] args) { return Convert.ToInt32(Site.Scalar(sql, args)); }
-
-		static Dictionary<string, string> F(params string[] kv)
-		{
-			Dictionary<string, string> d = new Dictionary<string, string>();
-			for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-			return d;
-		}
 
 		/// <summary>The __doPostBack target of the link whose text is <paramref name="text"/> in the grid row containing <paramref name="rowText"/>.</summary>
 		static string PostBackTarget(string html, string rowText, string text)
