@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using Melrilin.Strings;
@@ -37,10 +36,10 @@ namespace Melrilin.WebApp
 			byte[] key = DeriveKey(keyValue, privateKeyFilePath);
 			using (Aes aes = Aes.Create())
 			{
-				aes.Key = key.Take(32).ToArray();
+				aes.Key = Part(key, 0, 32);
 				byte[] plain = Encoding.UTF8.GetBytes(text ?? "");
-				byte[] data = aes.IV.Concat(aes.CreateEncryptor().TransformFinalBlock(plain, 0, plain.Length)).ToArray();
-				byte[] all = data.Concat(Mac(key, data)).ToArray();
+				byte[] data = Join(aes.IV, aes.CreateEncryptor().TransformFinalBlock(plain, 0, plain.Length));
+				byte[] all = Join(data, Mac(key, data));
 				return Convert.ToBase64String(all).TrimEnd('=').Replace('+', '-').Replace('/', '_');
 			}
 		}
@@ -60,13 +59,13 @@ namespace Melrilin.WebApp
 			string b64 = text.Replace('-', '+').Replace('_', '/');
 			byte[] all = Convert.FromBase64String(b64 + new string('=', (4 - b64.Length % 4) % 4));
 			byte[] key = DeriveKey(keyValue, privateKeyFilePath);
-			byte[] data = all.Take(Math.Max(all.Length - 32, 0)).ToArray();
-			if (data.Length < 32 || !Mac(key, data).SequenceEqual(all.Skip(data.Length)))
+			byte[] data = Part(all, 0, Math.Max(all.Length - 32, 0));
+			if (data.Length < 32 || Convert.ToBase64String(Mac(key, data)) != Convert.ToBase64String(Part(all, data.Length, 32)))
 				throw new CryptographicException("密文无效或钥匙错误");
 			using (Aes aes = Aes.Create())
 			{
-				aes.Key = key.Take(32).ToArray();
-				aes.IV = data.Take(16).ToArray();
+				aes.Key = Part(key, 0, 32);
+				aes.IV = Part(data, 0, 16);
 				return Encoding.UTF8.GetString(aes.CreateDecryptor().TransformFinalBlock(data, 16, data.Length - 16));
 			}
 		}
@@ -78,7 +77,7 @@ namespace Melrilin.WebApp
 			{
 				string file = Function.GetRealFile(privateKeyFilePath);
 				if (File.Exists(file))
-					material = material.Concat(File.ReadAllBytes(file)).ToArray();
+					material = Join(material, File.ReadAllBytes(file));
 			}
 			using (SHA512 sha = SHA512.Create())
 				return sha.ComputeHash(material);
@@ -86,8 +85,23 @@ namespace Melrilin.WebApp
 
 		static byte[] Mac(byte[] key, byte[] data)
 		{
-			using (HMACSHA256 hmac = new HMACSHA256(key.Skip(32).ToArray()))
+			using (HMACSHA256 hmac = new HMACSHA256(Part(key, 32, key.Length - 32)))
 				return hmac.ComputeHash(data);
+		}
+
+		static byte[] Part(byte[] bytes, int start, int length)
+		{
+			byte[] part = new byte[length];
+			Array.Copy(bytes, start, part, 0, length);
+			return part;
+		}
+
+		static byte[] Join(byte[] first, byte[] second)
+		{
+			byte[] all = new byte[first.Length + second.Length];
+			first.CopyTo(all, 0);
+			second.CopyTo(all, first.Length);
+			return all;
 		}
 		#endregion
 	}

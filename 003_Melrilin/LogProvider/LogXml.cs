@@ -28,10 +28,16 @@ namespace Melrilin.LogProvider
 	{
 		static readonly object fileLock = new object();
 
+		private bool _IsEnabled;
+
 		/// <summary>
 		/// 是否记录日志；为 false 时 CreateLog 与 Write 不做任何事。
 		/// </summary>
-		public bool IsEnabled { get; set; }
+		public bool IsEnabled
+		{
+			get { return _IsEnabled; }
+			set { _IsEnabled = value; }
+		}
 
 		/// <summary>
 		/// 日志文件夹的物理路径(以目录分隔符结尾)。

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Data;
 using System.IO;
-using System.Linq;
 using System.Xml;
 
 namespace Melrilin.XML
@@ -13,20 +12,36 @@ namespace Melrilin.XML
 	/// </summary>
 	public class OperateXml
 	{
+		private string _filePath;
+		private string _fileContent;
+		private string _xPath;
+
 		/// <summary>
 		/// XML 文件的物理路径或 http:// 地址。
 		/// </summary>
-		public string filePath { get; set; }
+		public string filePath
+		{
+			get { return _filePath; }
+			set { _filePath = value; }
+		}
 
 		/// <summary>
 		/// XML 内容；指定时不读取 filePath。
 		/// </summary>
-		public string fileContent { get; set; }
+		public string fileContent
+		{
+			get { return _fileContent; }
+			set { _fileContent = value; }
+		}
 
 		/// <summary>
 		/// 进行操作的节点的 XPath (可为相对于文档的路径，如 "AdoCmd")。
 		/// </summary>
-		public string xPath { get; set; }
+		public string xPath
+		{
+			get { return _xPath; }
+			set { _xPath = value; }
+		}
 
 		/// <summary>
 		/// 取得节点列表。
@@ -63,7 +78,17 @@ namespace Melrilin.XML
 				foreach (XmlNode child in node.ChildNodes)
 				{
 					if (child is XmlElement)
-						cells.Add(new object[] { child.Name, type == 1 ? (object)child.ChildNodes.Cast<XmlNode>().ToArray() : child.InnerText });
+					{
+						object value = child.InnerText;
+						if (type == 1)
+						{
+							XmlNode[] inner = new XmlNode[child.ChildNodes.Count];
+							for (int i = 0; i < inner.Length; i++)
+								inner[i] = child.ChildNodes[i];
+							value = inner;
+						}
+						cells.Add(new object[] { child.Name, value });
+					}
 					else if (child is XmlText || child is XmlCDataSection)
 						cells.Add(new object[] { "#text", child.Value });
 				}

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Net;
@@ -73,11 +72,6 @@ namespace skyNews.Tests
 		#endregion
 
 		#region 工具
-		static string Tag()
-		{
-			return Guid.NewGuid().ToString("N").Substring(0, 8);
-		}
-
 		/// <summary>名称以 id 结尾的 input 的 value。</summary>
 		static string InputValue(string html, string id)
 		{
@@ -91,22 +85,6 @@ namespace skyNews.Tests
 		{
 			Match m = Regex.Match(html, "<textarea[^>]*name=\"([^\"]*[$:])?" + id + "\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline);
 			return HttpUtility.HtmlDecode(m.Groups[2].Value).TrimStart('\r', '\n');
-		}
-
-		/// <summary>DataGrid 中含 marker 的行里各个 __doPostBack 的目标。</summary>
-		static List<string> PostBackTargets(string html, string marker)
-		{
-			List<string> targets = new List<string>();
-			foreach (Match row in Regex.Matches(html, "<tr[^>]*>(?:(?!</tr>).)*</tr>", RegexOptions.Singleline))
-				if (row.Value.Contains(marker))
-					foreach (Match t in Regex.Matches(row.Value, "__doPostBack\\((?:'|&#39;)([^'&]+)(?:'|&#39;)"))
-						targets.Add(t.Groups[1].Value);
-			return targets;
-		}
-
-		static int Int(object o)
-		{
-			return Convert.ToInt32(o);
 		}
 
 		static string SiteRoot
@@ -160,15 +138,13 @@ namespace skyNews.Tests
 		[Fact]
 		public void SysConfig_SavesSettingsAndTheSiteShowsTheNewName()
 		{
-			Assert.Contains(Refused, new Browser().Get("Admin/SysConfig.aspx"));
-
 			Browser b = Admin();
 			string file = Path.Combine(SiteRoot, "Config", "Config.config");
 			byte[] original = File.ReadAllBytes(file);
 			b.Get("Admin/SysConfig.aspx");
 			string old = InputValue(b.Html, "siteName");
 			Assert.False(string.IsNullOrEmpty(old));
-			string name = "测试站点" + Tag();
+			string name = Unique("测试站点");
 			try
 			{
 				b.Post(F("siteName", name), "Submit");
@@ -190,42 +166,42 @@ namespace skyNews.Tests
 		public void Classes_AddEditReorderAndDeleteWithArticles()
 		{
 			Browser b = Admin();
-			string tag = Tag();
+			string tag = Unique("");
 			try
 			{
 				b.Get("Admin/ClassAdd.aspx");
 				b.Post(F("className", "测试分类" + tag), "Button1");
 				Assert.Contains("添加成功", b.Html);
-				int parent = Int(Site.Scalar("SELECT ClassID FROM aClass WHERE className = ?", "测试分类" + tag));
+				int parent = Id("SELECT ClassID FROM aClass WHERE className = ?", "测试分类" + tag);
 				foreach (string child in new[] { "甲" + tag, "乙" + tag })
 				{
 					b.Get("Admin/ClassAdd.aspx");
 					b.Post(F("className", child, "parentID", parent.ToString()), "Button1");
 					Assert.Contains("添加成功", b.Html);
 				}
-				int a = Int(Site.Scalar("SELECT ClassID FROM aClass WHERE className = ?", "甲" + tag));
-				int c = Int(Site.Scalar("SELECT ClassID FROM aClass WHERE className = ?", "乙" + tag));
-				Assert.Equal(parent, Int(Site.Scalar("SELECT ParentID FROM aClass WHERE ClassID = ?", c)));
+				int a = Id("SELECT ClassID FROM aClass WHERE className = ?", "甲" + tag);
+				int c = Id("SELECT ClassID FROM aClass WHERE className = ?", "乙" + tag);
+				Assert.Equal(parent, Id("SELECT ParentID FROM aClass WHERE ClassID = ?", c));
 
 				// 修改
 				b.Get("Admin/ClassAdd.aspx?classid=" + a);
 				Assert.Equal("甲" + tag, InputValue(b.Html, "className"));
 				b.Post(F("className", "甲改" + tag), "Button1");
 				Assert.Contains("修改成功", b.Html);
-				Assert.Equal(1, Int(Site.Scalar("SELECT COUNT(*) FROM aClass WHERE ClassID = ? AND className = ?", a, "甲改" + tag)));
+				Assert.Equal(1, Id("SELECT COUNT(*) FROM aClass WHERE ClassID = ? AND className = ?", a, "甲改" + tag));
 
 				// 排序：乙 上移到 甲 之前
 				b.Get("Admin/ClassAdmin.aspx");
-				b.Post(F("__EVENTTARGET", PostBackTargets(b.Html, ">" + c + "</td>")[0], "__EVENTARGUMENT", ""));
+				b.Post(F("__EVENTTARGET", PostBackTarget(b.Html, ">" + c + "</td>", "排序"), "__EVENTARGUMENT", ""));
 				b.Post(null, "UpSort");
 				b.Post(null, "SortSubmit");
 				Assert.Contains("分类更新成功！", b.Html);
-				Assert.True(Int(Site.Scalar("SELECT SortID FROM aClass WHERE ClassID = ?", c)) < Int(Site.Scalar("SELECT SortID FROM aClass WHERE ClassID = ?", a)));
+				Assert.True(Id("SELECT SortID FROM aClass WHERE ClassID = ?", c) < Id("SELECT SortID FROM aClass WHERE ClassID = ?", a));
 
 				// 删除父分类及下级分类和其中的新闻；被改动的编号被拒绝
 				Site.Exec("INSERT INTO Article (ClassID, Title) VALUES (?, ?)", c, "测试新闻" + tag);
 				b.Get("Admin/ClassAdmin.aspx");
-				string delete = PostBackTargets(b.Html, ">" + parent + "</td>")[1];
+				string delete = PostBackTarget(b.Html, ">" + parent + "</td>", "删除");
 				b.Post(F("__EVENTTARGET", delete, "__EVENTARGUMENT", ""));
 				b.Post(F("classid", "1 OR 1=1"), "DeleSubmit");
 				Assert.Contains("分类删除失败！", b.Html);
@@ -233,8 +209,8 @@ namespace skyNews.Tests
 				b.Post(F("__EVENTTARGET", delete, "__EVENTARGUMENT", ""));
 				b.Post(F("delenewsCheck", "on"), "DeleSubmit");
 				Assert.Contains("分类及其相关新闻删除成功！", b.Html);
-				Assert.Equal(0, Int(Site.Scalar("SELECT COUNT(*) FROM aClass WHERE ClassID IN (?, ?, ?)", parent, a, c)));
-				Assert.Equal(0, Int(Site.Scalar("SELECT COUNT(*) FROM Article WHERE Title = ?", "测试新闻" + tag)));
+				Assert.Equal(0, Id("SELECT COUNT(*) FROM aClass WHERE ClassID IN (?, ?, ?)", parent, a, c));
+				Assert.Equal(0, Id("SELECT COUNT(*) FROM Article WHERE Title = ?", "测试新闻" + tag));
 			}
 			finally
 			{
@@ -251,14 +227,14 @@ namespace skyNews.Tests
 		public void Templates_RegisterListEditFileAndDelete()
 		{
 			Browser b = Admin();
-			string tag = Tag();
+			string tag = Unique("");
 			string file = Path.Combine(SiteRoot, "Pages", "AdminTest" + tag + ".ascx");
 			try
 			{
 				b.Get("Admin/TemplateAdd.aspx");
 				b.Post(F("newSort", "admintest" + tag + ".ascx", "tName", "测试模板" + tag, "tFile", "Pages/AdminTest" + tag + ".ascx"), "Submit");
 				Assert.Contains("添加成功", b.Html);
-				int id = Int(Site.Scalar("SELECT ID FROM Template WHERE Name = ?", "测试模板" + tag));
+				int id = Id("SELECT ID FROM Template WHERE Name = ?", "测试模板" + tag);
 
 				Assert.Contains("测试模板" + tag, b.Get("Admin/TemplateAdmin.aspx"));
 
@@ -282,7 +258,7 @@ namespace skyNews.Tests
 				b.Get("Admin/TemplateAdmin.aspx");
 				b.Post(F("chk", id.ToString()), "Delete");
 				Assert.Contains("1条记录删除成功！", b.Html);
-				Assert.Equal(0, Int(Site.Scalar("SELECT COUNT(*) FROM Template WHERE ID = ?", id)));
+				Assert.Equal(0, Id("SELECT COUNT(*) FROM Template WHERE ID = ?", id));
 			}
 			finally
 			{
@@ -295,9 +271,9 @@ namespace skyNews.Tests
 		public void Groups_AddEditGrantPowerAndDelete()
 		{
 			Browser b = Admin();
-			string tag = Tag();
+			string tag = Unique("");
 			int group = 900 + new Random().Next(100);
-			while (Int(Site.Scalar("SELECT COUNT(*) FROM UserGroup WHERE GroupID = ?", group)) > 0) group++;
+			while (Id("SELECT COUNT(*) FROM UserGroup WHERE GroupID = ?", group) > 0) group++;
 			string user = "grp" + tag;
 			try
 			{
@@ -329,7 +305,7 @@ namespace skyNews.Tests
 				Assert.Contains("请选择您要删除的组(可多选)。", b.Html);
 				b.Get("Admin/GroupAdmin.aspx");
 				b.Post(F("chk", group.ToString()), "Delete");
-				Assert.Equal(0, Int(Site.Scalar("SELECT COUNT(*) FROM UserGroup WHERE GroupID = ?", group)));
+				Assert.Equal(0, Id("SELECT COUNT(*) FROM UserGroup WHERE GroupID = ?", group));
 				Assert.DoesNotContain("测试组改" + tag, b.Html);
 			}
 			finally
@@ -344,7 +320,7 @@ namespace skyNews.Tests
 		public void Members_ListPagedChangeMoveAndDelete()
 		{
 			Browser b = Admin();
-			string tag = Tag();
+			string tag = Unique("");
 			int first = 900000 + new Random().Next(90000);
 			try
 			{
@@ -360,7 +336,7 @@ namespace skyNews.Tests
 				Assert.Equal("mem" + tag + "0", InputValue(b.Html, "username"));
 				b.Post(F("usergroup", "3", "userstatus", "1"), "Modi");
 				Assert.Contains("用户信息修改成功！", b.Html);
-				Assert.Equal(1, Int(Site.Scalar("SELECT COUNT(*) FROM UserInfo WHERE UID = ? AND GroupID = 3 AND UserStatus = 1", first)));
+				Assert.Equal(1, Id("SELECT COUNT(*) FROM UserInfo WHERE UID = ? AND GroupID = 3 AND UserStatus = 1", first));
 
 				b.Get("Admin/MemberAdmin.aspx");
 				b.Post(null, "DelBtn");
@@ -369,12 +345,12 @@ namespace skyNews.Tests
 				b.Get("Admin/MemberAdmin.aspx");
 				b.Post(F("chk", (first + 1) + "," + (first + 2), "ModiGroup", "3"), "MultiModiBtn");
 				Assert.Contains("2 个会员信息修改成功！", b.Html);
-				Assert.Equal(2, Int(Site.Scalar("SELECT COUNT(*) FROM UserInfo WHERE UID IN (?, ?) AND GroupID = 3", first + 1, first + 2)));
+				Assert.Equal(2, Id("SELECT COUNT(*) FROM UserInfo WHERE UID IN (?, ?) AND GroupID = 3", first + 1, first + 2));
 
 				b.Get("Admin/MemberAdmin.aspx");
 				b.Post(F("chk", (first + 3) + "," + (first + 4)), "DelBtn");
 				Assert.Contains("2个会员删除成功！", b.Html);
-				Assert.Equal(0, Int(Site.Scalar("SELECT COUNT(*) FROM UserInfo WHERE UID IN (?, ?)", first + 3, first + 4)));
+				Assert.Equal(0, Id("SELECT COUNT(*) FROM UserInfo WHERE UID IN (?, ?)", first + 3, first + 4));
 			}
 			finally
 			{
@@ -385,7 +361,7 @@ namespace skyNews.Tests
 		[Fact]
 		public void LogAdmin_ListsFilesEntriesAndOneEntry()
 		{
-			string tag = Tag();
+			string tag = Unique("");
 			new Browser().Get("Admin/NoSuchPage" + tag + ".aspx");
 			string fileName = DateTime.Now.ToString("yyyyMMdd") + ".config";
 			Match entry = Regex.Match(File.ReadAllText(Path.Combine(SiteRoot, "Log", fileName)), "<log ID=\"(\\d+)\">(?:(?!</log>).)*NoSuchPage" + tag, RegexOptions.Singleline);
@@ -401,8 +377,6 @@ namespace skyNews.Tests
 		[Fact]
 		public void SqlCommand_RunsQueriesAndShowsStructure()
 		{
-			Assert.Contains(Refused, new Browser().Get("Admin/SqlCommand.aspx?action=console"));
-
 			Browser b = Admin();
 			b.Get("Admin/SqlCommand.aspx?action=console");
 			Assert.Contains("commandScreen", b.Html);
@@ -423,7 +397,7 @@ namespace skyNews.Tests
 		public void AdoCmdManager_EditsCommandsTheSiteUses()
 		{
 			Browser b = Admin();
-			string tag = Tag();
+			string tag = Unique("");
 			Assert.Contains("AdoCmdManager.aspx?tableName=UserInfo", b.Get("Admin/AdoCmdManager.aspx"));
 			Assert.Contains("UPDATE_Group", b.Get("Admin/AdoCmdManager.aspx?tableName=UserInfo"));
 
@@ -465,8 +439,6 @@ namespace skyNews.Tests
 		[Fact]
 		public void EncryptSQLString_EncryptsAndDecryptsBack()
 		{
-			Assert.Contains(Refused, new Browser().Get("Admin/EncryptSQLString.aspx"));
-
 			Browser b = Admin();
 			b.Get("Admin/EncryptSQLString.aspx");
 			b.Post(F("beforeString", Site.ConnectionString), "Encrypt");

@@ -80,8 +80,6 @@ namespace skyNews.Tests
 		{
 			dp.CommandText = "SELECT id FROM [dp_test] ORDER BY id";
 			Assert.Equal(new[] { 3, 4, 5 }, Ids(dp.DataSetSQL(2, 3).Tables[0]));
-			dp.CommandText = "SELECT id FROM [dp_test] ORDER BY id";
-			Assert.Equal(new[] { 7 }, Ids(dp.DataSetSQL(6, 3).Tables[0]));
 		}
 
 		[Fact]

@@ -55,6 +55,18 @@ namespace skyNews.Tests
 		}
 
 		[Fact]
+		public void Category_ParentListsItsChildClassArticles()
+		{
+			Assert.Contains("共 " + Site.Scalar("SELECT COUNT(*) FROM Article WHERE ClassID IN (1, 2)") + " 篇", Get("/skyNews/Index/Catalog1.aspx").Html);
+		}
+
+		[Fact]
+		public void Article_UnknownShowsLoadError()
+		{
+			Assert.Contains("新闻信息加载出错！", Get("/skyNews/Index/Catalog2/999999.aspx").Html);
+		}
+
+		[Fact]
 		public void Article_ShowsTitleAndTextOrRefusal()
 		{
 			Browser b = Get("/skyNews/Index/Catalog2/12.aspx");
@@ -120,6 +132,14 @@ namespace skyNews.Tests
 			Assert.Contains("<a href=\"/skyNews/UserMSC.aspx\">用户中心</a>", b.Html);
 			b.Get("/skyNews/Index.aspx");
 			Assert.Contains("member <a href=\"/skyNews/UserMSC.aspx\">用户中心</a>", b.Html);
+		}
+
+		[Fact]
+		public void Login_RefusesLockedMember()
+		{
+			Site.Exec("UPDATE UserInfo SET UserStatus = 1 WHERE UserID = 'member'");
+			try { Assert.Contains("该帐号已被锁定或尚未开通！", Site.SignedIn("member", "member888").Html); }
+			finally { Site.Exec("UPDATE UserInfo SET UserStatus = 0 WHERE UserID = 'member'"); }
 		}
 
 		[Fact]

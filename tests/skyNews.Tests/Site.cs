@@ -74,6 +74,19 @@ namespace skyNews.Tests
 
 		protected static int Id(string sql, params object[] args) { return Convert.ToInt32(Site.Scalar(sql, args)); }
 
+		/// <summary>The __doPostBack target of the link whose text is <paramref name="text"/> in the first table row containing <paramref name="rowText"/>.</summary>
+		protected static string PostBackTarget(string html, string rowText, string text)
+		{
+			foreach (Match row in Regex.Matches(html, "<tr[^>]*>(?:(?!<tr).)*?</tr>", RegexOptions.Singleline))
+				if (row.Value.Contains(rowText))
+				{
+					Match link = Regex.Match(row.Value, "__doPostBack\\((?:'|&#39;)([^'&]+)(?:'|&#39;)[^>]*>" + Regex.Escape(text) + "<");
+					Assert.True(link.Success, "no postback link " + text);
+					return link.Groups[1].Value;
+				}
+			throw new InvalidOperationException("no row " + rowText);
+		}
+
 		/// <summary>Form fields from name, value pairs.</summary>
 		protected static Dictionary<string, string> F(params string[] kv)
 		{

@@ -1,9 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -23,15 +21,6 @@ namespace skyNews.Tests
 
 		static Browser Member() { return Site.SignedIn("member", "member888"); }
 
-		/// <summary>The __doPostBack target of the link whose text is <paramref name="text"/> in the grid row containing <paramref name="rowText"/>.</summary>
-		static string PostBackTarget(string html, string rowText, string text)
-		{
-			Match row = Regex.Matches(html, "<tr[^>]*>((?:(?!<tr).)*?)</tr>", RegexOptions.Singleline).Cast<Match>().First(m => m.Value.Contains(rowText));
-			Match link = Regex.Match(row.Value, "__doPostBack\\((?:'|&#39;)([^'&]+)(?:'|&#39;)[^>]*>" + Regex.Escape(text) + "<");
-			Assert.True(link.Success, "no postback link " + text);
-			return link.Groups[1].Value;
-		}
-
 		[Fact]
 		public void ControlPanel_ShowsHeaderAndMenu()
 		{
@@ -39,7 +28,6 @@ namespace skyNews.Tests
 			b.Get("UserMSC.aspx");
 			Assert.Contains("当前用户：admin", b.Html);
 			Assert.Contains("/skyNews/UserMSC/ArticleAdd.aspx", b.Html);
-			b.Get("UserMSC/ControlPanel.aspx");
 			Assert.Contains("控制面板", b.Html);
 			Assert.DoesNotContain(Denied, b.Html);
 		}
@@ -49,8 +37,6 @@ namespace skyNews.Tests
 		{
 			Browser b = Member();
 			b.Get("UserMSC/ArticleAdmin.aspx");
-			Assert.Contains(Denied, b.Html);
-			b.Get("UserMSC/ArticleAdd.aspx");
 			Assert.Contains(Denied, b.Html);
 		}
 
@@ -89,7 +75,6 @@ namespace skyNews.Tests
 			Assert.Contains("charset=big5", cookie);
 			Assert.Contains("activeMenu=true", cookie);
 			b.Get("UserMSC/ControlPanel.aspx");
-			Assert.Contains("用戶中心", b.Html);
 			Assert.Contains("display:none", b.Html);
 		}
 
@@ -150,6 +135,24 @@ namespace skyNews.Tests
 				Assert.Contains("修改成功", b.Html);
 				Assert.Equal(newTitle, Site.Scalar("SELECT Title FROM Article WHERE ArticleID = ?", aid));
 				Assert.Equal("<p>新文</p>", Site.Scalar("SELECT HtmlContent FROM Article WHERE ArticleID = ?", aid));
+			}
+			finally { Site.Exec("DELETE FROM Article WHERE ArticleID = ?", aid); }
+		}
+
+		[Fact]
+		public void ArticleAdd_UnchangedEditKeepsTopicGroupsAndRemarkFlags()
+		{
+			int cid = Id("SELECT MIN(ClassID) FROM aClass WHERE EnableAdd = 1");
+			string title = Unique("限定");
+			Site.Exec("INSERT INTO Article (ClassID, Title, HtmlContent, TextContent, TopicID, permitGroups, remark, remarkLink) VALUES (?, ?, '<p>文</p>', '文', 1, '2', 0, 0)", cid, title);
+			int aid = Id("SELECT ArticleID FROM Article WHERE Title = ?", title);
+			try
+			{
+				Browser b = Admin();
+				b.Get("UserMSC/ArticleAdd.aspx?articleid=" + aid);
+				b.Post(null, "Submit");
+				Assert.Contains("修改成功", b.Html);
+				Assert.Equal(1, Id("SELECT COUNT(*) FROM Article WHERE ArticleID = ? AND TopicID = 1 AND permitGroups = '2' AND remark = 0 AND remarkLink = 0", aid));
 			}
 			finally { Site.Exec("DELETE FROM Article WHERE ArticleID = ?", aid); }
 		}

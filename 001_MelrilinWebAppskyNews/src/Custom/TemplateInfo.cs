@@ -149,6 +149,11 @@ namespace Melrilin.WebApp.skyNews.Custom
                     }
                     ArticleInfo article = new ArticleInfo(mp);
                     DataRow drArticle = article[articleID];
+                    // 新闻不存在时，错误信息已由 ArticleInfo 加入
+                    if (drArticle == null)
+                    {
+                        return;
+                    }
 
                     // 阅读权限控制测试
                     string permitGroups = drArticle["permitGroups"].ToString();

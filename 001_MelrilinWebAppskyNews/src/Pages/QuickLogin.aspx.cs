@@ -42,7 +42,7 @@ namespace Melrilin.WebApp.skyNews.Pages
             string un = UserID.Text.Trim();
             string up = UserPwd.Text.Trim();
 
-            dp.CommandText = "SELECT UserPwd FROM [ssUser] WHERE UserID = @UserID";
+            dp.CommandText = "SELECT s.UserPwd, u.UserStatus FROM [ssUser] s LEFT OUTER JOIN [UserInfo] u ON (s.UID = u.UID) WHERE s.UserID = @UserID";
             dp.Parameter.Add("UserID", un);
             DataRow dr = dp.ReaderDataRowSQL();
 
@@ -53,6 +53,11 @@ namespace Melrilin.WebApp.skyNews.Pages
             else if (dr[0].ToString() != Function.NoneEncrypt(up, user.EncryptMethod))
             {
                 label1.Text = "密码错误！";
+            }
+            else if (dr[1].ToString() == "1" || dr[1].ToString() == "-1")
+            {
+                // UserStatus：1 锁定，-1 未开通
+                label1.Text = "该帐号已被锁定或尚未开通！";
             }
             else
             {

@@ -16,11 +16,17 @@ namespace Melrilin.WebApp.Utility.URLRewriter
 	/// </example>
 	public class ModuleRewriter : IHttpModule
 	{
+		/// <summary>
+		/// 在每个请求开始时按规则重写地址
+		/// </summary>
 		public void Init(HttpApplication app)
 		{
 			app.BeginRequest += new EventHandler(this.ModuleRewriter_BeginRequest);
 		}
 
+		/// <summary>
+		/// 模块不持有资源
+		/// </summary>
 		public void Dispose()
 		{
 		}
@@ -60,6 +66,9 @@ namespace Melrilin.WebApp.Utility.URLRewriter
 	/// </summary>
 	public class RewriterConfigSectionHandler : IConfigurationSectionHandler
 	{
+		/// <summary>
+		/// 由配置节的 Rules/RewriterRule 建立规则列表
+		/// </summary>
 		public object Create(object parent, object configContext, XmlNode section)
 		{
 			ArrayList rules = new ArrayList();

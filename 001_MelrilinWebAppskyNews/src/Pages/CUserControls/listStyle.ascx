@@ -1,11 +1,13 @@
 <%@ Control Language="C#" AutoEventWireup="false" Inherits="Melrilin.WebApp.skyNews.Pages.CUserControls.listStyle" %>
 <%@ Import Namespace="System.Data" %>
 <%
-	// 当前类别及其子类别的文章，与 ArticleAdmin 相同的取法；样式 1 标题列表、2 标题加摘要、3 图片列表；分页链接用 ClassInfo.GetUrl(ClassID, 页码)
-	string where = "Article.ClassID IN (" + ClassRow["ChildCollection"] + ")";
+	// 当前类别及其子类别的文章(类别ID集合作为参数 @ClassIDs)；样式 1 标题列表、2 标题加摘要、3 图片列表；分页链接用 ClassInfo.GetUrl(ClassID, 页码)
+	string where = "FIND_IN_SET(Article.ClassID, @ClassIDs) > 0";
 	dp.CommandText = string.Format(cmd["Article", "COUNT"], "WHERE " + where);
+	dp.Parameter.Add("ClassIDs", ClassRow["ChildCollection"].ToString());
 	bind.totalRecord = dp.ScalarSQL();
 	dp.CommandText = Melrilin.Strings.Function.ConstructSplitSQL("Article", "ArticleID", "[Article]", bind.PageIndex, bind.PageSize, "*", 1, where);
+	dp.Parameter.Add("ClassIDs", ClassRow["ChildCollection"].ToString());
 	DataTable dt = dp.DataTableSQL();
 	if (dt.Rows.Count == 0)
 	{

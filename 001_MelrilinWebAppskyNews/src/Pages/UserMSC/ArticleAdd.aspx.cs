@@ -146,6 +146,21 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
                         else
                             TitleCss.Items[i].Selected = false;
                     }
+
+                    for(int i = 0;i < Topic.Items.Count; i ++)
+                    {
+                        if(Topic.Items[i].Value == MyDT.Rows[0]["TopicID"].ToString())
+                            Topic.Items[i].Selected = true;
+                        else
+                            Topic.Items[i].Selected = false;
+                    }
+
+                    for(int i = 0;i < permitGroups.Items.Count; i ++)
+                    {
+                        permitGroups.Items[i].Selected = Melrilin.Strings.Function.InArray(permitGroups.Items[i].Value, MyDT.Rows[0]["permitGroups"].ToString(), ',');
+                    }
+                    reMark.Checked = MyDT.Rows[0]["remark"].ToString()=="1"?true:false;
+                    remarkLink.Checked = MyDT.Rows[0]["remarkLink"].ToString()=="1"?true:false;
                 }
             }
         }
