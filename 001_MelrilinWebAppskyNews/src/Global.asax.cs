@@ -69,7 +69,7 @@ namespace Melrilin.WebApp.skyNews
             string ErrTitle = currentErr.Message;
 
             StringBuilder ErrInfo = new StringBuilder();
-            ErrInfo.AppendFormat("<p>ErrorUrl: {0}</p>", Request.RawUrl);
+            ErrInfo.AppendFormat("<p>ErrorUrl: {0}</p>", Function.strEncode(Request.RawUrl));
             ErrInfo.AppendFormat("<p>STACK TRACE:<br>{0}</p>", Function.strEncode(currentErr.StackTrace));
 
             LogXml theLog = Globals._LogXml;

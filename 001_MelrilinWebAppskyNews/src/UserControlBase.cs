@@ -149,13 +149,13 @@ namespace Melrilin.WebApp.skyNews
                 Control uc = this.Page.LoadControl(CurrectUserControlPath);
                 Controls.Add(uc);
             }
-            catch (FileNotFoundException)
+            catch (HttpException ex) when (ex.GetHttpCode() == 404)
             {
                 if (showError)
                 {
                     throw new ApplicationException("指定控件 “" + CurrectUserControlPath + "” 不存在！");
                 }
-                Response.Redirect(Function.AddLast(Request.ApplicationPath, "/") + "ErrorPage/404.html?aspxerrorpath=" + Request.RawUrl);
+                Response.Redirect(Function.AddLast(Request.ApplicationPath, "/") + "ErrorPage/404.html?aspxerrorpath=" + Server.UrlEncode(Request.RawUrl));
                 Response.End();
             }
             catch (InvalidCastException)
@@ -164,7 +164,7 @@ namespace Melrilin.WebApp.skyNews
                 {
                     throw new ApplicationException("指定控件 " + CurrectUserControlPath + " 加载无效！");
                 }
-                Response.Redirect(Function.AddLast(Request.ApplicationPath, "/") + "ErrorPage/500.html?aspxerrorpath=" + Request.RawUrl);
+                Response.Redirect(Function.AddLast(Request.ApplicationPath, "/") + "ErrorPage/500.html?aspxerrorpath=" + Server.UrlEncode(Request.RawUrl));
                 Response.End();
             }
         }

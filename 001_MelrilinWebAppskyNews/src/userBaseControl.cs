@@ -38,9 +38,8 @@ namespace Melrilin.WebApp.skyNews
             }
         }
         /// <summary>
-        /// Starts non-null, so the getter returns this new instance and never walks the tree unless
-        /// it is set to null first.
+        /// Starts null, so the first read walks the tree to the ancestor control.
         /// </summary>
-        private UserControlBase _userControl = new UserControlBase();
+        private UserControlBase _userControl = null;
     }
 }

@@ -65,9 +65,8 @@ namespace Melrilin.WebApp.Utility
                     DataTable dtAdoCmdInfo = this.GetAdoCmdInfo(tableName, CommandID);
                     if (dtAdoCmdInfo.Rows.Count == 0)
                         throw new Exception("命令ID“" + CommandID + "”在表“" + tableName + "”中不存在");
-                    // Only a count of exactly two is reported here; three or more matches fall
-                    // through and the first row is returned.
-                    if (dtAdoCmdInfo.Rows.Count == 2)
+                    // Two or more matches mean the ID is duplicated.
+                    if (dtAdoCmdInfo.Rows.Count >= 2)
                         throw new Exception("命令ID“" + CommandID + "”存在异常");
 
                     DataRow rowAdoCmdInfo = dtAdoCmdInfo.Rows[0];
@@ -131,10 +130,9 @@ namespace Melrilin.WebApp.Utility
 
             adoCommandDs = dsAdoCmd;
             // An absolute expiry of DateTime.MaxValue with a zero sliding window keeps the entry
-            // until it is evicted or replaced. Cache.Add does not overwrite an existing key, so a
-            // rebuild after an edit stores the new DataSet in this instance but leaves any older
-            // cached entry in place.
-            HttpContext.Current.Cache.Add(_AdoCmdCache, adoCommandDs, null,
+            // until it is evicted or replaced. Cache.Insert overwrites an existing key, so a
+            // rebuild after an edit replaces the older cached entry.
+            HttpContext.Current.Cache.Insert(_AdoCmdCache, adoCommandDs, null,
                     DateTime.MaxValue, TimeSpan.Zero, CacheItemPriority.High, null);
             Config.writeLine.Append("(System Cache)建立多数据库 SQL 语句信息缓存对象\r\n");
         }
@@ -188,11 +186,11 @@ namespace Melrilin.WebApp.Utility
             }
             else
             {
-                // The filter is built as "@ID = " plus the raw ID with no quotes, and at most one
-                // row is returned.
+                // The filter compares "@ID" with the ID as a quoted string, and at most one row is
+                // returned.
                 DataTable dtAdoCmdInfo = DataProvider
                         .ConvertDataTable(adoCommandDs.Tables[tableName]
-                        , "@ID = " + CommandID, "", 1);
+                        , "@ID = '" + CommandID.Replace("'", "''") + "'", "", 1);
 
                 return dtAdoCmdInfo;
             }
@@ -209,9 +207,7 @@ namespace Melrilin.WebApp.Utility
             ox.xPath = "//AdoCmd/Table[@Name='" + tableName + "']";
             ox.CreateNode("Command", CommandInfo);
 
-            // Rebuilding after the write keeps the in-memory copy in step with the file. Remove
-            // and RemoveAll do not rebuild, so in cached mode lookups keep returning deleted
-            // entries.
+            // Rebuilding after the write keeps the in-memory copy in step with the file.
             if (!IsFromXml) BuildAdoCmdCache();
         }
         /// <summary>
@@ -259,9 +255,11 @@ namespace Melrilin.WebApp.Utility
             {
                 object ObjCmdName = dtAdoCmdInfo.Rows[0]["@ID"];
                 // The copy keeps every other field and gets its ID prefixed with "复件_". For
-                // example, ID "GetUser" becomes "复件_GetUser". Copying the same command twice
-                // produces the same ID both times.
-                dtAdoCmdInfo.Rows[0]["@ID"] = "复件_" + ObjCmdName;
+                // example, ID "GetUser" becomes "复件_GetUser"; copying it again gives
+                // "复件_复件_GetUser", so every copy has its own ID.
+                string copyID = "复件_" + ObjCmdName;
+                while (Contains(tableName, copyID)) copyID = "复件_" + copyID;
+                dtAdoCmdInfo.Rows[0]["@ID"] = copyID;
                 this.Add(tableName, dtAdoCmdInfo);
             }
             else
@@ -278,6 +276,8 @@ namespace Melrilin.WebApp.Utility
             ox.filePath = this._filePath;
             ox.xPath = "//AdoCmd/Table[@Name='" + tableName + "']";
             ox.DeleteNode("Command[@ID='" + CommandID + "']");
+
+            if (!IsFromXml) BuildAdoCmdCache();
         }
         /// <summary>
         /// 删除数据表
@@ -291,6 +291,8 @@ namespace Melrilin.WebApp.Utility
             // OperateXml starts from.
             ox.xPath = "AdoCmd";
             ox.DeleteNode("Table[@Name='" + tableName + "']");
+
+            if (!IsFromXml) BuildAdoCmdCache();
         }
 
 

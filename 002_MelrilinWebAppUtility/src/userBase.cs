@@ -601,7 +601,7 @@ namespace Melrilin.WebApp.Utility
 		/// <param name="Content">输出的消息 Content。</param>
 		public void MessageShow( string Content )
 		{
-			string strScript = "<script language=\"javascript\">alert('" + Content + "');</script>" ;
+			string strScript = "<script language=\"javascript\">alert('" + Function.convertScript( Content ) + "');</script>" ;
 			HttpResponse _response = HttpContext.Current.Response;
             _response.Write(strScript);
             _response.End();
@@ -613,7 +613,7 @@ namespace Melrilin.WebApp.Utility
 		/// <param name="CustomScript">给出的客户端脚本。</param>
 		public void MessageShow( string Content, string CustomScript )
 		{
-			string strScript = "<script language=\"javascript\">alert('" + Content + "');" + CustomScript + "</script>" ;
+			string strScript = "<script language=\"javascript\">alert('" + Function.convertScript( Content ) + "');" + CustomScript + "</script>" ;
 			HttpResponse _response = HttpContext.Current.Response;
             _response.Write(strScript);
             _response.End();
@@ -625,7 +625,7 @@ namespace Melrilin.WebApp.Utility
 		/// <param name="Content">输出的消息 Content。</param>
 		public void MessageShowBack( string Content )
 		{
-			string strScript = "<script language=\"javascript\">alert('" + Content + "');window.history.back();</script>" ;
+			string strScript = "<script language=\"javascript\">alert('" + Function.convertScript( Content ) + "');window.history.back();</script>" ;
 
             HttpResponse _response = HttpContext.Current.Response;
             _response.Write(strScript);
@@ -638,7 +638,7 @@ namespace Melrilin.WebApp.Utility
         /// <param name="page">指定输出消息响应的 WebForm_Page 。</param>
 		public void MessageShow( string Content, Page page )
 		{
-			string strScript = "<script language=\"javascript\">alert('" + Content + "');</script>" ;
+			string strScript = "<script language=\"javascript\">alert('" + Function.convertScript( Content ) + "');</script>" ;
             page.RegisterStartupScript( "message", strScript);
 		}
 		/// <summary>
@@ -649,7 +649,7 @@ namespace Melrilin.WebApp.Utility
         /// <param name="page">指定输出消息响应的 WebForm_Page 。</param>
 		public void MessageShow( string Content, string CustomScript, Page page )
 		{
-            string strScript = "<script language=\"javascript\">alert('" + Content + "');" + CustomScript + "</script>";
+            string strScript = "<script language=\"javascript\">alert('" + Function.convertScript( Content ) + "');" + CustomScript + "</script>";
 			page.RegisterStartupScript( "message", strScript);
 		}
 		/// <summary>
@@ -659,7 +659,7 @@ namespace Melrilin.WebApp.Utility
         /// <param name="page">指定输出消息响应的 WebForm_Page 。</param>
 		public void MessageShowBack( string Content, Page page )
 		{
-			string strScript = "<script language=\"javascript\">alert('" + Content + "');window.history.back();</script>" ;
+			string strScript = "<script language=\"javascript\">alert('" + Function.convertScript( Content ) + "');window.history.back();</script>" ;
             page.RegisterStartupScript("message", strScript);
 		}
 		/// <summary>

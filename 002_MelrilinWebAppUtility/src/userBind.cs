@@ -134,14 +134,14 @@ namespace Melrilin.WebApp.Utility
 		{
 			get
 			{
-				if( object.Equals(Request.QueryString["page"], null) || object.Equals(Request.QueryString["page"], "") )
+				if( ! Function.Str.IsNum(Request.QueryString["page"]) )
 					return 1;
 				else if (int.Parse(Request.QueryString["page"]) < 1 )
 					return 1;
-				else if( int.Parse(Request.QueryString["page"]) > this.pageNum )
+				else if( int.Parse(Request.QueryString["page"]) > Math.Max(this.pageNum, 1) )
 				{
 					HttpContext.Current.Response.StatusCode = 404;
-					return this.pageNum;
+					return Math.Max(this.pageNum, 1);
 				}
 				else
 					return int.Parse(Request.QueryString["page"]);

@@ -271,9 +271,9 @@ namespace Melrilin.WebApp.Utility
 					operate.filePath = _filePath;
 					operate.xPath = "//Configs/siteConfig";
 					operate.CreateNode(idEnum.Current.ToString(), Dt);	
-					// Hashtable.Add throws if the same name was also passed to Set, so a name must
-					// not be both added and set before one save.
-					IsChangedCollection.Add(idEnum.Current, IsAddedCollection[idEnum.Current]);		
+					// A name that was also passed to Set keeps the value given to Set.
+					if(!IsChangedCollection.Contains(idEnum.Current))
+						IsChangedCollection.Add(idEnum.Current, IsAddedCollection[idEnum.Current]);		
 				}
 			}
 			if(IsChangedCollection.Count > 0)
@@ -297,6 +297,9 @@ namespace Melrilin.WebApp.Utility
 				// goes through this branch because of the merge above.
 				ClearCache();
 			}
+			// Saved changes are not written again by a later AcceptChanges.
+			IsAddedCollection.Clear();
+			IsChangedCollection.Clear();
 		}
 
 		/// <summary>

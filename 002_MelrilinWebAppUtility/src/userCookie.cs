@@ -147,9 +147,7 @@ namespace Melrilin.WebApp.Utility
 		{
 			if(Function.CheckValiable(cookie))
 			{
-				// A new empty cookie replaces the request one, so the response cookie carries no
-				// values, not the old values minus Name.
-				cookie=new HttpCookie(_CookieName);
+				// The request cookie is sent back with its other values, minus Name.
 				cookie.Values.Remove(Name);
 				cookie=ConvertCookie();
 				HttpContext.Current.Response.Cookies.Set(cookie);

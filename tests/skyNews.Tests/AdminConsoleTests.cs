@@ -113,8 +113,13 @@ namespace skyNews.Tests
 			Assert.Contains("验证码输入错误", b.Html);
 
 			b.Get("Admin.aspx");
-			b.Post(F("Username", "admin", "Password", "wrong", "VertifyCode", ReadCode(Bytes(b, "SignCode.ashx"))), "LoginButton");
+			string used = ReadCode(Bytes(b, "SignCode.ashx"));
+			b.Post(F("Username", "admin", "Password", "wrong", "VertifyCode", used), "LoginButton");
 			Assert.Contains("密码错误！", b.Html);
+			// 验证码只能用一次
+			b.Get("Admin.aspx");
+			b.Post(F("Username", "admin", "Password", "admin888", "VertifyCode", used), "LoginButton");
+			Assert.Contains("验证码已失效，请刷新重试。", b.Html);
 
 			b.Get("Admin.aspx");
 			b.Post(F("Username", "admin", "Password", "admin888", "VertifyCode", ReadCode(Bytes(b, "SignCode.ashx"))), "LoginButton");
@@ -173,12 +178,15 @@ namespace skyNews.Tests
 				b.Post(F("className", "测试分类" + tag), "Button1");
 				Assert.Contains("添加成功", b.Html);
 				int parent = Id("SELECT ClassID FROM aClass WHERE className = ?", "测试分类" + tag);
+				b.Get("Index/Catalog" + parent + "_1.aspx");
+				Assert.Equal(HttpStatusCode.OK, b.Status);
 				foreach (string child in new[] { "甲" + tag, "乙" + tag })
 				{
 					b.Get("Admin/ClassAdd.aspx");
-					b.Post(F("className", child, "parentID", parent.ToString()), "Button1");
+					b.Post(F("className", child, "parentID", parent.ToString(), "cUrl", "https://example.com/" + child), "Button1");
 					Assert.Contains("添加成功", b.Html);
 				}
+				Assert.Contains("href=\"https://example.com/乙" + tag + "\"", b.Get("Index/SiteMap.aspx"));
 				int a = Id("SELECT ClassID FROM aClass WHERE className = ?", "甲" + tag);
 				int c = Id("SELECT ClassID FROM aClass WHERE className = ?", "乙" + tag);
 				Assert.Equal(parent, Id("SELECT ParentID FROM aClass WHERE ClassID = ?", c));
@@ -256,6 +264,8 @@ namespace skyNews.Tests
 				b.Post(null, "Delete");
 				Assert.Contains("请先选中要删除的记录(可多选)", b.Html);
 				b.Get("Admin/TemplateAdmin.aspx");
+				MemberPostRefused(b, F("chk", id.ToString()), "Delete", Refused);
+				Assert.Equal(1, Id("SELECT COUNT(*) FROM Template WHERE ID = ?", id));
 				b.Post(F("chk", id.ToString()), "Delete");
 				Assert.Contains("1条记录删除成功！", b.Html);
 				Assert.Equal(0, Id("SELECT COUNT(*) FROM Template WHERE ID = ?", id));
@@ -294,10 +304,10 @@ namespace skyNews.Tests
 				const string denied = "对不起，您没有访问此页面的权限！";
 				Assert.Contains(denied, Site.SignedIn(user, "admin888").Get("UserMSC/ControlPanel.aspx"));
 
-				b.Get("Admin/GroupAdmin.aspx?Action=ManagePower&groupid=" + group + "&groupname=" + HttpUtility.UrlEncode("测试组改" + tag));
+				b.Get("Admin/GroupAdmin.aspx?Action=ManagePower&groupid=" + group + "&groupname=" + HttpUtility.UrlEncode("测试组'" + tag));
 				Assert.Contains("power0usermsc_controlpanel0View", b.Html);
 				b.Post(F("PowerItem:power0usermsc_controlpanel0View", "on"), "Submit");
-				Assert.Contains("成功", b.Html);
+				Assert.Contains("alert('为授权组 “测试组\\u0027" + tag + "” 成功！')", b.Html);
 				Assert.DoesNotContain(denied, Site.SignedIn(user, "admin888").Get("UserMSC/ControlPanel.aspx"));
 
 				b.Get("Admin/GroupAdmin.aspx");
@@ -362,7 +372,15 @@ namespace skyNews.Tests
 		public void LogAdmin_ListsFilesEntriesAndOneEntry()
 		{
 			string tag = Unique("");
-			new Browser().Get("Admin/NoSuchPage" + tag + ".aspx");
+			// 出错的请求(无效的 __VIEWSTATE)，地址里带有标记
+			using (System.Net.Sockets.TcpClient client = new System.Net.Sockets.TcpClient("127.0.0.1", 8080))
+			using (Stream stream = client.GetStream())
+			{
+				byte[] request = Encoding.ASCII.GetBytes("POST /skyNews/Index/Login.aspx?x=<b>NoSuchPage" + tag + "</b> HTTP/1.0\r\nHost: 127.0.0.1\r\n"
+					+ "Content-Type: application/x-www-form-urlencoded\r\nContent-Length: 19\r\n\r\n__VIEWSTATE=garbage");
+				stream.Write(request, 0, request.Length);
+				new StreamReader(stream).ReadToEnd();
+			}
 			string fileName = DateTime.Now.ToString("yyyyMMdd") + ".config";
 			Match entry = Regex.Match(File.ReadAllText(Path.Combine(SiteRoot, "Log", fileName)), "<log ID=\"(\\d+)\">(?:(?!</log>).)*NoSuchPage" + tag, RegexOptions.Singleline);
 			Assert.True(entry.Success);
@@ -370,7 +388,7 @@ namespace skyNews.Tests
 			Browser b = Admin();
 			Assert.Contains("fileName=" + fileName, b.Get("Admin/LogAdmin.aspx"));
 			Assert.Contains("&amp;ID=1'", b.Get("Admin/LogAdmin.aspx?fileName=" + fileName));
-			Assert.Contains("NoSuchPage" + tag, b.Get("Admin/LogAdmin.aspx?fileName=" + fileName + "&ID=" + entry.Groups[1].Value));
+			Assert.Contains("&amp;lt;b&amp;gt;NoSuchPage" + tag, b.Get("Admin/LogAdmin.aspx?fileName=" + fileName + "&ID=" + entry.Groups[1].Value));
 			Assert.Contains("您查看的日志不存在！", b.Get("Admin/LogAdmin.aspx?fileName=" + fileName + "&ID=999999"));
 		}
 
@@ -426,7 +444,10 @@ namespace skyNews.Tests
 				b.Get("Admin/AdoCmdManager.aspx?tableName=UserInfo&indexID=" + id);
 				b.Post(null, "Copy");
 				Assert.Contains("复件_" + id, b.Html);
-				b.Post(F("chk", id + ",复件_" + id), "Delete");
+				b.Get("Admin/AdoCmdManager.aspx?tableName=UserInfo&indexID=" + id);
+				b.Post(null, "Copy");
+				Assert.Contains("复件_复件_" + id, b.Html);
+				b.Post(F("chk", id + ",复件_" + id + ",复件_复件_" + id), "Delete");
 				Assert.DoesNotContain(id, b.Html);
 			}
 			finally
@@ -466,6 +487,8 @@ namespace skyNews.Tests
 				b.Get("Admin/Update.aspx");
 				b.Post(F("updateServer", "127.0.0.1:8080/update-server"), "Submit1");
 				Assert.Contains("1.2.0.0", b.Html);
+				MemberPostRefused(b, null, "BeginUpdate", Refused);
+				Assert.False(File.Exists(installed));
 				b.Post(null, "BeginUpdate");
 				Assert.Contains("在线升级成功", b.Html);
 				Assert.Equal(File.ReadAllText(Path.Combine(SiteRoot, "..", "..", "stubs", "update-server", "skyNews", "ODBC", "files", "UpdateReadme.txt")), File.ReadAllText(installed));
@@ -474,6 +497,23 @@ namespace skyNews.Tests
 			{
 				File.Delete(installed);
 			}
+		}
+
+		[Fact]
+		public void ResetData_RecountsTopicNewsForAdminOnly()
+		{
+			int old = Id("SELECT newsnum FROM aTopic WHERE topicid = 1");
+			Site.Exec("UPDATE aTopic SET newsnum = 99 WHERE topicid = 1");
+			try
+			{
+				Browser b = Admin();
+				b.Get("Admin/ResetData.aspx");
+				MemberPostRefused(b, null, "ResetTopic", Refused);
+				Assert.Equal(99, Id("SELECT newsnum FROM aTopic WHERE topicid = 1"));
+				b.Post(null, "ResetTopic");
+				Assert.Equal(Id("SELECT COUNT(*) FROM Article WHERE TopicID = 1"), Id("SELECT newsnum FROM aTopic WHERE topicid = 1"));
+			}
+			finally { Site.Exec("UPDATE aTopic SET newsnum = ? WHERE topicid = 1", old); }
 		}
 
 		[Fact]

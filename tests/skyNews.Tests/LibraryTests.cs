@@ -156,5 +156,20 @@ namespace skyNews.Tests
 			DateTime t = new DateTime(2024, 5, 6, 7, 8, 9);
 			Assert.Equal(t, Function.ConvertIntDateTime(Function.ConvertDateTimeInt(t)));
 		}
+
+		class UrlPageContentProbe : Melrilin.WebApp.Utility.WebControls.UrlPageContent
+		{
+			public void RaiseLoad() { OnLoad(EventArgs.Empty); }
+		}
+
+		[Fact]
+		public void UrlPageContentRaisesLoad()
+		{
+			UrlPageContentProbe page = new UrlPageContentProbe();
+			bool loaded = false;
+			page.Load += delegate { loaded = true; };
+			page.RaiseLoad();
+			Assert.True(loaded);
+		}
 	}
 }

@@ -31,6 +31,8 @@ namespace skyNews.Tests
 			Assert.Contains("您最关注哪类新闻？", b.Html);
 			Assert.Contains("name=\"voteItem_1\"", b.Html);
 			Assert.Contains("欢迎光临本站！", b.Html);
+			b.Get("/skyNews/Index/NoSuchPage.aspx");
+			Assert.Contains("/skyNews/ErrorPage/404.html?aspxerrorpath=", b.Url.ToString());
 		}
 
 		[Fact]
@@ -75,6 +77,10 @@ namespace skyNews.Tests
 			b.Get("/skyNews/Index/Catalog3/13.aspx");
 			Assert.Contains("对不起，该分类您无权浏览！", b.Html);
 			Assert.DoesNotContain("本文仅对注册会员开放。", b.Html);
+			// 定向新闻也先检查权限
+			Site.Exec("UPDATE Article SET aUrl = '/skyNews/Index/SiteMap.aspx' WHERE ArticleID = 13");
+			try { Assert.Contains("对不起，该分类您无权浏览！", b.Get("/skyNews/Index/Catalog3/13.aspx")); }
+			finally { Site.Exec("UPDATE Article SET aUrl = '' WHERE ArticleID = 13"); }
 		}
 
 		[Fact]
@@ -216,7 +222,7 @@ namespace skyNews.Tests
 				Assert.Equal(1, Id("SELECT remarkNum FROM Article WHERE ArticleID = ?", open));
 
 				b.Get("/skyNews/Index/reMark.aspx?articleID=" + closed);
-				b.Post(F("username", "读者", "body", "不应保存"));
+				b.Post(F("username", "读者", "body", "不应保存", "remark", "1"));
 				Assert.Contains("对不起，本文不允许评论，评论失败！", b.Html);
 				Assert.Equal(0, Id("SELECT COUNT(*) FROM reMark WHERE ArticleID = ?", closed));
 			}
@@ -239,10 +245,14 @@ namespace skyNews.Tests
 		[Fact]
 		public void RedirectURL_ShowsNoticeAndRefusesGoto()
 		{
-			Browser b = Get("/skyNews/Index/RedirectURL.aspx?DirectUrlString=" + Uri.EscapeDataString("操作完成§/skyNews/Index.aspx§<a href=\"/skyNews/SiteMap.aspx\">地图</a>"));
-			Assert.Contains("<h3>操作完成</h3>", b.Html);
+			// 只显示本站页面转交来的提示，地址栏里带来的跳转信息被拒绝
+			Browser b = Get("/skyNews/UserMSC/Logout.aspx");
+			Assert.Contains("<h3>退出成功。</h3>", b.Html);
 			Assert.Contains("<meta http-equiv=refresh content=\"3;URL=/skyNews/Index.aspx\">", b.Html);
-			Assert.Contains("<li><a href=\"/skyNews/SiteMap.aspx\">地图</a></li>", b.Html);
+			Assert.Contains("<li><a href=\"/skyNews/Index.aspx\">/skyNews/Index.aspx</a></li>", b.Html);
+			b.Get("/skyNews/Index/RedirectURL.aspx?DirectUrlString=" + Uri.EscapeDataString("操作完成§http://example.com/§<a href=\"http://example.com/\">x</a>"));
+			Assert.Contains("URL跳转失败，请联系管理员", b.Html);
+			Assert.DoesNotContain("example.com", b.Html);
 			b.Get("/skyNews/Index/RedirectURL.aspx?goto=http://example.com/");
 			Assert.Contains("URL跳转失败，请联系管理员", b.Html);
 			Assert.DoesNotContain("<h3>", b.Html);

@@ -87,6 +87,19 @@ namespace skyNews.Tests
 			throw new InvalidOperationException("no row " + rowText);
 		}
 
+		/// <summary>
+		/// Posts the page that <paramref name="from"/> shows back as the member, who lacks the rights
+		/// the page needs, and checks that the member is refused with <paramref name="refusal"/>.
+		/// </summary>
+		protected static void MemberPostRefused(Browser from, Dictionary<string, string> fields, string button, string refusal)
+		{
+			Browser m = Site.SignedIn("member", "member888");
+			m.Html = from.Html;
+			m.Url = from.Url;
+			m.Post(fields, button);
+			Assert.Contains(refusal, m.Html);
+		}
+
 		/// <summary>Form fields from name, value pairs.</summary>
 		protected static Dictionary<string, string> F(params string[] kv)
 		{

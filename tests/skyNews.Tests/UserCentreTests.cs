@@ -104,6 +104,8 @@ namespace skyNews.Tests
 			string title = Unique("新闻");
 			Browser b = Admin();
 			b.Get("UserMSC/ArticleAdd.aspx");
+			MemberPostRefused(b, F("ClassID", cid.ToString(), "Title", title), "Submit", Denied);
+			Assert.Equal(0, Id("SELECT COUNT(*) FROM Article WHERE Title = ?", title));
 			b.Post(F("ClassID", cid.ToString(), "Title", title, "HtmlEditor1", "<p>正文" + title + "</p>"), "Submit");
 			Assert.Contains("添加成功", b.Html);
 			int aid = Id("SELECT ArticleID FROM Article WHERE Title = ?", title);
@@ -179,10 +181,13 @@ namespace skyNews.Tests
 			{
 				try
 				{
-					HttpListenerContext ctx = listener.GetContext();
-					ctx.Response.ContentType = "image/png";
-					ctx.Response.OutputStream.Write(png, 0, png.Length);
-					ctx.Response.Close();
+					while (true)
+					{
+						HttpListenerContext ctx = listener.GetContext();
+						ctx.Response.ContentType = "image/png";
+						ctx.Response.OutputStream.Write(png, 0, png.Length);
+						ctx.Response.Close();
+					}
 				}
 				catch (Exception) { }
 			});
@@ -192,12 +197,16 @@ namespace skyNews.Tests
 				Browser b = Admin();
 				b.Get("UserMSC/ArticleAdd.aspx");
 				string remote = "http://127.0.0.2:" + port + "/" + name;
-				b.Post(F("HtmlEditor1", "<p><img src=\"" + remote + "\"></p>", "imgWithMark", "on"), "Button1");
+				// 不允许上传的类型不保存，下载失败的图片不替换
+				string script = "http://127.0.0.2:" + port + "/" + Unique("s") + ".aspx", missing = "http://127.0.0.2:1/" + Unique("m") + ".png";
+				b.Post(F("HtmlEditor1", "<p><img src=\"" + remote + "\"><img src=\"" + script + "\"><img src=\"" + missing + "\"></p>", "imgWithMark", "on"), "Button1");
 				Assert.Contains("下载完成 1 张图片!", b.Html);
 				string local = "UploadFiles/admin/" + DateTime.Now.ToString("yyyyMMdd") + "/" + name;
 				Match field = Regex.Match(b.Html, "name=\"HtmlEditor1\" value=\"([^\"]*)\"");
 				Assert.Contains(local, WebUtility.HtmlDecode(field.Groups[1].Value));
 				Assert.DoesNotContain(remote, WebUtility.HtmlDecode(field.Groups[1].Value));
+				Assert.Contains(script, WebUtility.HtmlDecode(field.Groups[1].Value));
+				Assert.Contains(missing, WebUtility.HtmlDecode(field.Groups[1].Value));
 				byte[] saved = new WebClient().DownloadData(Site.BaseUrl + local);
 				using (Bitmap img = new Bitmap(new MemoryStream(saved)))
 				using (Bitmap orig = new Bitmap(new MemoryStream(png)))
@@ -230,6 +239,11 @@ namespace skyNews.Tests
 				Assert.Contains(title, b.Html);
 				Assert.Contains("ArticleAdd.aspx?articleid=" + aid, b.Html);
 				Assert.Contains("每页 10 条", b.Html);
+				MemberPostRefused(b, F("chk", aid.ToString()), "delBtn", Denied);
+				Assert.Equal(1, Id("SELECT COUNT(*) FROM Article WHERE ArticleID = ?", aid));
+				b.Post(null, "delBtn");
+				Assert.Contains("请先选中要删除的记录(可多选)", b.Html);
+				Assert.Contains(title, b.Html);
 				b.Post(F("chk", aid.ToString()), "delBtn");
 				Assert.Contains("1条新闻删除成功！", b.Html);
 				Assert.Equal(0, Id("SELECT COUNT(*) FROM Article WHERE ArticleID = ?", aid));
@@ -245,11 +259,15 @@ namespace skyNews.Tests
 			{
 				Browser b = Admin();
 				b.Get("UserMSC/AnnAdd.aspx");
+				MemberPostRefused(b, F("title", title), "Button1", Denied);
+				Assert.Equal(0, Id("SELECT COUNT(*) FROM aBulletin WHERE title = ?", title));
 				b.Post(F("title", title, "HtmlEditor1", "<p>公告内容</p>"), "Button1");
 				Assert.Contains("公告添加成功！", b.Html);
 				int id = Id("SELECT id FROM aBulletin WHERE title = ?", title);
 				b.Get("UserMSC/AnnAdmin.aspx");
 				Assert.Contains(title, b.Html);
+				MemberPostRefused(b, F("chk", id.ToString()), "delBtn", Denied);
+				Assert.Equal(1, Id("SELECT COUNT(*) FROM aBulletin WHERE id = ?", id));
 				b.Post(F("chk", id.ToString()), "delBtn");
 				Assert.Contains("1条记录删除成功！", b.Html);
 				Assert.Equal(0, Id("SELECT COUNT(*) FROM aBulletin WHERE id = ?", id));
@@ -276,6 +294,8 @@ namespace skyNews.Tests
 				b.Get("UserMSC/PollAdmin.aspx");
 				Assert.Contains(title, b.Html);
 				Assert.Contains("记Cookie", b.Html);
+				MemberPostRefused(b, F("chk", id.ToString()), "delBtn", Denied);
+				Assert.Equal(1, Id("SELECT COUNT(*) FROM aPoll WHERE id = ?", id));
 				b.Post(F("chk", id.ToString()), "delBtn");
 				Assert.Contains("1条记录删除成功！", b.Html);
 				Assert.Equal(0, Id("SELECT COUNT(*) FROM aPoll WHERE id = ?", id));
@@ -291,6 +311,8 @@ namespace skyNews.Tests
 			{
 				Browser b = Admin();
 				b.Get("UserMSC/KeywordAdd.aspx");
+				MemberPostRefused(b, F("name", name), "Button1", Denied);
+				Assert.Equal(0, Id("SELECT COUNT(*) FROM aKey WHERE name = ?", name));
 				b.Post(F("name", name, "url", "http://example.com/", "alt", "说明"), "Button1");
 				Assert.Contains("关键字添加成功！", b.Html);
 				b.Get("UserMSC/KeywordAdd.aspx");
@@ -299,6 +321,8 @@ namespace skyNews.Tests
 				int id = Id("SELECT id FROM aKey WHERE name = ?", name);
 				b.Get("UserMSC/KeywordAdmin.aspx");
 				Assert.Contains(name, b.Html);
+				MemberPostRefused(b, F("chk", id.ToString()), "delBtn", Denied);
+				Assert.Equal(1, Id("SELECT COUNT(*) FROM aKey WHERE id = ?", id));
 				b.Post(F("chk", id.ToString()), "delBtn");
 				Assert.Contains("1条记录删除成功！", b.Html);
 				Assert.Equal(0, Id("SELECT COUNT(*) FROM aKey WHERE name = ?", name));
@@ -314,12 +338,16 @@ namespace skyNews.Tests
 			{
 				Browser b = Admin();
 				b.Get("UserMSC/LinkAdd.aspx");
+				MemberPostRefused(b, F("linkName", name), "Button1", Denied);
+				Assert.Equal(0, Id("SELECT COUNT(*) FROM aLink WHERE name = ?", name));
 				b.Post(F("linkName", name, "linkUrl", "http://example.com/", "linkInIndex", "on"), "Button1");
 				Assert.Contains("友情链接添加成功！", b.Html);
 				int id = Id("SELECT id FROM aLink WHERE name = ?", name);
 				Assert.Equal(1, Id("SELECT inIndex FROM aLink WHERE id = ?", id));
 				b.Get("UserMSC/LinkAdmin.aspx");
 				Assert.Contains(name, b.Html);
+				MemberPostRefused(b, F("chk", id.ToString()), "delBtn", Denied);
+				Assert.Equal(1, Id("SELECT COUNT(*) FROM aLink WHERE id = ?", id));
 				b.Post(F("chk", id.ToString()), "delBtn");
 				Assert.Contains("1条记录删除成功！", b.Html);
 				Assert.Equal(0, Id("SELECT COUNT(*) FROM aLink WHERE id = ?", id));
@@ -338,6 +366,8 @@ namespace skyNews.Tests
 				Browser b = Admin();
 				b.Get("UserMSC/LinkCheck.aspx");
 				Assert.Contains(name, b.Html);
+				MemberPostRefused(b, F("chk", id.ToString()), "checkBtn", Denied);
+				Assert.Equal(0, Id("SELECT passed FROM aLink WHERE id = ?", id));
 				b.Post(F("chk", id.ToString()), "checkBtn");
 				Assert.Contains("1条记录通过审核成功！", b.Html);
 				Assert.Equal(1, Id("SELECT passed FROM aLink WHERE id = ?", id));
@@ -354,6 +384,8 @@ namespace skyNews.Tests
 				Browser b = Admin();
 				b.Get("UserMSC/LinkSort.aspx");
 				b.Post(null, "addBtn");
+				MemberPostRefused(b, F("SortName", name), "saveBtn", Denied);
+				Assert.Equal(0, Id("SELECT COUNT(*) FROM aLinkSort WHERE name = ?", name));
 				b.Post(F("SortName", name), "saveBtn");
 				Assert.Contains("链接分类“" + name + "”添加成功！", b.Html);
 				int id = Id("SELECT id FROM aLinkSort WHERE name = ?", name);
@@ -422,11 +454,15 @@ namespace skyNews.Tests
 				Assert.Contains(title, b.Html);
 				b.Get("UserMSC/GuestbookAdmin.aspx?id=" + id);
 				Assert.Contains(title, b.Html);
+				MemberPostRefused(b, F("ReplayContent", "已回复", "isDisplay", "0"), "Submit", Denied);
+				Assert.Equal(1, Id("SELECT isdisplay FROM Guestbook WHERE id = ?", id));
 				b.Post(F("ReplayContent", "已回复", "isDisplay", "0"), "Submit");
 				Assert.Contains("回复留言成功！", b.Html);
 				Assert.Equal("已回复", Site.Scalar("SELECT replay FROM Guestbook WHERE id = ?", id));
 				Assert.Equal(0, Id("SELECT isdisplay FROM Guestbook WHERE id = ?", id));
 				b.Get("UserMSC/GuestbookAdmin.aspx");
+				MemberPostRefused(b, F("chk", id.ToString()), "delBtn", Denied);
+				Assert.Equal(1, Id("SELECT COUNT(*) FROM Guestbook WHERE id = ?", id));
 				b.Post(F("chk", id.ToString()), "delBtn");
 				Assert.Contains("1条记录删除成功！", b.Html);
 				Assert.Equal(0, Id("SELECT COUNT(*) FROM Guestbook WHERE id = ?", id));

@@ -93,9 +93,9 @@ namespace Melrilin.WebApp.skyNews.Custom
             if (user.CheckValiable(CustomUrl))
             {
                 string strCustomUrl = CustomUrl.ToString().Trim();
-                // Absolute http custom links are used as they are; any other custom value is taken
+                // Absolute http(s) custom links are used as they are; any other custom value is taken
                 // as relative to the site root.
-                if (strCustomUrl.StartsWith("http://"))
+                if (strCustomUrl.StartsWith("http://") || strCustomUrl.StartsWith("https://"))
                 {
                     return strCustomUrl;
                 }

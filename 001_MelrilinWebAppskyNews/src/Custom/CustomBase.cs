@@ -184,7 +184,7 @@ namespace Melrilin.WebApp.skyNews.Custom
             tit = Function.Str.CutLen(title, length);
             // Always wraps, even when the title was not shortened, with content shown as the hover
             // text.
-            tit = "<span title=\"" + content + "\">" + tit + "</span>";
+            tit = "<span title=\"" + System.Web.HttpUtility.HtmlAttributeEncode(content) + "\">" + tit + "</span>";
             return tit;
         }
         /// <summary>

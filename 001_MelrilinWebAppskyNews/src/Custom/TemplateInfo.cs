@@ -158,17 +158,6 @@ namespace Melrilin.WebApp.skyNews.Custom
                     // 阅读权限控制测试
                     string permitGroups = drArticle["permitGroups"].ToString();
 
-                    // 定向新闻检测
-                    if (!drArticle["aUrl"].ToString().Equals(""))
-                    {
-                        // 注意，这里应该使用redirect来避免该页已经调用，而导致htmlcontrol对象无法赋值的错现象产生
-                        // 具体错现现象是：cs文件中使用HttpContex.Current.Response.Redirect(drArticle["aUrl"].ToString());
-                        // 当转向去定向窗口后，返回到本页，htmlcontrol对象的值将丢失。
-                        HttpContext.Current.Response.Redirect(drArticle["aUrl"].ToString());
-                        // Ends the response so nothing after the redirect runs.
-                        HttpContext.Current.Response.End();
-                    }
-
                     ClassInfo @class = new ClassInfo(mp);
                     DataRow drClass = @class[drArticle["ClassID"]];
                     string classid = drClass["ClassID"].ToString();
@@ -209,6 +198,17 @@ namespace Melrilin.WebApp.skyNews.Custom
                     if (strError.Count > 0)
                     {
                         return;
+                    }
+
+                    // 定向新闻检测
+                    if (!drArticle["aUrl"].ToString().Equals(""))
+                    {
+                        // 注意，这里应该使用redirect来避免该页已经调用，而导致htmlcontrol对象无法赋值的错现象产生
+                        // 具体错现现象是：cs文件中使用HttpContex.Current.Response.Redirect(drArticle["aUrl"].ToString());
+                        // 当转向去定向窗口后，返回到本页，htmlcontrol对象的值将丢失。
+                        HttpContext.Current.Response.Redirect(drArticle["aUrl"].ToString());
+                        // Ends the response so nothing after the redirect runs.
+                        HttpContext.Current.Response.End();
                     }
 
                     mp.ArticleRow = drArticle;

@@ -134,6 +134,7 @@ namespace Melrilin.WebApp.skyNews.Pages
                 {
                     regInfo = dt.Rows[0];
                 }
+                Session["RegUserID"] = theID;
 
                 SuccessPanel.Visible = true;
             }
@@ -147,7 +148,12 @@ namespace Melrilin.WebApp.skyNews.Pages
 
         private void Button1_Click(object sender, System.EventArgs e)
         {
-            user.userID = UserID.Text;
+            // 只登录本会话刚注册成功的用户
+            if (!user.CheckValiable(Session["RegUserID"]))
+            {
+                return;
+            }
+            user.userID = Session["RegUserID"].ToString();
             user.CloseSession();
             user.AppendSession();
 

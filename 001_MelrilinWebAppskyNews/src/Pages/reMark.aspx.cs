@@ -21,7 +21,7 @@ namespace Melrilin.WebApp.skyNews.Pages
             ResetTitle("对 “" + ArticleRow["title"] + "” 的评论 - " + config["siteName"]);
             if (base.Request.Form["sessionID"] == base.Session.SessionID)
             {
-                if (base.Request.Form["remark"] == "0")
+                if (ArticleRow["remark"].ToString() == "0")
                 {
                     label.Text = "对不起，本文不允许评论，评论失败！";
                     label.ForeColor = Color.Red;

@@ -196,6 +196,7 @@ namespace Melrilin.WebApp.Utility.WebControls
 		{
 			// Content is built once per request during Load, before any Render method runs.
 			CreateUrlContent();
+			base.OnLoad(e);
 		}
 
 		public override void RenderBeginTag(HtmlTextWriter writer)

@@ -77,6 +77,8 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
                 label1.Visible = true;
                 return;
             }
+            // 验证码只能使用一次
+            Session.Remove("SignCode");
 
             dp.CommandText = "SELECT UserPwd FROM [ssUser] WHERE UserID = @UserID";
             dp.Parameter.Add("UserID", un);
@@ -96,9 +98,8 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
             {
                 // Session cookie only (not persistent), valid for the whole site path.
                 FormsAuthentication.SetAuthCookie(un, false, "/");
-                // Redirect throws ThreadAbortException, so the catch below also runs after a
-                // successful login.
-                Response.Redirect(this.basePath + "Admin/Main.aspx");
+                // Redirect without ending the response, so the catch below runs only on a real error.
+                Response.Redirect(this.basePath + "Admin/Main.aspx", false);
             }
             catch
             {

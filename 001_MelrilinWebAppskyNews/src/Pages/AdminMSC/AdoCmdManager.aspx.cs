@@ -193,7 +193,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
             pageLabel.Text = "共有命令 " + dataTable.Rows.Count + " 条";
             pageLabel.Visible = true;
             //新建命令
-            AddNew.Attributes.Add("onclick", "location.href='/skyNews/Admin/AdoCmdManager.aspx?Action=AddNew&tableName=" + tableName + "';");
+            AddNew.Attributes.Add("onclick", "location.href='/skyNews/Admin/AdoCmdManager.aspx?Action=AddNew&tableName=" + Server.UrlEncode(tableName) + "';");
             AddNew.Visible = true;
             Back.Attributes.Add("onclick", "location.href='/skyNews/Admin/AdoCmdManager.aspx';");
             Back.Visible = true;
@@ -226,7 +226,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
                 description.Text = dataTable.Rows[0]["description"].ToString();
             }
             dataTable.Clear(); dataTable.Dispose();
-            Back.Attributes.Add("onclick", "location.href='/skyNews/Admin/AdoCmdManager.aspx?tableName=" + TableName.Text + "';");
+            Back.Attributes.Add("onclick", "location.href='/skyNews/Admin/AdoCmdManager.aspx?tableName=" + Server.UrlEncode(TableName.Text) + "';");
             Back.Visible = true;
             Copy.Attributes.Add("onclick", "if(!confirm('您确定要复制命令“" + id.Value + "”吗？'))return false;");
             Copy.Visible = true;
@@ -239,7 +239,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
             CmdID.Text = tableName + "_";
             TableName.Text = tableName;
             TableName.ReadOnly = true;
-            Back.Attributes.Add("onclick", "location.href='/skyNews/Admin/AdoCmdManager.aspx?tableName=" + tableName + "';");
+            Back.Attributes.Add("onclick", "location.href='/skyNews/Admin/AdoCmdManager.aspx?tableName=" + Server.UrlEncode(tableName) + "';");
             Back.Visible = true;
         }
     }

@@ -184,6 +184,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
         //点击提交
         protected void Button1_OnClick(Object sender, EventArgs e)
         {
+            if (!user.IsAdmin) return;
             if (!user.CheckValiable(Request.QueryString["classid"]))
             {
                 dp.CommandText = "SELECT MAX(SortID) FROM [aClass] WHERE ParentID = @ParentID";

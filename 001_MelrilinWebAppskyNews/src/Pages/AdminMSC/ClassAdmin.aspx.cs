@@ -119,6 +119,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 		
 		protected void DataGrid1_Delete(object sender, System.Web.UI.WebControls.DataGridCommandEventArgs e) 
 		{
+			if(!user.IsAdmin) return;
 			int index = (int)DataGrid1.DataKeys[e.Item.ItemIndex]; 
 			DataRow checkedRow = this.ci[index];
 
@@ -153,6 +154,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 
 		private void DeleSubmit_Click(object sender, System.EventArgs e)
 		{
+			if(!user.IsAdmin) return;
 			this.DeleteConfirm.Visible = true;
 			string deleId = this.classid.Value;
 
@@ -196,6 +198,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 		
 		private void SortSubmit_Click(object sender, System.EventArgs e)
 		{
+			if(!user.IsAdmin) return;
 			this.SortPanel.Visible = true;
 			
 			for(int i=0; i < this.sortRules.Items.Count; i++)
@@ -233,9 +236,10 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 		
 		private void UpSort_Click(object sender, System.EventArgs e)
 		{
+			if(!user.IsAdmin) return;
 			int selectIndex = this.sortRules.SelectedIndex; 
 			this.SortPanel.Visible = true;
-			if(selectIndex == 0)
+			if(selectIndex <= 0)
 			{
 				this.UpSort.Enabled = false;
 				this.DownSort.Enabled = true;
@@ -276,9 +280,10 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 		
 		private void DownSort_Click(object sender, System.EventArgs e)
 		{
+			if(!user.IsAdmin) return;
 			int selectIndex = this.sortRules.SelectedIndex; 
 			this.SortPanel.Visible = true;
-			if(selectIndex == this.sortRules.Items.Count -1)
+			if(selectIndex < 0 || selectIndex == this.sortRules.Items.Count -1)
 			{
 				this.UpSort.Enabled = true ;
 				this.DownSort.Enabled = false ;

@@ -57,6 +57,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 
 		protected void Submit_OnClick(object sender, System.EventArgs e)
 		{				
+			if(!user.IsAdmin) return;
 			string source = Function.GetRealFile(this.sourcePath.Text);
 			string direct = Function.GetRealFile(this.directPath.Text);
 

@@ -44,6 +44,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 
 		protected void Encrypt_OnClick(object sender, System.EventArgs e)
 		{
+            if (!user.IsAdmin) return;
             string encryptMode = this.dbtype.SelectedValue;
             string before = this.beforeString.Text;
             this.afterString.Text = Config.EncryptString(before, user.KeyValue, user.PrivateKeyFilePath);
@@ -51,6 +52,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 
         protected void Decrypt_OnClick(object sender, System.EventArgs e)
         {
+            if (!user.IsAdmin) return;
             string encryptMode = this.dbtype.SelectedValue;
             string before = this.beforeString.Text;
             this.afterString.Text = Config.DecryptString(before, user.PrivateKeyFilePath, user.KeyValue);

@@ -55,6 +55,11 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 
 					dp.CommandText = "SELECT * FROM [UserGroup] WHERE GroupID = " + strTemp;
 					dt = dp.DataTableSQL();
+					if(dt.Rows.Count == 0)
+					{
+						strError.Add("您所操作的记录不存在！");
+						return;
+					}
 
 					if(dt.Rows[0]["SystemGroup"].ToString() == "1")
 					{

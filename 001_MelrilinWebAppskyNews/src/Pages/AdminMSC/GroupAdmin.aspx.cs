@@ -71,6 +71,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 
 		protected void Submit_OnClick(object sender, System.EventArgs e)
 		{
+			if(!user.IsAdmin) return;
 			string groupid = Request.QueryString["groupid"];
 
 			Hashtable root = new Hashtable();
@@ -136,6 +137,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 
 		protected void Delete_OnClick(object sender, System.EventArgs e)
 		{
+			if(!user.IsAdmin) return;
 			if(Request.Form["chk"] == null || Request.Form["chk"] == "")
 			{
 				Response.Write("<script>alert('请选择您要删除的组(可多选)。');history.back();</script>");

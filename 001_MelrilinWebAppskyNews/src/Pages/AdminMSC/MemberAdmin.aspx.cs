@@ -114,7 +114,8 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 		/// <param name="e"></param>
 		protected void Modi_OnClick(object sender, System.EventArgs e)
 		{
-			if(!user.CheckValiable(Request.Form["uid"]))
+			if(!user.IsAdmin) return;
+			if(user.CheckValiable(uid.Text))
 			{
 				int QueryBack = 0;				
 				if(Request.Form["psw1"]==null || Request.Form["psw1"]=="")
@@ -153,6 +154,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 		/// <param name="e"></param>
 		protected void DelBtn_OnClick(object sender, System.EventArgs e)
 		{
+			if(!user.IsAdmin) return;
 			if(Request.Form["chk"]==null || Request.Form["chk"]=="" || !IsIdList(Request.Form["chk"]))
 			{
 				label1.Text = "请先选中要删除的记录(可多选)";
@@ -187,6 +189,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 		/// <param name="e"></param>
 		protected void MultiModiBtn_OnClick(object sender, System.EventArgs e)
 		{
+			if(!user.IsAdmin) return;
 			if(Request.Form["chk"]==null || Request.Form["chk"]=="" || !IsIdList(Request.Form["chk"]))
 			{
 				label1.Text = "请先选中要修改的记录(可多选)";

@@ -25,7 +25,6 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 				strError.Add("您无权执行 “"+lang.AppName+"” 操作，详情请与管理员联系！");
 				return;
 			}
-			Response.End();
 		}
 
 		#region Web 窗体设计器生成的代码
@@ -48,6 +47,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 		
 		protected void Reset_OnClick(object sender, System.EventArgs e)
 		{
+			if(!user.IsAdmin) return;
 			dp.CommandText = "SELECT COUNT(articleID) FROM [Article]";
 			int articleNum = dp.ScalarSQL();
 			dp.CommandText = "SELECT COUNT(articleID) FROM [Article] WHERE imgNews = 1";
@@ -72,6 +72,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 
 		protected void ResetTopic_OnClick(object sender, System.EventArgs e)
 		{
+			if(!user.IsAdmin) return;
 			dp.CommandText = cmd["aTopic", "SELECT_ALL"];
 			DataTable dt = dp.DataTableSQL();
 			for(int i=0;i<dt.Rows.Count;i++)
@@ -88,11 +89,13 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 
 		protected void ResetClass_OnClick(object sender, System.EventArgs e)
 		{
+			if(!user.IsAdmin) return;
 			Cache.Remove("classCache");
 		}
         
 		protected void BuildNews_OnClick(object sender, System.EventArgs e)
 		{
+			if(!user.IsAdmin) return;
 			dp.CommandText = @"SELECT Article.*, aClass.pPath FROM [Article], [aClass] WHERE (Article.classid = aClass.classID)";
 			DataTable dt = dp.DataTableSQL();
 			for(int i=0;i<dt.Rows.Count;i++)

@@ -198,7 +198,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 		protected void doStruct(string sql) {
 			try {
 				Regex r = new Regex("struct", RegexOptions.IgnoreCase|RegexOptions.Compiled);
-				String qtr = r.Replace(sql, "select top 1");
+				String qtr = r.Replace(sql, "select top 1", 1);
 				dp.CommandText = qtr;
                 DataTable ds = dp.StructSQL();
 

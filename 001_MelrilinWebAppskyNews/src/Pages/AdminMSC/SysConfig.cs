@@ -181,6 +181,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 				strError.Add("您无权执行 “" + lang.AppName + "” 操作，详情请与管理员联系！");
 				return;
 			}
+			if(!Page.IsValid) return;
 			config["siteName"] = siteName.Text;
 			config["skinPath"] = skinPath.SelectedValue;
 			config["description"] = Description.Text;

@@ -152,6 +152,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 		//添加或修改
 		protected void Submit_OnClick(Object sender, EventArgs E)
 		{
+			if(!user.IsAdmin) return;
 			string ssort = tSort.SelectedValue; 	//所选类别值
 			if(!user.CheckValiable(ssort))
 			{

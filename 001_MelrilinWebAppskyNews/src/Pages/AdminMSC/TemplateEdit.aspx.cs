@@ -60,6 +60,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 
 		protected void Submit_OnClick(object sender, System.EventArgs e)
 		{
+			if( ! user.IsAdmin ) return;
 			string filePath = Server.MapPath( labelPath.Text );
 			
 			try

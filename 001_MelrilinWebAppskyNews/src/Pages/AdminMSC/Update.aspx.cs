@@ -66,6 +66,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 
 		protected void Submit_OnClick(object sender, System.EventArgs e)
 		{
+			if( ! user.IsAdmin ) return;
 			initPage();
 			
 			try
@@ -105,7 +106,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 				}
 				else 
 				{
-					user.MessageShowBack("" + ex.Message + "\\n\\n请确定您已经联网，或检查升级服务器的IP地址是否正确" , this.Page);
+					user.MessageShowBack("" + ex.Message + "\n\n请确定您已经联网，或检查升级服务器的IP地址是否正确" , this.Page);
 					Panel1.Visible = true ;
 				}
 			}	
@@ -113,6 +114,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 
 		protected void BeginUpdate_OnClick(object sender, System.EventArgs e)
 		{
+			if( ! user.IsAdmin ) return;
 			initPage();
 			string path = Function.GetRealPath( Label2.Text + ".upf" );
 			try
@@ -131,9 +133,13 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 				{
 					string serverUrl = dtFiles.Rows[i]["@url"].ToString();
 					
-					WebUtility.RemoteGetFile( serverUrl , path + "/temp_" + i + ".upf" );
+					WebUtility.RemoteGetFile( serverUrl , path + "temp_" + i + ".upf" );
 					
-					FObject.CopyFile( path + "temp_" + i + ".upf" , Server.MapPath( dtFiles.Rows[i]["@rName"].ToString() ) ) ;
+					// 升级文件只能写入站点目录之内
+					string rFile = Server.MapPath( dtFiles.Rows[i]["@rName"].ToString() );
+					if( ! rFile.StartsWith( Request.PhysicalApplicationPath ) )
+						throw new Exception( rFile );
+					FObject.CopyFile( path + "temp_" + i + ".upf" , rFile ) ;
 				}
 				// 删除临时文件
 				FObject.Delete( path , FsoMethod.Folder );

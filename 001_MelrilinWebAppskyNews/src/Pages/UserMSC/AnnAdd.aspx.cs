@@ -101,6 +101,11 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 
 		protected void Button1_OnClick( object sender , System.EventArgs e )
 		{
+			if( ! power.GPB( user.CheckValiable( Request.QueryString["annid"] ) ? "Change" : "Add" ) )
+			{
+				strError.Add( lang["sharePage","denyViewErrorInfo"] );
+				return ;
+			}
 			if( ! user.CheckValiable( Request.QueryString["annid"] ) )
 			{
 				dp.CommandText = cmd["aBulletin","INSERT"] ;

@@ -93,6 +93,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 
 		protected void Delete_OnClick(object sender,System.EventArgs e)
 		{
+			if(!power.GPB("Admin")) return;
 			if ( Request.Form["chk"] == null || Request.Form["chk"].ToString() =="" || ! System.Text.RegularExpressions.Regex.IsMatch( Request.Form["chk"] , @"^\s*\d+(\s*,\s*\d+)*\s*$" ) )
 			{
 				label1.Text = "请先选中要删除的记录(可多选)";

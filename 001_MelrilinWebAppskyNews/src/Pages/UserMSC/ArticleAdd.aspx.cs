@@ -186,6 +186,11 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
         //保存按钮提交操作方法
         protected void Submit_OnClick(object sender, System.EventArgs e)
         {   
+            if(!power.GPB(user.CheckValiable(Request.QueryString["articleid"]) ? "Change" : "Add"))
+            {
+                strError.Add(lang["sharePage","denyViewErrorInfo"]);
+                return;
+            }
             string cid = this.ClassID.SelectedValue;                //取得文章分类
             string txt_title = this.Title.Text.Trim() ;             //取得文章标题
             //对标题和内容进行验证
@@ -306,6 +311,11 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
         //下载远程图片
         protected void DownloadImages(object sender, System.EventArgs e)
         {
+            if(!power.GPB(user.CheckValiable(Request.QueryString["articleid"]) ? "Change" : "Add"))
+            {
+                strError.Add(lang["sharePage","denyViewErrorInfo"]);
+                return;
+            }
             if(bool.Parse(this.config["autoDownImg"]))
             {
                 string content = HtmlEditor1.Value;		//得到编辑器内容
@@ -318,6 +328,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
                     if(!Melrilin.Strings.Function.InArray(webdomain,this.config["noDownDomains"],','))
                     {
                         string fname = Melrilin.Strings.Function.GetFileName(list[i].ToString());	//取得文件名
+                        if(!Melrilin.Strings.Function.InArray(System.IO.Path.GetExtension(fname).TrimStart('.').ToLower(), this.config["uploadType"], '|')) continue;	//只保存允许上传的类型
                         string filepath = this.user.UploadSavePath ;	//取得文件保存路径
                         string day = System.DateTime.Now.ToString("yyyyMMdd") ;
                         string filedir = string.Format("{0}/{1}/",Server.UrlEncode(user.userID),day) ;
@@ -326,6 +337,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
                         string path = fpath + fname ;
                         string wfilename = wpath + Server.UrlEncode(fname) ;
                         bool ok = Melrilin.WebApp.Utility.WebUtility.RemoteGetFile(list[i].ToString(),path);		//下载远程图片到服务器
+                        if(!ok) continue;
                         if(this.imgWithMark.Checked)
                         {
                             Melrilin.WebApp.Utility.WebGDI wg = new Melrilin.WebApp.Utility.WebGDI() ;

@@ -106,10 +106,12 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
         //执行删除操作
         protected void Delete_OnClick(object sender, System.EventArgs e)
         {
+            if(!power.GPB("Admin")) return;
             if( Request.Form["chk"] == null || Request.Form["chk"] == "" )
             {
                 label1.Text = "请先选中要删除的记录(可多选)";
                 label1.ForeColor = Color.Red;
+                DataGrid1.Visible = true;
             }
             else
             {
@@ -121,6 +123,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
                 {
                     label1.Text = "删除失败 ..." ;
                     label1.ForeColor = Color.Red ;
+                    DataGrid1.Visible = true;
                 }
                 else
                 {
@@ -138,6 +141,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
                     {
                         label1.Text = "删除失败 ..." ;
                         label1.ForeColor = Color.Red ;
+                        DataGrid1.Visible = true;
                     }
                 }
             }

@@ -47,6 +47,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 
         protected void Button1_OnClick(object sender, System.EventArgs e)
         {
+            if(!power.GPB("Admin")) return;
             string OldPwd = OldPassword.Text.Trim() ;
             string NewPwd = NewPassword.Text.Trim() ;
 

@@ -94,6 +94,11 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 
 		protected void Button1_OnClick(Object sender,EventArgs e)
 		{												
+			if(!power.GPB(user.CheckValiable(Request.QueryString["keyid"]) ? "Change" : "Add"))
+			{
+				strError.Add(lang["sharePage","denyViewErrorInfo"]);
+				return;
+			}
 			if(!user.CheckValiable(Request.QueryString["keyid"]))
 			{
 				dp.CommandText = "SELECT COUNT(id) FROM [aKey] WHERE name = @name";

@@ -124,6 +124,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 
 		protected void Button1_OnClick(Object sender,EventArgs e)
 		{												
+			if(!power.GPB(user.CheckValiable(Request.QueryString["linkid"]) ? "Change" : "Add")) return;
 			if(!user.CheckValiable(Request.QueryString["linkid"]))
 			{
 				dp.CommandText = cmd["aLink", "INSERT"];

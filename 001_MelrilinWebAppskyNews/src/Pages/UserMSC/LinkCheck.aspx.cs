@@ -103,6 +103,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 		
 		protected void Check_OnClick(Object sender,EventArgs e)
 		{
+			if(!power.GPB("Check")) return;
 			if (Object.Equals(Request.Form["chk"], null) || Object.Equals(Request.Form["chk"], ""))
 			{
 				label1.Text = "请先选中要审核的记录(可多选)";
@@ -136,6 +137,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 
 		protected void Delete_OnClick(Object sender,EventArgs e)
 		{
+			if(!power.GPB("Check")) return;
 			if (Object.Equals(Request.Form["chk"], null) || Object.Equals(Request.Form["chk"], ""))
 			{
 				label1.Text = "请先选中要删除的记录(可多选)";

@@ -116,6 +116,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 
 		protected void DataGrid1_Update(object sender, DataGridCommandEventArgs e)
 		{
+			if(!power.GPB("Admin")) return;
 			// Expects the edit template's TextBox as the second control in cell 1; changing the
 			// template breaks this cast.
 			string newSortName = ((TextBox)e.Item.Cells[1].Controls[1]).Text;
@@ -144,6 +145,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 
 		protected void Delete_OnClick(object sender, EventArgs e)
 		{
+			if(!power.GPB("Admin")) return;
 			if(Request.Form["chk"] == null || Request.Form["chk"] == "")
 			{
 				label1.Text = "请先选中要删除的记录(可多选)";
@@ -185,6 +187,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 
 		protected void AddLinkSort_OnClick(object sender, EventArgs e)
 		{
+			if(!power.GPB("Admin")) return;
 			string sortName = SortName.Text.Trim();
 			if(!user.CheckValiable(sortName))
 			{

@@ -86,6 +86,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 
 		protected void Delete_OnClick(object sender, EventArgs e)
 		{
+			if(!power.GPB("Admin")) return;
 			if(Request.Form["chk"] == null || Request.Form["chk"] == "")
 			{
 				label1.Text = "请先选中要删除的记录(可多选)";

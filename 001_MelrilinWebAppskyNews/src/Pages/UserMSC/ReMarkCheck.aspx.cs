@@ -102,6 +102,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 
 		protected void Check_OnClick(object sender, EventArgs e)
 		{
+			if(!power.GPB("Check")) return;
 			if(Request.Form["chk"] == null || Request.Form["chk"] == "")
 			{
 				label1.Text = "请先选中要审核的记录(可多选)";
@@ -135,6 +136,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 
 		protected void Delete_OnClick(object sender, EventArgs e)
 		{
+			if(!power.GPB("Check")) return;
 			if(Request.Form["chk"] == null || Request.Form["chk"] == "")
 			{
 				label1.Text = "请先选中要删除的记录(可多选)";

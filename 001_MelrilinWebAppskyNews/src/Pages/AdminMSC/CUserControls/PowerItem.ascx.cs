@@ -47,7 +47,6 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC.CUserControls
         protected bool GPB(string Path, string Name)
         {
             LoadPower();
-            // Throws if no UserGroup row matched, since ViewState["Power"] is then still null.
             DataTable dtPower = (DataTable)this.ViewState["Power"];
 
             bool b = false;
@@ -135,6 +134,8 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC.CUserControls
                     }
                 }
                 idr.Close();
+                // 没有对应的用户组时，权限表为空
+                if (this.ViewState["Power"] == null) this.ViewState["Power"] = new DataTable();
             }
         }
     }
