@@ -186,7 +186,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
         //保存按钮提交操作方法
         protected void Submit_OnClick(object sender, System.EventArgs e)
         {   
-            if(!power.GPB(user.CheckValiable(Request.QueryString["articleid"]) ? "Change" : "Add"))
+            if(!HasEditPower())
             {
                 strError.Add(lang["sharePage","denyViewErrorInfo"]);
                 return;
@@ -311,7 +311,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
         //下载远程图片
         protected void DownloadImages(object sender, System.EventArgs e)
         {
-            if(!power.GPB(user.CheckValiable(Request.QueryString["articleid"]) ? "Change" : "Add"))
+            if(!HasEditPower())
             {
                 strError.Add(lang["sharePage","denyViewErrorInfo"]);
                 return;
@@ -359,6 +359,12 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
             }
         }
 
+
+        //添加需要 Add 权限，修改需要 Change 权限
+        private bool HasEditPower()
+        {
+            return power.GPB(user.CheckValiable(Request.QueryString["articleid"]) ? "Change" : "Add");
+        }
 
         //重置添加
         private void ResetAdd()
