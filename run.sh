@@ -5,7 +5,7 @@
 #   bash run.sh test     build, start, run the tests, stop
 set -u
 ROOT=$(cd "$(dirname "$0")" && pwd)
-SITE=$ROOT/001_MelrilinWebAppskyNews/src
+SITE=$ROOT/Melrilin.WebApp.skyNews/src
 RUN=$ROOT/.run
 PORT=8080; FCGI_PORT=9000; DB_PORT=3306
 mkdir -p "$RUN"
@@ -40,7 +40,7 @@ start_db() {
 
 start() {
 	stop
-	dotnet build "$ROOT/001_MelrilinWebAppskyNews/Melrilin.WebApp.skyNews.csproj" -v q -nologo || exit 1
+	dotnet build "$ROOT/Melrilin.WebApp.skyNews/Melrilin.WebApp.skyNews.csproj" -v q -nologo || exit 1
 	start_db
 	MONO_IOMAP=all fastcgi-mono-server4 /applications=/skyNews:"$SITE/" /socket=tcp:127.0.0.1:$FCGI_PORT /printlog=false >"$RUN/fastcgi.log" 2>&1 &
 	echo $! >"$RUN/fastcgi.pid"

@@ -92,9 +92,9 @@ namespace skyNews.Tests
 			get
 			{
 				for (DirectoryInfo d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); d != null; d = d.Parent)
-					if (Directory.Exists(Path.Combine(d.FullName, "001_MelrilinWebAppskyNews")))
-						return Path.Combine(d.FullName, "001_MelrilinWebAppskyNews", "src");
-				throw new DirectoryNotFoundException("001_MelrilinWebAppskyNews");
+					if (Directory.Exists(Path.Combine(d.FullName, "Melrilin.WebApp.skyNews")))
+						return Path.Combine(d.FullName, "Melrilin.WebApp.skyNews", "src");
+				throw new DirectoryNotFoundException("Melrilin.WebApp.skyNews");
 			}
 		}
 		#endregion

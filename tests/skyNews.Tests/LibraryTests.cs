@@ -10,7 +10,7 @@ using Xunit;
 namespace skyNews.Tests
 {
 	/// <summary>
-	/// Rule tests of the base library (003_Melrilin), called directly.
+	/// Rule tests of the base library (Melrilin), called directly.
 	/// </summary>
 	public class LibraryTests
 	{
