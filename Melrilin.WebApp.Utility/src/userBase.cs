@@ -142,7 +142,7 @@ namespace Melrilin.WebApp.Utility
 			get
 			{
 				string userInfoFolder = "";
-				if( !CheckValiable( userID ) )
+				if( !CheckVariable( userID ) )
 					throw new System.Exception("获取用户目录时用户未指定");
 				userInfoFolder = Function.GetRealPath( Function.GetRealPath( GetAppSettings("userInfos") ) + userID );
 				if( !FObject.IsExist( userInfoFolder, FsoMethod.Folder ) )
@@ -161,7 +161,7 @@ namespace Melrilin.WebApp.Utility
 			get
 			{
 				string userInfoFolder = "";
-				if( !CheckValiable( userID ) )
+				if( !CheckVariable( userID ) )
 					throw new System.Exception("获取用户目录时用户未指定");
 				userInfoFolder = Function.GetRealPath( Function.GetRealPath( GetAppSettings("userFiles") ) + userID );
 				if( !FObject.IsExist( userInfoFolder, FsoMethod.Folder ) )
@@ -251,9 +251,9 @@ namespace Melrilin.WebApp.Utility
 		/// </summary>
 		/// <param name="obj">被验证的值</param>
 		/// <returns>true 表示已被定义，false 表示未定义</returns>
-		public bool CheckValiable( object obj )
+		public bool CheckVariable( object obj )
 		{
-			return Function.CheckValiable( obj );
+			return Function.CheckVariable( obj );
 		}
 
 
@@ -282,9 +282,9 @@ namespace Melrilin.WebApp.Utility
 		public DataTable ConvertXmlToDataTable()
 		{
 			DataTable dt = new DataTable();
-			if( !CheckValiable( this.xfilePath ) && !CheckValiable( this.xfileContent ) )
+			if( !CheckVariable( this.xfilePath ) && !CheckVariable( this.xfileContent ) )
 				throw new System.Exception("XML 文件路径或内容均未指定");
-			if( !CheckValiable( this.xPath ) )
+			if( !CheckVariable( this.xPath ) )
 				throw new System.Exception("未指定操作的 xPath");
 			
 			OperateXml xml = new OperateXml();
@@ -302,9 +302,9 @@ namespace Melrilin.WebApp.Utility
 		public DataTable ConvertXmlToDataTable( int type )
 		{
 			DataTable dt = new DataTable();
-			if( !CheckValiable( this.xfilePath ) && !CheckValiable( this.xfileContent ) )
+			if( !CheckVariable( this.xfilePath ) && !CheckVariable( this.xfileContent ) )
 				throw new System.Exception("XML 文件路径或内容均未指定");
-			if( !CheckValiable( this.xPath ) )
+			if( !CheckVariable( this.xPath ) )
 				throw new System.Exception("未指定操作的 xPath");
 			
 			OperateXml xml = new OperateXml();
@@ -528,7 +528,7 @@ namespace Melrilin.WebApp.Utility
 			DateTime dt = DateTime.Now;
 			userCookie cookie = new userCookie("UserState");
 			string Addtime=cookie["Addtime"];
-			if(!CheckValiable(Addtime))
+			if(!CheckVariable(Addtime))
 			{
 				dt=this.UpdateSession();
 			}

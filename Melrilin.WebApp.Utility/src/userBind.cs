@@ -155,7 +155,7 @@ namespace Melrilin.WebApp.Utility
 		{
 			get
 			{
-				if( Function.CheckValiable( Request.QueryString["pagesize"] ) )
+				if( Function.CheckVariable( Request.QueryString["pagesize"] ) )
 					_PageSize = int.Parse( Request.QueryString["pageSize"] );
 				else if( object.Equals(_PageSize, null) || object.Equals(_PageSize, 0) )
 					_PageSize = 10; //默认情况10条记录一页

@@ -48,7 +48,7 @@ namespace Melrilin.WebApp.Utility
 				string str = string.Empty;
 				// A missing cookie or a missing key both give an empty or null value, never an
 				// exception.
-				if(Function.CheckValiable(cookie)) str = cookie.Values[Name];
+				if(Function.CheckVariable(cookie)) str = cookie.Values[Name];
 				return(str);
 			}
 			set
@@ -66,7 +66,7 @@ namespace Melrilin.WebApp.Utility
 			{
 				string str =string.Empty;
 				HttpCookie namedCookie = HttpContext.Current.Request.Cookies[cookieName];
-				if(Function.CheckValiable(namedCookie)) str =namedCookie.Values[Name];
+				if(Function.CheckVariable(namedCookie)) str =namedCookie.Values[Name];
 				return str;
 			}
 		}
@@ -108,7 +108,7 @@ namespace Melrilin.WebApp.Utility
 		/// </summary>
 		HttpCookie ConvertCookie()
 		{
-			if(Function.CheckValiable(_MultiDomainName)) cookie.Domain = _MultiDomainName;
+			if(Function.CheckVariable(_MultiDomainName)) cookie.Domain = _MultiDomainName;
 			// DateTime.MinValue means no expiry was set, so the browser keeps a session cookie.
 			if(_CookieExpires!=DateTime.MinValue) cookie.Expires=_CookieExpires;
 			return cookie;
@@ -122,7 +122,7 @@ namespace Melrilin.WebApp.Utility
 		/// </remarks>
 		public void Add(string Name,string Value)
 		{
-			if(Function.CheckValiable(cookie))
+			if(Function.CheckVariable(cookie))
 			{
 				if(Contains(Name)) cookie.Values.Set(Name, Value);
 				else cookie.Values.Add(Name, Value);
@@ -145,7 +145,7 @@ namespace Melrilin.WebApp.Utility
 		/// </summary>
 		public void Remove(string Name)
 		{
-			if(Function.CheckValiable(cookie))
+			if(Function.CheckVariable(cookie))
 			{
 				// The request cookie is sent back with its other values, minus Name.
 				cookie.Values.Remove(Name);
@@ -159,7 +159,7 @@ namespace Melrilin.WebApp.Utility
 		/// </summary>
 		public void RemoveAll()
 		{
-			if(Function.CheckValiable(cookie))
+			if(Function.CheckVariable(cookie))
 			{
 				// An expiry in the past makes the browser drop the cookie.
 				CookieExpires = DateTime.Now.AddDays(-30);

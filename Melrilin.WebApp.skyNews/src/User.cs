@@ -87,7 +87,7 @@ namespace Melrilin.WebApp.skyNews
                 // The referrer host is checked first; only when there is no usable referrer does
                 // the host of the requested URL stand in.
                 Uri rabo = HttpContext.Current.Request.UrlReferrer;
-                if (CheckValiable(rabo))
+                if (CheckVariable(rabo))
                 {
                     string lastUrlReferrer = rabo.Host;
                     if (lastUrlReferrer == "")
@@ -102,7 +102,7 @@ namespace Melrilin.WebApp.skyNews
                 else
                 {
                     Uri ruo = HttpContext.Current.Request.Url;
-                    if (CheckValiable(ruo))
+                    if (CheckVariable(ruo))
                     {
                         string lastUrlReferrer = ruo.Host;
                         if (lastUrlReferrer == "")

@@ -23,7 +23,7 @@ namespace Melrilin.WebApp.skyNews
         private string _ControlDir = String.Empty;
         private string _ControlName = String.Empty;
         private string _DefaultControlName = String.Empty;
-        public string CurrectUserControlPath = string.Empty;
+        public string CurrentUserControlPath = string.Empty;
 
         /*属性 Begin*/
         public string Modules
@@ -135,25 +135,25 @@ namespace Melrilin.WebApp.skyNews
 
             string UserControlPath = Modules + ControlDir + ControlName;
 
-            if (CurrectUserControlPath == string.Empty)
+            if (CurrentUserControlPath == string.Empty)
             {
-                CurrectUserControlPath = UserControlPath;
+                CurrentUserControlPath = UserControlPath;
             }
             else
             {
-                Config.writeLine.Append("预载入控件 " + UserControlPath + "，实际载入 " + CurrectUserControlPath + "\r\n");
+                Config.writeLine.Append("预载入控件 " + UserControlPath + "，实际载入 " + CurrentUserControlPath + "\r\n");
             }
 
             try
             {
-                Control uc = this.Page.LoadControl(CurrectUserControlPath);
+                Control uc = this.Page.LoadControl(CurrentUserControlPath);
                 Controls.Add(uc);
             }
             catch (HttpException ex) when (ex.GetHttpCode() == 404)
             {
                 if (showError)
                 {
-                    throw new ApplicationException("指定控件 “" + CurrectUserControlPath + "” 不存在！");
+                    throw new ApplicationException("指定控件 “" + CurrentUserControlPath + "” 不存在！");
                 }
                 Response.Redirect(Function.AddLast(Request.ApplicationPath, "/") + "ErrorPage/404.html?aspxerrorpath=" + Server.UrlEncode(Request.RawUrl));
                 Response.End();
@@ -162,7 +162,7 @@ namespace Melrilin.WebApp.skyNews
             {
                 if (showError)
                 {
-                    throw new ApplicationException("指定控件 " + CurrectUserControlPath + " 加载无效！");
+                    throw new ApplicationException("指定控件 " + CurrentUserControlPath + " 加载无效！");
                 }
                 Response.Redirect(Function.AddLast(Request.ApplicationPath, "/") + "ErrorPage/500.html?aspxerrorpath=" + Server.UrlEncode(Request.RawUrl));
                 Response.End();

@@ -109,17 +109,17 @@ namespace Melrilin.WebApp.skyNews
             {
                 UserControlBase1._MasterPage = mp;
                 //确定控制路径，自动增加“/”
-                if (user.CheckValiable(UserControlBase1.ControlDir))
+                if (user.CheckVariable(UserControlBase1.ControlDir))
                     UserControlBase1.ControlDir = Melrilin.Strings.Function.AddLast(UserControlBase1.ControlDir
                         , "/");
 
                 string controlName = string.Empty;
                 //设置基本控制路径信息
-                if (!user.CheckValiable(UserControlBase1.ControlName))
+                if (!user.CheckVariable(UserControlBase1.ControlName))
                 {
                     #region 设置默认单元
                     //当地址栏中不存在单元名称时，设置默认单元路径
-                    if (!user.CheckValiable(Request.QueryString["g"]))
+                    if (!user.CheckVariable(Request.QueryString["g"]))
                     {
                         // With no "g" in the query string the default unit is shown, and the
                         // request is marked so the rewriter check below is satisfied on this path.
@@ -167,7 +167,7 @@ namespace Melrilin.WebApp.skyNews
                     #endregion
                 }
                 //设置中央 SKIN 路径
-                if (!user.CheckValiable(UserControlBase1.Modules))
+                if (!user.CheckVariable(UserControlBase1.Modules))
                 {
                     // Only filled when the page did not set its own modules folder; the trailing
                     // "/" is added if missing.
@@ -175,7 +175,7 @@ namespace Melrilin.WebApp.skyNews
                     mp.rPath = mp.basePath + UserControlBase1.Modules;
                 }
                 //设置皮肤 SKIN 路径
-                if (!user.CheckValiable(UserControlBase1.skinPath))
+                if (!user.CheckVariable(UserControlBase1.skinPath))
                 {
                     UserControlBase1.skinPath = Melrilin.Strings.Function.AddLast(config["skinPath"], "/");
                     mp.rSkin = mp.basePath + UserControlBase1.skinPath;
@@ -237,7 +237,7 @@ namespace Melrilin.WebApp.skyNews
             #region Session 值验证
 
             //设定Session值
-            if (!user.CheckValiable(Session["UserID"]))
+            if (!user.CheckVariable(Session["UserID"]))
             {
                 user.GetUserID();
                 //判断是否登录
@@ -252,7 +252,7 @@ namespace Melrilin.WebApp.skyNews
             // An AppTimeOut of 0 means sessions never expire. Otherwise the last activity plus the
             // timeout must not be in the past: a last session at 10:00 with 20 minutes stays valid
             // until 10:20, then is closed and the ASP.NET session cleared.
-            if (user.CheckValiable(user.userID))
+            if (user.CheckVariable(user.userID))
             {
                 int userAppOverTime = config.AppTimeOut;
                 if (userAppOverTime == 0)
@@ -273,7 +273,7 @@ namespace Melrilin.WebApp.skyNews
             }
 
             // Runs after a possible Session.Clear, so a timed-out visitor gets a fresh group here.
-            if (!user.CheckValiable(Session["GroupID"]))
+            if (!user.CheckVariable(Session["GroupID"]))
             {//获取自由组的值
                 Session.Add("GroupID", url.GetGroupID);
             }
@@ -339,7 +339,7 @@ namespace Melrilin.WebApp.skyNews
             CopyRight.Append("\t\t-> 开发者丙\t\t\r\n\r\n");
             CopyRight.AppendFormat("当前数据库：\t{0}\r\n", user.dataType);
             CopyRight.AppendFormat("引导页路径：\t{0}\r\n", controlPath);
-            CopyRight.AppendFormat("采用模板路径：\t{0}\r\n", UserControlBase1.CurrectUserControlPath);
+            CopyRight.AppendFormat("采用模板路径：\t{0}\r\n", UserControlBase1.CurrentUserControlPath);
             CopyRight.Append("-->\r\n");
             mp.CopyRight = CopyRight;
 

@@ -25,7 +25,7 @@ namespace Melrilin.Strings
 		/// <returns>物理路径</returns>
 		public static string GetRealFile(string path)
 		{
-			if (!CheckValiable(path))
+			if (!CheckVariable(path))
 				return path;
 			string root = HostingEnvironment.IsHosted ? HttpRuntime.AppDomainAppPath : AppDomain.CurrentDomain.BaseDirectory;
 			if (HostingEnvironment.IsHosted && !path.StartsWith(root)
@@ -65,7 +65,7 @@ namespace Melrilin.Strings
 		/// <summary>
 		/// 验证一个变量是否被定义：null、DBNull 与空字符串为未定义。
 		/// </summary>
-		public static bool CheckValiable(object obj)
+		public static bool CheckVariable(object obj)
 		{
 			return obj != null && obj != DBNull.Value && obj.ToString() != "";
 		}
@@ -231,7 +231,7 @@ namespace Melrilin.Strings
 		public static string ConstructSplitSQL(string table, string key, string from, int pageIndex, int pageSize, string fields, int order, string where)
 		{
 			return "SELECT " + fields + " FROM " + from
-				+ (CheckValiable(where) ? " WHERE " + where : "")
+				+ (CheckVariable(where) ? " WHERE " + where : "")
 				+ " ORDER BY " + table + "." + key + (order == 1 ? " DESC" : " ASC")
 				+ " LIMIT " + (pageIndex - 1) * pageSize + "," + pageSize;
 		}

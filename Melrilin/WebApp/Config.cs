@@ -54,7 +54,7 @@ namespace Melrilin.WebApp
 		/// <returns>明文</returns>
 		public static string DecryptString(string text, string privateKeyFilePath, string keyValue)
 		{
-			if (!Function.CheckValiable(text))
+			if (!Function.CheckVariable(text))
 				return "";
 			string b64 = text.Replace('-', '+').Replace('_', '/');
 			byte[] all = Convert.FromBase64String(b64 + new string('=', (4 - b64.Length % 4) % 4));
@@ -73,7 +73,7 @@ namespace Melrilin.WebApp
 		static byte[] DeriveKey(string keyValue, string privateKeyFilePath)
 		{
 			byte[] material = Encoding.UTF8.GetBytes(keyValue ?? "");
-			if (Function.CheckValiable(privateKeyFilePath))
+			if (Function.CheckVariable(privateKeyFilePath))
 			{
 				string file = Function.GetRealFile(privateKeyFilePath);
 				if (File.Exists(file))

@@ -151,8 +151,8 @@ namespace skyNews.Tests
 			Assert.Equal("短标题", Function.Str.CutLen("短标题", 6));
 			Assert.NotEqual("很长的新闻标题", Function.Str.CutLen("很长的新闻标题", 6));
 
-			Assert.False(Function.CheckValiable(DBNull.Value));
-			Assert.False(Function.CheckValiable(""));
+			Assert.False(Function.CheckVariable(DBNull.Value));
+			Assert.False(Function.CheckVariable(""));
 			DateTime t = new DateTime(2024, 5, 6, 7, 8, 9);
 			Assert.Equal(t, Function.ConvertIntDateTime(Function.ConvertDateTimeInt(t)));
 		}

@@ -99,7 +99,7 @@ namespace Melrilin.WebApp.Utility.WebControls
 			switch (this.UrlType)
 			{
 				case UrlType.Local :
-					if ( Function.CheckValiable(LocalUrl) )
+					if ( Function.CheckVariable(LocalUrl) )
 					{
 						try
 						{
@@ -117,7 +117,7 @@ namespace Melrilin.WebApp.Utility.WebControls
 						_Content = "<!-- 未指定本地路径 -->";
 					break;
 				case UrlType.Internet :
-					if ( Function.CheckValiable(InternetUrl) )
+					if ( Function.CheckVariable(InternetUrl) )
 					{
 						try
 						{
@@ -136,7 +136,7 @@ namespace Melrilin.WebApp.Utility.WebControls
 					// empty path.
 					string sFile = Function.GetRealFile(LocalUrl);
 					//如果已经设置本地文件，则根据设置结果决定
-					if ( Function.CheckValiable(LocalUrl) && FObject.IsExist(sFile, FsoMethod.File ))
+					if ( Function.CheckVariable(LocalUrl) && FObject.IsExist(sFile, FsoMethod.File ))
 					{
 						//如果获取内容时不自动更新，则读取本地内容
 						if ( TimeSpan == -1 )
@@ -169,7 +169,7 @@ namespace Melrilin.WebApp.Utility.WebControls
 					}
 					//如果没有设置本地文件，而设置了链接文件，就读取链接内容
 					else
-						if ( Function.CheckValiable(InternetUrl) )
+						if ( Function.CheckVariable(InternetUrl) )
 						{
 							// Reached when LocalUrl is empty or the file does not exist yet; a
 							// failing write falls into the same catch as a failing fetch.

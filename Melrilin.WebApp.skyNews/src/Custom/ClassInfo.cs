@@ -90,7 +90,7 @@ namespace Melrilin.WebApp.skyNews.Custom
         /// </summary>
         public string GetUrl(object ClassID, object CustomUrl)
         {
-            if (user.CheckValiable(CustomUrl))
+            if (user.CheckVariable(CustomUrl))
             {
                 string strCustomUrl = CustomUrl.ToString().Trim();
                 // Absolute http(s) custom links are used as they are; any other custom value is taken
@@ -308,7 +308,7 @@ namespace Melrilin.WebApp.skyNews.Custom
                 count++;
                 // Adds a separator only when a parent path exists, so top-level classes get just
                 // their own ID and deeper ones "1,4,9".
-                if (user.CheckValiable(ParentPath))
+                if (user.CheckVariable(ParentPath))
                 {
                     _ParentPath = ParentPath.ToString() + ",";
                 }
@@ -345,15 +345,15 @@ namespace Melrilin.WebApp.skyNews.Custom
                     {
                         drchild["newsTempID"] = dr["newsTempID"];
                     }
-                    if (user.CheckValiable(drchild["headCode"]) == false)
+                    if (user.CheckVariable(drchild["headCode"]) == false)
                     {
                         drchild["headCode"] = dr["headCode"];
                     }
-                    if (user.CheckValiable(drchild["pageCode"]) == false)
+                    if (user.CheckVariable(drchild["pageCode"]) == false)
                     {
                         drchild["pageCode"] = dr["pageCode"];
                     }
-                    if (user.CheckValiable(drchild["footCode"]) == false)
+                    if (user.CheckVariable(drchild["footCode"]) == false)
                     {
                         drchild["footCode"] = dr["footCode"];
                     }

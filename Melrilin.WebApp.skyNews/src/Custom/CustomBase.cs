@@ -118,7 +118,7 @@ namespace Melrilin.WebApp.skyNews.Custom
             get
             {
                 // An unusable ID records an error and returns null without querying the database.
-                if (!user.CheckValiable(ArticleID))
+                if (!user.CheckVariable(ArticleID))
                 {
                     strError.Add("对不起，您访问的页面不存在！");
                     return null;

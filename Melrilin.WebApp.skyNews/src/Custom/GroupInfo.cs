@@ -81,7 +81,7 @@ namespace Melrilin.WebApp.skyNews.Custom
                 int ret = int.Parse(config["guestGroupID"]);
 
                 // Visitors without a valid user ID keep the guest group ID from config.
-                if (user.CheckValiable(user.userID))
+                if (user.CheckVariable(user.userID))
                 {
                     dp.CommandText = "SELECT GroupID FROM [UserInfo] WHERE UserID = @UserID";
                     dp.Parameter.Add("UserID", user.userID);
@@ -149,7 +149,7 @@ namespace Melrilin.WebApp.skyNews.Custom
             DataTable dt = new DataTable();
             string groupid = config["guestGroupID"];
 
-            if (Strings.Function.CheckValiable(UserID))
+            if (Strings.Function.CheckVariable(UserID))
             {
                 dp.CommandText = "SELECT u.UserPower, g.GroupID FROM [UserInfo] u LEFT OUTER JOIN [UserGroup] g ON (u.GroupID = g.GroupID) WHERE UserID = @UserID";
                 dp.Parameter.Add("UserID", UserID);

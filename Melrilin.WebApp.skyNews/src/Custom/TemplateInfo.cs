@@ -67,7 +67,7 @@ namespace Melrilin.WebApp.skyNews.Custom
                     }
                     ClassInfo @class = new ClassInfo(mp);
                     DataRow drClass = Strings.Function.Str.IsNum(classid) ? @class[classid] : null;
-                    if (!user.CheckValiable(drClass))
+                    if (!user.CheckVariable(drClass))
                     {
                         strError.Add("您访问的页面不存在");
                     }
@@ -116,7 +116,7 @@ namespace Melrilin.WebApp.skyNews.Custom
                     dt = bind.returnDataTable(user.templateDt, "ID = " + templateID, "", 1);
                     if (dt.Rows.Count == 1)
                     {
-                        uc.CurrectUserControlPath = dt.Rows[0]["Path"].ToString();
+                        uc.CurrentUserControlPath = dt.Rows[0]["Path"].ToString();
                         return;
                     }
                     // When the template ID is not found, the code falls through to the template
@@ -229,7 +229,7 @@ namespace Melrilin.WebApp.skyNews.Custom
                     dt = bind.returnDataTable(user.templateDt, "ID = " + templateID, "", 1);
                     if (dt.Rows.Count == 1)
                     {
-                        uc.CurrectUserControlPath = dt.Rows[0]["Path"].ToString();
+                        uc.CurrentUserControlPath = dt.Rows[0]["Path"].ToString();
                         return;
                     }
                     dt.Clear();
@@ -240,7 +240,7 @@ namespace Melrilin.WebApp.skyNews.Custom
                 dt = Melrilin.AdoProvider.DataProvider.ConvertDataTable(user.templateDt, "type = '" + mp.IndexUserControlPath + "' AND Enable = 1", "", 1);
                 if (dt.Rows.Count == 1)
                 {
-                    uc.CurrectUserControlPath = dt.Rows[0]["Path"].ToString();
+                    uc.CurrentUserControlPath = dt.Rows[0]["Path"].ToString();
                 }
                 dt.Clear();
                 dt.Dispose();

@@ -15,7 +15,7 @@ namespace Melrilin.WebApp.skyNews.Pages
         private void Page_Load(object sender, System.EventArgs e)
         {
             /*跳转页面：只接受本站其他页面转交(Server.Transfer)来的跳转信息*/
-            if (user.CheckValiable(base.Request.QueryString["goto"]) || Context.Handler == Page)
+            if (user.CheckVariable(base.Request.QueryString["goto"]) || Context.Handler == Page)
             {
                 base.Response.Write("URL跳转失败，请联系管理员");
                 base.Response.End();

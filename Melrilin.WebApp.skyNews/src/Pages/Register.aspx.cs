@@ -78,15 +78,15 @@ namespace Melrilin.WebApp.skyNews.Pages
             string thePW = UserPwd.Text.Trim();
             string theMail = UserMail.Text.Trim();
 
-            if (!user.CheckValiable(theID))
+            if (!user.CheckVariable(theID))
             {
                 strError.Add("请输入用户名");
             }
-            if (!user.CheckValiable(thePW))
+            if (!user.CheckVariable(thePW))
             {
                 strError.Add("请输入密码");
             }
-            if (!user.CheckValiable(theMail))
+            if (!user.CheckVariable(theMail))
             {
                 strError.Add("请输入正确的邮件地址");
             }
@@ -149,7 +149,7 @@ namespace Melrilin.WebApp.skyNews.Pages
         private void Button1_Click(object sender, System.EventArgs e)
         {
             // 只登录本会话刚注册成功的用户
-            if (!user.CheckValiable(Session["RegUserID"]))
+            if (!user.CheckVariable(Session["RegUserID"]))
             {
                 return;
             }

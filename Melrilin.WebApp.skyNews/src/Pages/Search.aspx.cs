@@ -73,7 +73,7 @@ namespace Melrilin.WebApp.skyNews.Pages
                 }
             }
 
-            if (user.CheckValiable(cid))
+            if (user.CheckVariable(cid))
             {
                 string child = ci[cid, "ChildCollection"];
 
@@ -88,7 +88,7 @@ namespace Melrilin.WebApp.skyNews.Pages
                 }
             }
 
-            if (user.CheckValiable(beginDate) && DateTime.TryParse(beginDate, out parsedDate))
+            if (user.CheckVariable(beginDate) && DateTime.TryParse(beginDate, out parsedDate))
             {
                 if (strWhere != "")
                 {
@@ -98,7 +98,7 @@ namespace Melrilin.WebApp.skyNews.Pages
                 strWhere = strWhere + "Addtime >= #" + beginDate + "# ";
             }
 
-            if (user.CheckValiable(endDate) && DateTime.TryParse(endDate, out parsedDate))
+            if (user.CheckVariable(endDate) && DateTime.TryParse(endDate, out parsedDate))
             {
                 if (strWhere != "")
                 {
@@ -108,7 +108,7 @@ namespace Melrilin.WebApp.skyNews.Pages
                 strWhere = strWhere + "Addtime <= #" + endDate + "# ";
             }
 
-            if (user.CheckValiable(base.Request.QueryString["pagesize"]))
+            if (user.CheckVariable(base.Request.QueryString["pagesize"]))
             {
                 strUrl += "pagesize=" + bind.PageSize + "&";
             }
@@ -167,7 +167,7 @@ namespace Melrilin.WebApp.skyNews.Pages
 
         protected string ReplaceString(string str,string color)
         {
-            if (user.CheckValiable(base.Request.QueryString["keyword"]))
+            if (user.CheckVariable(base.Request.QueryString["keyword"]))
             {
                 return str.Replace(base.Request.QueryString["keyword"], "<font color=" + color + ">" + base.Request.QueryString["keyword"] + "</font>");
             }

@@ -21,7 +21,7 @@ namespace Melrilin.WebApp.skyNews.Pages
             string action = base.Request.QueryString["action"];
             string id = base.Request.QueryString["id"];
 
-            if (user.CheckValiable(id))
+            if (user.CheckVariable(id))
             {
                 viewPanel.Visible = true;
                 dp.CommandText = cmd["aBulletin", "SELECT_INDEX"];

@@ -27,7 +27,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
         private void Page_Load(object sender, System.EventArgs e)
         {
             // Admin login needs a site login first.
-            if (!user.CheckValiable(user.userID))
+            if (!user.CheckVariable(user.userID))
             {
                 // 如果当前用户尚未登陆，则转向登陆页面
                 Response.Redirect(this.basePath + "Index/Login.aspx");
@@ -62,7 +62,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
             string up = Password.Text.Trim();
 
             // A missing code means the session expired or the image was never loaded.
-            if (!user.CheckValiable(Session["SignCode"]))
+            if (!user.CheckVariable(Session["SignCode"]))
             {
                 label1.Text = "验证码已失效，请刷新重试。";
                 label1.ForeColor = Color.Red;

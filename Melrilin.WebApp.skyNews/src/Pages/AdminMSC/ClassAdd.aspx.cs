@@ -65,7 +65,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
             { allowGroups.Items.Add(new ListItem(tempDT.Rows[i]["GroupName"].ToString(), tempDT.Rows[i]["GroupID"].ToString())); }
             tempDT.Clear(); tempDT.Dispose();
             //添加分类
-            if (!user.CheckValiable(Request.QueryString["classid"]))
+            if (!user.CheckVariable(Request.QueryString["classid"]))
             {
                 Button1.Text = " 添 加 "; cBindNum.Text = config["cBindNum"];
                 ci.GetClassDropDownListOptions(parentID, "", "");
@@ -185,7 +185,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
         protected void Button1_OnClick(Object sender, EventArgs e)
         {
             if (!user.IsAdmin) return;
-            if (!user.CheckValiable(Request.QueryString["classid"]))
+            if (!user.CheckVariable(Request.QueryString["classid"]))
             {
                 dp.CommandText = "SELECT MAX(SortID) FROM [aClass] WHERE ParentID = @ParentID";
                 dp.Parameter.Add("ParentID", parentID.SelectedValue);

@@ -13,7 +13,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 		
 		private void Page_Load(object sender, System.EventArgs e)
 		{
-			if (user.CheckValiable(Request.QueryString["ErrString"]))
+			if (user.CheckVariable(Request.QueryString["ErrString"]))
 			{
 				strArray = Function.SplitArray(Request.QueryString["ErrString"], '§');
 				for (int i = 0; i < strArray.Length; i++)

@@ -44,7 +44,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
                 }
 
                 dt.Clear();
-				if (!user.CheckValiable(Request.QueryString["groupid"]))
+				if (!user.CheckVariable(Request.QueryString["groupid"]))
 				{
 					submitStr = lang["buttonValue", "button2"];	
 				}
@@ -127,7 +127,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 
 		protected void Submit_OnClick(object sender, System.EventArgs e)
 		{
-			if (!user.CheckValiable(Request.QueryString["groupid"]))
+			if (!user.CheckVariable(Request.QueryString["groupid"]))
 			{
 				if(!this.power.GPB("Add") && !this.user.IsAdmin)
 				{

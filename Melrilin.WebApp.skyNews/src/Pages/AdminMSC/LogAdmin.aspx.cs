@@ -39,13 +39,13 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 
 			string filePath = log.logFolderPath;
 			string fileName = Request.QueryString["fileName"];
-			if (!user.CheckValiable(fileName))
+			if (!user.CheckVariable(fileName))
 			{
 				DisplayLogFileList(filePath);
 				return;
 			}
 
-			if (user.CheckValiable(Request.QueryString["ID"]))
+			if (user.CheckVariable(Request.QueryString["ID"]))
 			{
 				DisplayLogInfo(filePath + fileName, Request.QueryString["ID"]);
 				return;

@@ -115,7 +115,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 		protected void Modi_OnClick(object sender, System.EventArgs e)
 		{
 			if(!user.IsAdmin) return;
-			if(user.CheckValiable(uid.Text))
+			if(user.CheckVariable(uid.Text))
 			{
 				int QueryBack = 0;				
 				if(Request.Form["psw1"]==null || Request.Form["psw1"]=="")

@@ -83,7 +83,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 
 			strSql = Request.Params["body"];
 
-            if (!user.CheckValiable(strSql)) return;
+            if (!user.CheckVariable(strSql)) return;
 			if(strSql.ToLower().StartsWith("select")) {
 				doSelect(strSql);
 			} else if(strSql.ToLower().StartsWith("update")) {

@@ -59,7 +59,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 				}
 				tb.Clear();
 
-				if(!user.CheckValiable(Request.QueryString["templateID"]))	//添加
+				if(!user.CheckVariable(Request.QueryString["templateID"]))	//添加
 				{
 					//添加
 					Submit.Text = " 添 加 ";
@@ -154,11 +154,11 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 		{
 			if(!user.IsAdmin) return;
 			string ssort = tSort.SelectedValue; 	//所选类别值
-			if(!user.CheckValiable(ssort))
+			if(!user.CheckVariable(ssort))
 			{
 				ssort = newSort.Text;
 			}
-			if(!user.CheckValiable(ssort))
+			if(!user.CheckVariable(ssort))
 			{
 				strError.Add("请指定模板的类型");
 			}
@@ -173,7 +173,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 				dp.NonQuerySQL();
 			}
 
-			if(!user.CheckValiable(Request.QueryString["templateID"]))	//添加
+			if(!user.CheckVariable(Request.QueryString["templateID"]))	//添加
 			{
 				dp.CommandText = cmd["Template", "INSERT"];
 				dp.Parameter.Add("type", ssort);

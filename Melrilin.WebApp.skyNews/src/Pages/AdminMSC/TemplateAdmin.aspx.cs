@@ -86,7 +86,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 		protected void Delete_OnClick(object sender,System.EventArgs e)
 		{
 			if( ! user.IsAdmin ) return;
-			if(! user.CheckValiable( Request.Form["chk"]) || ! System.Text.RegularExpressions.Regex.IsMatch( "" + Request.Form["chk"] , @"^\s*\d+(\s*,\s*\d+)*\s*$" ) )
+			if(! user.CheckVariable( Request.Form["chk"]) || ! System.Text.RegularExpressions.Regex.IsMatch( "" + Request.Form["chk"] , @"^\s*\d+(\s*,\s*\d+)*\s*$" ) )
 			{
 				label1.Text = "请先选中要删除的记录(可多选)";
 				label1.ForeColor = Color.Red;

@@ -16,7 +16,7 @@
 <%	} %>
 <ul>
 <%	foreach (DataRow dr in dt.Rows) { %>
-<li><%		if (mp.listStyle == "3" && user.CheckValiable(dr["TitleImg"])) { %><img src="<%= dr["TitleImg"] %>" width="<%= config["titleImgWidth"] %>"><br><% } %>
+<li><%		if (mp.listStyle == "3" && user.CheckVariable(dr["TitleImg"])) { %><img src="<%= dr["TitleImg"] %>" width="<%= config["titleImgWidth"] %>"><br><% } %>
 <a href="<%= ai.GetUrl(dr["ArticleID"], dr["ClassID"]) %>"><%= dr["Title"] %></a>
 <%		if (mp.listStyle == "2") { %><br><%= dr["Summary"] %><% } else { %>(<%= dr["Addtime"] %>)<% } %></li>
 <%	} %>

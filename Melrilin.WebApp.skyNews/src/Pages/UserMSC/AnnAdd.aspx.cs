@@ -26,7 +26,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 			
 			if( ! Page.IsPostBack )
 			{		
-				if( ! user.CheckValiable( Request.QueryString["annid"] ) )
+				if( ! user.CheckVariable( Request.QueryString["annid"] ) )
 				{
 					if( ! power.GPB("Add") )
 					{
@@ -101,12 +101,12 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 
 		protected void Button1_OnClick( object sender , System.EventArgs e )
 		{
-			if( ! power.GPB( user.CheckValiable( Request.QueryString["annid"] ) ? "Change" : "Add" ) )
+			if( ! power.GPB( user.CheckVariable( Request.QueryString["annid"] ) ? "Change" : "Add" ) )
 			{
 				strError.Add( lang["sharePage","denyViewErrorInfo"] );
 				return ;
 			}
-			if( ! user.CheckValiable( Request.QueryString["annid"] ) )
+			if( ! user.CheckVariable( Request.QueryString["annid"] ) )
 			{
 				dp.CommandText = cmd["aBulletin","INSERT"] ;
 				dp.Parameter.Add( "title" , title.Text ) ;

@@ -79,7 +79,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
                 ci.GetClassDropDownListOptions(ClassID,"","EnableAdd = 1");
 
                 //不存在参数,执行添加操作...
-                if(!user.CheckValiable(Request.QueryString["articleid"]))
+                if(!user.CheckVariable(Request.QueryString["articleid"]))
                 {
                     //增加控件权限验证,没有权限转向错误页面
                     if(!power.GPB("Add"))
@@ -194,11 +194,11 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
             string cid = this.ClassID.SelectedValue;                //取得文章分类
             string txt_title = this.Title.Text.Trim() ;             //取得文章标题
             //对标题和内容进行验证
-            if(!user.CheckValiable(cid))
+            if(!user.CheckVariable(cid))
             {
                 strError.Add("对不起，您没有选择新闻的分类");
             }
-            if(!user.CheckValiable(txt_title))
+            if(!user.CheckVariable(txt_title))
             {
                 strError.Add("请填写标题");
             }
@@ -207,7 +207,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
                 return;
             }
             string content,textContent,titleImg;
-            if(!user.CheckValiable(Request.QueryString["articleid"])) //不存在参数,执行添加操作
+            if(!user.CheckVariable(Request.QueryString["articleid"])) //不存在参数,执行添加操作
             {
                 content = HtmlEditor1.Value;
                 textContent = Melrilin.Strings.Function.convertText(content);
@@ -363,7 +363,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
         //添加需要 Add 权限，修改需要 Change 权限
         private bool HasEditPower()
         {
-            return power.GPB(user.CheckValiable(Request.QueryString["articleid"]) ? "Change" : "Add");
+            return power.GPB(user.CheckVariable(Request.QueryString["articleid"]) ? "Change" : "Add");
         }
 
         //重置添加

@@ -76,7 +76,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
         {
             string where="";
             string urlparam = "";
-            if(user.CheckValiable(Request.QueryString["cid"]) && Melrilin.Strings.Function.Str.IsNum(Request.QueryString["cid"]))
+            if(user.CheckVariable(Request.QueryString["cid"]) && Melrilin.Strings.Function.Str.IsNum(Request.QueryString["cid"]))
             {
                 where = "WHERE Article.ClassID IN (" + ci[Request.QueryString["cid"], "ChildCollection"] + ")";
                 urlparam = "cid="+Request.QueryString["cid"]+"&";

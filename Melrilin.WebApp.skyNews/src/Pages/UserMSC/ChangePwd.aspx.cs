@@ -51,10 +51,10 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
             string OldPwd = OldPassword.Text.Trim() ;
             string NewPwd = NewPassword.Text.Trim() ;
 
-            if(!user.CheckValiable(OldPwd))
+            if(!user.CheckVariable(OldPwd))
                 strError.Add("请输入旧密码");
 
-            if(!user.CheckValiable(NewPwd))
+            if(!user.CheckVariable(NewPwd))
                 strError.Add("请输入新密码");
 
             if(strError.Count>0)
@@ -66,7 +66,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
             dp.Parameter.Add("UserID", this.UserID.Text) ;
             string tmp = dp.ReaderSQL() ;
 
-            if(user.CheckValiable(tmp))
+            if(user.CheckVariable(tmp))
             {
                 OldPwd = Melrilin.Strings.Function.NoneEncrypt(OldPwd,this.user.EncryptMethod) ;
                 NewPwd = Melrilin.Strings.Function.NoneEncrypt(NewPwd,this.user.EncryptMethod) ;

@@ -28,10 +28,10 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 			string charset = cookie["charset"] ;
 			string activeMenu = cookie["activeMenu"] ;
 
-			if(!user.CheckValiable(charset))
+			if(!user.CheckVariable(charset))
 				charset = "gb2312" ;
 
-			if(!user.CheckValiable(activeMenu))
+			if(!user.CheckVariable(activeMenu))
 				activeMenu = "false" ;
 
 			if(!Page.IsPostBack)

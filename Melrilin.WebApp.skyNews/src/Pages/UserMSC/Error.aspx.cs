@@ -13,7 +13,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 		protected string err;
 		private void Page_Load(object sender, System.EventArgs e)
 		{
-			if(this.user.CheckValiable(this.Request.QueryString["ErrString"]))
+			if(this.user.CheckVariable(this.Request.QueryString["ErrString"]))
 			{
 				//得到错误信息数组
 				strArray=Melrilin.Strings.Function.SplitArray(this.Request.QueryString["ErrString"],'§');

@@ -30,7 +30,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 				return;				
 			}
 									
-			if(!user.CheckValiable(Request.QueryString["keyid"]))
+			if(!user.CheckVariable(Request.QueryString["keyid"]))
 			{
 				if(!power.GPB("Add"))
 				{
@@ -94,12 +94,12 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 
 		protected void Button1_OnClick(Object sender,EventArgs e)
 		{												
-			if(!power.GPB(user.CheckValiable(Request.QueryString["keyid"]) ? "Change" : "Add"))
+			if(!power.GPB(user.CheckVariable(Request.QueryString["keyid"]) ? "Change" : "Add"))
 			{
 				strError.Add(lang["sharePage","denyViewErrorInfo"]);
 				return;
 			}
-			if(!user.CheckValiable(Request.QueryString["keyid"]))
+			if(!user.CheckVariable(Request.QueryString["keyid"]))
 			{
 				dp.CommandText = "SELECT COUNT(id) FROM [aKey] WHERE name = @name";
 				dp.Parameter.Add("name", name.Text);

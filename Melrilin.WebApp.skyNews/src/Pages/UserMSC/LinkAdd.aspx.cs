@@ -42,7 +42,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 
 			}
 									
-			if(!user.CheckValiable(Request.QueryString["linkid"]))
+			if(!user.CheckVariable(Request.QueryString["linkid"]))
 			{
 				if(!power.GPB("Add"))
 				{
@@ -124,8 +124,8 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 
 		protected void Button1_OnClick(Object sender,EventArgs e)
 		{												
-			if(!power.GPB(user.CheckValiable(Request.QueryString["linkid"]) ? "Change" : "Add")) return;
-			if(!user.CheckValiable(Request.QueryString["linkid"]))
+			if(!power.GPB(user.CheckVariable(Request.QueryString["linkid"]) ? "Change" : "Add")) return;
+			if(!user.CheckVariable(Request.QueryString["linkid"]))
 			{
 				dp.CommandText = cmd["aLink", "INSERT"];
 				dp.Parameter.Add("name", linkName.Text);

@@ -64,7 +64,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 
 		private void BindData()
 		{
-			if(!user.CheckValiable(Request.QueryString["type"]))
+			if(!user.CheckVariable(Request.QueryString["type"]))
 			{
 			    GridBind();
 			}

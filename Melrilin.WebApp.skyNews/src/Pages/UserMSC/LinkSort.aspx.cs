@@ -189,7 +189,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 		{
 			if(!power.GPB("Admin")) return;
 			string sortName = SortName.Text.Trim();
-			if(!user.CheckValiable(sortName))
+			if(!user.CheckVariable(sortName))
 			{
 				label1.Text = "请填写链接分类名称";
 				label1.ForeColor = System.Drawing.Color.Red;

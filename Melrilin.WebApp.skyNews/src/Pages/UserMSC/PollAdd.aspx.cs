@@ -61,7 +61,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 			if(Page.IsPostBack)
 				return;
 
-			if(!user.CheckValiable(Request.QueryString["pollid"]))
+			if(!user.CheckVariable(Request.QueryString["pollid"]))
 			{
 				Button1.Text = " 添 加 ";
 			}
@@ -120,7 +120,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 
 		private bool HasEditPower()
 		{
-			return power.GPB(user.CheckValiable(Request.QueryString["pollid"]) ? "Change" : "Add");
+			return power.GPB(user.CheckVariable(Request.QueryString["pollid"]) ? "Change" : "Add");
 		}
 
 		protected void Button1_OnClick(object sender, EventArgs e)
@@ -132,7 +132,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 				return;
 			}
 
-			if(!user.CheckValiable(Request.QueryString["pollid"]))
+			if(!user.CheckVariable(Request.QueryString["pollid"]))
 			{
 				dp.CommandText = cmd["aPoll", "INSERT"];
 				dp.Parameter.Add("title", title.Text);

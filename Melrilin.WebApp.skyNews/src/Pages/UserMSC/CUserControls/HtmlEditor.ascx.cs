@@ -58,7 +58,7 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC.CUserControls
 					Value = ViewState["HtmlEditor_Value"].ToString();
 				}
 				
-				if( !user.CheckValiable( _Text ) )
+				if( !user.CheckVariable( _Text ) )
 				{
 					_Text = ViewState["HtmlEditor_Text"].ToString();
 				}
