@@ -47,18 +47,18 @@ namespace Melrilin.WebApp.Utility
 		{
 			get
 			{
-				AdoProviderType dataType = AdoProviderType.SQLCLIENT; // 先设置一个默认值
+				AdoProviderType adoType = AdoProviderType.SQLCLIENT; // 先设置一个默认值
 				switch( this.dataType.ToUpper() )
 				{
-					case "ODBC": dataType = AdoProviderType.ODBC; break;
-					case "OLEDB": dataType = AdoProviderType.OLEDB; break;
-					case "ORACLE": dataType = AdoProviderType.ORACLE; break;
-					case "SQLCLIENT": dataType = AdoProviderType.SQLCLIENT; break;
-					case "XML": dataType = AdoProviderType.XML; break;
+					case "ODBC": adoType = AdoProviderType.ODBC; break;
+					case "OLEDB": adoType = AdoProviderType.OLEDB; break;
+					case "ORACLE": adoType = AdoProviderType.ORACLE; break;
+					case "SQLCLIENT": adoType = AdoProviderType.SQLCLIENT; break;
+					case "XML": adoType = AdoProviderType.XML; break;
 					default :
 						throw new DataException( this.dataType.ToUpper() + " 是未知的数据连接类型" );
 				}
-				return dataType;
+				return adoType;
 			}
 		}
 		/// <summary>
@@ -160,13 +160,13 @@ namespace Melrilin.WebApp.Utility
 		{
 			get
 			{
-				string userInfoFolder = "";
+				string userFileFolder = "";
 				if( !CheckVariable( userID ) )
 					throw new System.Exception("获取用户目录时用户未指定");
-				userInfoFolder = Function.GetRealPath( Function.GetRealPath( GetAppSettings("userFiles") ) + userID );
-				if( !FObject.IsExist( userInfoFolder, FsoMethod.Folder ) )
-					FObject.Create( userInfoFolder, FsoMethod.Folder );
-				return userInfoFolder;
+				userFileFolder = Function.GetRealPath( Function.GetRealPath( GetAppSettings("userFiles") ) + userID );
+				if( !FObject.IsExist( userFileFolder, FsoMethod.Folder ) )
+					FObject.Create( userFileFolder, FsoMethod.Folder );
+				return userFileFolder;
 			}
 		}
 		#endregion

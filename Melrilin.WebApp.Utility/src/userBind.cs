@@ -38,7 +38,7 @@ namespace Melrilin.WebApp.Utility
 		/// 执行 ScalarSQL() 方法，返回数据总数量到属性 totalRecord 进行处理，用于返回 SQL 语句的 Select Count(1) From TableName Where Condition 的结果到属性 totalRecord 。
 		/// </summary>
 		/// <param name="dp">数据连接器。</param>
-		private void ReturnSplitInfo11(DataProvider dp)
+		private void ReturnSplitInfo(DataProvider dp)
 		{
 			this.totalRecord = dp.ScalarSQL();
 		}

@@ -78,17 +78,17 @@ namespace Melrilin.WebApp.skyNews
         {
             get
             {
-                bool iL = false;
+                bool enableLog = false;
                 try
                 {
                     // A missing or unparsable EnableLog setting is swallowed, so logging stays off
                     // unless the setting parses as true.
-                    iL = Boolean.Parse(Function.GetAppSettings("EnableLog"));
+                    enableLog = Boolean.Parse(Function.GetAppSettings("EnableLog"));
                 }
                 catch
                 {
                 }
-                return iL;
+                return enableLog;
             }
         }
         #endregion

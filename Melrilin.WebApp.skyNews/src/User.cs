@@ -86,32 +86,32 @@ namespace Melrilin.WebApp.skyNews
                 }
                 // The referrer host is checked first; only when there is no usable referrer does
                 // the host of the requested URL stand in.
-                Uri rabo = HttpContext.Current.Request.UrlReferrer;
-                if (CheckVariable(rabo))
+                Uri referrer = HttpContext.Current.Request.UrlReferrer;
+                if (CheckVariable(referrer))
                 {
-                    string lastUrlReferrer = rabo.Host;
-                    if (lastUrlReferrer == "")
+                    string host = referrer.Host;
+                    if (host == "")
                     {
                         return false;
                     }
                     else
                     {
-                        return Function.InArray(lastUrlReferrer, EnableDomain, ',');
+                        return Function.InArray(host, EnableDomain, ',');
                     }
                 }
                 else
                 {
-                    Uri ruo = HttpContext.Current.Request.Url;
-                    if (CheckVariable(ruo))
+                    Uri requestUrl = HttpContext.Current.Request.Url;
+                    if (CheckVariable(requestUrl))
                     {
-                        string lastUrlReferrer = ruo.Host;
-                        if (lastUrlReferrer == "")
+                        string host = requestUrl.Host;
+                        if (host == "")
                         {
                             return false;
                         }
                         else
                         {
-                            return Function.InArray(lastUrlReferrer, EnableDomain, ',');
+                            return Function.InArray(host, EnableDomain, ',');
                         }
 
                     }

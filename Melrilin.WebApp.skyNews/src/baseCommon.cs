@@ -6,7 +6,6 @@ using System.Web.UI;
 using System.Data;
 using Melrilin.AdoProvider;
 using Melrilin.WebApp.Utility;
-using Url = Melrilin.WebApp.skyNews.Custom.GroupInfo;
 
 namespace Melrilin.WebApp.skyNews
 {
@@ -95,7 +94,7 @@ namespace Melrilin.WebApp.skyNews
             this.PreRender +=
                 new System.EventHandler(baseCommon_PreRender);
             this.Unload +=
-                new System.EventHandler(this.baseCommonl_Unload);
+                new System.EventHandler(this.baseCommon_Unload);
         }
         #region 生成默认信息
         /// <summary>
@@ -233,7 +232,7 @@ namespace Melrilin.WebApp.skyNews
         /// </summary>
         private void baseCommon_Load(object sender, EventArgs e)
         {
-            Url url = new Url(mp);
+            GroupInfo groupInfo = new GroupInfo(mp);
             #region Session 值验证
 
             //设定Session值
@@ -275,7 +274,7 @@ namespace Melrilin.WebApp.skyNews
             // Runs after a possible Session.Clear, so a timed-out visitor gets a fresh group here.
             if (!user.CheckVariable(Session["GroupID"]))
             {//获取自由组的值
-                Session.Add("GroupID", url.GetGroupID);
+                Session.Add("GroupID", groupInfo.GetGroupID);
             }
             // GroupID must hold an integer; int.Parse throws on anything else.
             user.userGroup = int.Parse(Session["GroupID"].ToString());
@@ -288,7 +287,7 @@ namespace Melrilin.WebApp.skyNews
             if (Session["userPowerCache"] == null)
             {
                 DataTable dt = new DataTable();
-                dt = url.GetUserPowerInfo(user.userID);
+                dt = groupInfo.GetUserPowerInfo(user.userID);
                 power.LoadFromDataTable(dt);
                 Session.Add("userPowerCache", dt);
                 dt.Dispose();
@@ -391,7 +390,7 @@ namespace Melrilin.WebApp.skyNews
         /// <summary>
         /// 释放内存
         /// </summary>
-        private void baseCommonl_Unload(object sender, EventArgs e)
+        private void baseCommon_Unload(object sender, EventArgs e)
         {
             // Releases the provider created in Init.
             if (dp != null) dp.Dispose();

@@ -158,7 +158,7 @@ namespace Melrilin.WebApp.skyNews.Custom
                 if (idr.Read())
                 {
                     object userPower = idr["UserPower"];
-                    object groupPower = idr["GroupID"];
+                    object userGroupID = idr["GroupID"];
                     // The reader is closed before any further query, because GetGroupPowerInfo
                     // reuses the same provider.
                     idr.Close();
@@ -174,7 +174,7 @@ namespace Melrilin.WebApp.skyNews.Custom
                         Config.writeLine.Append("调用用户自定义权限信息\r\n");
                     }
                     // 否则读取用户所在组的权限
-                    else if (groupPower.ToString().Equals(""))
+                    else if (userGroupID.ToString().Equals(""))
                     {
                         // 如果该组不存在权限
                         dt = GetGroupPowerInfo(groupid);
@@ -182,7 +182,7 @@ namespace Melrilin.WebApp.skyNews.Custom
                     }
                     else
                     {
-                        groupid = groupPower.ToString();
+                        groupid = userGroupID.ToString();
                         dt = GetGroupPowerInfo(groupid);
                         Config.writeLine.Append("调用组 “" + groupid + "” 权限\r\n");
                     }

@@ -65,8 +65,8 @@ namespace Melrilin.WebApp.skyNews.Custom
                     {
                         strError.Add("分类索引ID必须为数字");
                     }
-                    ClassInfo @class = new ClassInfo(mp);
-                    DataRow drClass = Strings.Function.Str.IsNum(classid) ? @class[classid] : null;
+                    ClassInfo classInfo = new ClassInfo(mp);
+                    DataRow drClass = Strings.Function.Str.IsNum(classid) ? classInfo[classid] : null;
                     if (!user.CheckVariable(drClass))
                     {
                         strError.Add("您访问的页面不存在");
@@ -158,8 +158,8 @@ namespace Melrilin.WebApp.skyNews.Custom
                     // 阅读权限控制测试
                     string permitGroups = drArticle["permitGroups"].ToString();
 
-                    ClassInfo @class = new ClassInfo(mp);
-                    DataRow drClass = @class[drArticle["ClassID"]];
+                    ClassInfo classInfo = new ClassInfo(mp);
+                    DataRow drClass = classInfo[drArticle["ClassID"]];
                     string classid = drClass["ClassID"].ToString();
                     string parentPath = drClass["ParentPath"].ToString();
                     string allowGroups = drClass["allowGroups"].ToString();

@@ -122,11 +122,11 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 				dt.Rows.Add(dr);
 			}
 
-			byte[] formatter = FormatterHelper.Serialize(dt);
+			byte[] groupPower = FormatterHelper.Serialize(dt);
 
             
 			this.dp.CommandText = "UPDATE [UserGroup] SET GroupPower = @GroupPower WHERE GroupID = @GroupID";
-			this.dp.Parameter.Add("GroupPower", new DataBuilder(formatter, SqlDbType.Image));
+			this.dp.Parameter.Add("GroupPower", new DataBuilder(groupPower, SqlDbType.Image));
             this.dp.Parameter.Add("GroupID", groupid);
 
 			if (this.dp.NonQuerySQL() == 1)

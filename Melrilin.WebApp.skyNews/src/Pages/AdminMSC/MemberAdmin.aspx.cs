@@ -40,7 +40,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 			if(Page.IsPostBack) return;
 
 			initPage();
-			string returnP = Request.QueryString["Action"];
+			string action = Request.QueryString["Action"];
 			//会员组
 			DataTable dtGroup = new DataTable();
 			dp.CommandText = cmd["UserGroup", "SELECT"];
@@ -52,7 +52,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 				usergroup.Items.Add(liItem);
 			}
 			dtGroup.Clear();
-			if(returnP==null || returnP=="")
+			if(action==null || action=="")
 			{
 				BindMember();		
 			}
@@ -117,7 +117,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 			if(!user.IsAdmin) return;
 			if(user.CheckVariable(uid.Text))
 			{
-				int QueryBack = 0;				
+				int rows = 0;				
 				if(Request.Form["psw1"]==null || Request.Form["psw1"]=="")
 				{
 					dp.CommandText = cmd["UserInfo", "UPDATE_INDEX"];
@@ -125,15 +125,15 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 					dp.Parameter.Add("userid",username.Text);
 					dp.Parameter.Add("groupid",int.Parse(usergroup.SelectedValue));
 					dp.Parameter.Add("userstatus",int.Parse(userstatus.SelectedValue));
-					QueryBack = dp.NonQuerySQL();					
+					rows = dp.NonQuerySQL();					
 				}
 				
-				if (QueryBack>0)
+				if (rows>0)
 				{
 					label1.Text = "用户信息修改成功！";
 					label1.ForeColor = System.Drawing.Color.BlueViolet;
 				}
-				else if(QueryBack==-1)
+				else if(rows==-1)
 				{
 					label1.Text = "密码不正确，请重新输入。";
 					label1.ForeColor = System.Drawing.Color.Red;
@@ -164,11 +164,11 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 			else
 			{
 				dp.CommandText = string.Format(cmd["UserInfo", "DELETE"],Request.Form["chk"].ToString());
-				int QueryBack = dp.NonQuerySQL();
+				int rows = dp.NonQuerySQL();
 
-				if (QueryBack>0)
+				if (rows>0)
 				{
-					label1.Text = QueryBack+"个会员删除成功！";
+					label1.Text = rows+"个会员删除成功！";
 					label1.ForeColor = System.Drawing.Color.BlueViolet;
 					BindMember();
 				}
@@ -200,11 +200,11 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 			{
 				dp.CommandText = string.Format(cmd["UserInfo", "UPDATE_Group"],Request.Form["chk"].ToString());
 				dp.Parameter.Add("groupid",int.Parse(ModiGroup.SelectedValue));
-				int QueryBack = dp.NonQuerySQL();
+				int rows = dp.NonQuerySQL();
 
-				if (QueryBack>0)
+				if (rows>0)
 				{
-					label1.Text = QueryBack+" 个会员信息修改成功！";
+					label1.Text = rows+" 个会员信息修改成功！";
 					label1.ForeColor = System.Drawing.Color.BlueViolet;
 					ModiGroup.SelectedIndex = 0;
 					BindMember();

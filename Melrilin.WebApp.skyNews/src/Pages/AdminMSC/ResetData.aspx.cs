@@ -78,8 +78,8 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 			for(int i=0;i<dt.Rows.Count;i++)
 			{
 				dp.CommandText = "SELECT COUNT(articleID) FROM [Article] WHERE topicid = "+dt.Rows[i]["topicid"].ToString()+"";
-				int tmp = dp.ScalarSQL();
-				dp.CommandText = "UPDATE [aTopic] SET newsnum = "+ tmp +" WHERE topicid = "+dt.Rows[i]["topicid"].ToString()+"";
+				int newsNum = dp.ScalarSQL();
+				dp.CommandText = "UPDATE [aTopic] SET newsnum = "+ newsNum +" WHERE topicid = "+dt.Rows[i]["topicid"].ToString()+"";
 				dp.NonQuerySQL();
 			}
 			dt.Clear();

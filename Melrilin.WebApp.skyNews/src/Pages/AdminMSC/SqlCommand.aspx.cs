@@ -99,9 +99,9 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 				return;
 			}
 
-			string cmd = HttpUtility.JavaScriptStringEncode(Request.QueryString["cmd"]);
-			Label1.Text = "<script>parent.commandScreen.document.all['" + cmd + "_output'].innerHTML += '' + info.innerHTML + ''; " +
-				"parent.commandScreen.location.href = '/skyNews/Admin/SqlCommand.aspx?&action=screen#" + cmd + "';</script>";
+			string cmdNo = HttpUtility.JavaScriptStringEncode(Request.QueryString["cmd"]);
+			Label1.Text = "<script>parent.commandScreen.document.all['" + cmdNo + "_output'].innerHTML += '' + info.innerHTML + ''; " +
+				"parent.commandScreen.location.href = '/skyNews/Admin/SqlCommand.aspx?&action=screen#" + cmdNo + "';</script>";
 
 			dp.Dispose(); 
 		}

@@ -37,9 +37,9 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 					Button1.Text = " 添 加 ";
 					
 					DateTime now = DateTime.Now ;
-					DateTime dtm2 = now.AddDays( 1 );
+					DateTime tomorrow = now.AddDays( 1 );
 					beginDate.Text = now.ToString("yyyy-MM-dd");
-					endDate.Text = dtm2.ToString("yyyy-MM-dd");
+					endDate.Text = tomorrow.ToString("yyyy-MM-dd");
 					
 				}
 				else

@@ -103,11 +103,11 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 			else 
 			{
 				dp.CommandText = string.Format( cmd["aBulletin","DELETE"] , Request.Form["chk"].ToString() );
-				int staus = dp.NonQuerySQL(); 
+				int delCount = dp.NonQuerySQL(); 
 				
-				if(staus > 0 ) 
+				if(delCount > 0 ) 
 				{
-					label1.Text = staus + "条记录删除成功！" ;
+					label1.Text = delCount + "条记录删除成功！" ;
 					label1.ForeColor = Color.BlueViolet ;
 					BindData();
 				}

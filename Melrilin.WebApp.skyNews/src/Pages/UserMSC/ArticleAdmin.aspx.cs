@@ -129,11 +129,11 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
                 {
                     dp.CommandText = string.Format(cmd["Article", "DELETE"],strID);
 
-                    int i = dp.NonQuerySQL() ;
+                    int delCount = dp.NonQuerySQL() ;
 
-                    if(i > 0)	
+                    if(delCount > 0)	
                     {
-                        label1.Text = i + "条新闻删除成功！" ;
+                        label1.Text = delCount + "条新闻删除成功！" ;
                         label1.ForeColor = Color.BlueViolet ;
                         BindData();
                     }

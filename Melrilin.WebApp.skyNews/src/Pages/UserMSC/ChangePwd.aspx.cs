@@ -64,13 +64,13 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 
             dp.CommandText = "SELECT UserPwd FROM [ssUser] WHERE UserID = @UserID" ;
             dp.Parameter.Add("UserID", this.UserID.Text) ;
-            string tmp = dp.ReaderSQL() ;
+            string storedPwd = dp.ReaderSQL() ;
 
-            if(user.CheckVariable(tmp))
+            if(user.CheckVariable(storedPwd))
             {
                 OldPwd = Melrilin.Strings.Function.NoneEncrypt(OldPwd,this.user.EncryptMethod) ;
                 NewPwd = Melrilin.Strings.Function.NoneEncrypt(NewPwd,this.user.EncryptMethod) ;
-                if(OldPwd != tmp)
+                if(OldPwd != storedPwd)
                 {
                     label1.Text = "您的旧密码输入有误！" ;
                     label1.ForeColor = Color.Red ;

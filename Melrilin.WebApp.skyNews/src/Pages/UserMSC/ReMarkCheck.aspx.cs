@@ -114,11 +114,10 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
 				// The approval command gets the id list through string.Format, so only GetIdList
 				// output may go there.
 				dp.CommandText = string.Format(cmd["reMark", "PASSED"], GetIdList(Request.Form["chk"].ToString()));
-				// Holds the number of approved rows despite its name.
-				int delCount = dp.NonQuerySQL();
-				if(delCount > 0)
+				int passCount = dp.NonQuerySQL();
+				if(passCount > 0)
 				{
-					label1.Text = delCount + "条记录通过审核成功！";
+					label1.Text = passCount + "条记录通过审核成功！";
 					label1.ForeColor = System.Drawing.Color.BlueViolet;
 					// Rebinding drops the approved rows from this list, since it only shows passed
 					// = 0.
