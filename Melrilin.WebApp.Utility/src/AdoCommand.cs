@@ -159,13 +159,11 @@ namespace Melrilin.WebApp.Utility
                 ubase.xfilePath = _filePath;
                 ubase.xPath = "//AdoCmd/Table[@Name='" + tableName + "']/Command";
 
-                DataTable dtAdoCmdInfo = ubase.ConvertXmlToDataTable();
-                return dtAdoCmdInfo;
+                return ubase.ConvertXmlToDataTable();
             }
             else
             {
-                DataTable dtAdoCmdInfo = adoCommandDs.Tables[tableName];
-                return dtAdoCmdInfo;
+                return adoCommandDs.Tables[tableName];
             }
         }
         /// <summary>
@@ -181,18 +179,15 @@ namespace Melrilin.WebApp.Utility
                 ubase.xfilePath = _filePath;
                 ubase.xPath = "//AdoCmd/Table[@Name='" + tableName + "']/Command[@ID='" + CommandID + "']";
 
-                DataTable dtAdoCmdInfo = ubase.ConvertXmlToDataTable();
-                return dtAdoCmdInfo;
+                return ubase.ConvertXmlToDataTable();
             }
             else
             {
                 // The filter compares "@ID" with the ID as a quoted string, and at most one row is
                 // returned.
-                DataTable dtAdoCmdInfo = DataProvider
+                return DataProvider
                         .ConvertDataTable(adoCommandDs.Tables[tableName]
                         , "@ID = '" + CommandID.Replace("'", "''") + "'", "", 1);
-
-                return dtAdoCmdInfo;
             }
         }
         /// <summary>

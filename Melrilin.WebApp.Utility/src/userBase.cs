@@ -281,7 +281,6 @@ namespace Melrilin.WebApp.Utility
 		/// <returns>返回的 DataTable 对象</returns>
 		public DataTable ConvertXmlToDataTable()
 		{
-			DataTable dt = new DataTable();
 			if( !CheckVariable( this.xfilePath ) && !CheckVariable( this.xfileContent ) )
 				throw new System.Exception("XML 文件路径或内容均未指定");
 			if( !CheckVariable( this.xPath ) )
@@ -301,7 +300,6 @@ namespace Melrilin.WebApp.Utility
 		/// <returns>返回的 DataTable 对象</returns>
 		public DataTable ConvertXmlToDataTable( int type )
 		{
-			DataTable dt = new DataTable();
 			if( !CheckVariable( this.xfilePath ) && !CheckVariable( this.xfileContent ) )
 				throw new System.Exception("XML 文件路径或内容均未指定");
 			if( !CheckVariable( this.xPath ) )
@@ -554,8 +552,7 @@ namespace Melrilin.WebApp.Utility
 		{
 			userCookie cookie = new userCookie("UserState");
 			DateTime dt=DateTime.Now;
-            string c = dt.ToString();
-            c = Config.EncryptString(c, KeyValue, "");
+            string c = Config.EncryptString(dt.ToString(), KeyValue, "");
 			cookie.MultiDomainName = this.GetAppSettings("MultiDomainName");
 			cookie.CookieExpires = DateTime.MaxValue;
 			cookie["Addtime"]=c;

@@ -187,10 +187,7 @@ namespace Melrilin.WebApp.Utility
 		{
 			get
 			{
-				bool boo = false;
-				HttpBrowserCapabilities BC = HttpContext.Current.Request.Browser;
-				boo = BC.Cookies;
-				return boo;
+				return HttpContext.Current.Request.Browser.Cookies;
 			}
 		}
 		
@@ -201,9 +198,7 @@ namespace Melrilin.WebApp.Utility
 		{
 			get
 			{
-				string configPath = ubase.GetAppSettings("ConfigPath");
-				configPath = Function.GetRealPath(configPath);
-				return configPath;
+				return Function.GetRealPath(ubase.GetAppSettings("ConfigPath"));
 			}
 		}
 
@@ -213,8 +208,7 @@ namespace Melrilin.WebApp.Utility
 		/// <param name="configName">配置名称</param>
 		public bool Contains(string configName)
 		{
-			bool b = configDs.Tables["siteConfig"].Columns.Contains(configName);
-			return b;
+			return configDs.Tables["siteConfig"].Columns.Contains(configName);
 		}
 
 		/// <summary>

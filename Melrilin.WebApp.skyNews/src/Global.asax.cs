@@ -54,8 +54,7 @@ namespace Melrilin.WebApp.skyNews
             l.CreateLog();
             Globals._LogXml = l;
 
-            userConfig u = new userConfig();
-            Globals._userConfig = u;
+            Globals._userConfig = new userConfig();
         }
 
         protected void Application_Error(Object sender, EventArgs e)

@@ -189,8 +189,7 @@ namespace Melrilin.WebApp.skyNews
             // The file path is replaced before the site path because it usually starts with the
             // site path; the other order would leave "<§WebPath§>" followed by the upload folder
             // instead of the file marker.
-            string newContent = Content.Replace(GetWebFilePath(config), "<§WebFilePath§>").Replace(GetWebPath, "<§WebPath§>");
-            return newContent;
+            return Content.Replace(GetWebFilePath(config), "<§WebFilePath§>").Replace(GetWebPath, "<§WebPath§>");
         }
         #endregion
 
@@ -205,8 +204,7 @@ namespace Melrilin.WebApp.skyNews
         {
             // Reverses ConvertContent, giving addresses for the current host so stored content
             // moves with the site.
-            string newContent = Content.Replace("<§WebFilePath§>", GetWebFilePath(config)).Replace("<§WebPath§>", GetWebPath);
-            return newContent;
+            return Content.Replace("<§WebFilePath§>", GetWebFilePath(config)).Replace("<§WebPath§>", GetWebPath);
         }
         #endregion
 

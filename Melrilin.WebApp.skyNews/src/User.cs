@@ -190,11 +190,9 @@ namespace Melrilin.WebApp.skyNews
                     }
                 }
             }
-            string rt = tmpstr.ToString();
             // Drops the trailing comma, e.g. "1,2,3," becomes "1,2,3"; with no rows the result is
             // empty.
-            rt = Function.DelLast(rt, ",");
-            return rt;
+            return Function.DelLast(tmpstr.ToString(), ",");
         }
         #endregion
 

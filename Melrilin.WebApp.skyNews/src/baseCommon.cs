@@ -112,7 +112,6 @@ namespace Melrilin.WebApp.skyNews
                     UserControlBase1.ControlDir = Melrilin.Strings.Function.AddLast(UserControlBase1.ControlDir
                         , "/");
 
-                string controlName = string.Empty;
                 //设置基本控制路径信息
                 if (!user.CheckVariable(UserControlBase1.ControlName))
                 {

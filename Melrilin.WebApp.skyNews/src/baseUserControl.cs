@@ -282,8 +282,7 @@ namespace Melrilin.WebApp.skyNews
             // when the control found is not a UserControl, and a missing ID returns null.
             try
             {
-                System.Web.UI.UserControl uc = (System.Web.UI.UserControl)this.FindControl(id);
-                return uc;
+                return (System.Web.UI.UserControl)this.FindControl(id);
             }
             catch
             {
@@ -300,11 +299,9 @@ namespace Melrilin.WebApp.skyNews
         /// <returns>分页字符串</returns>
         protected string GetSplitPageString(string url)
         {
-            string pageString = "";
             // The language template receives, in order, page index, page count, page size, total
             // records and the rendered page links; its placeholders must follow that order.
-            pageString = string.Format(lang["sharePage", "splitPageInfo"], bind.PageIndex, bind.pageNum, bind.PageSize, bind.totalRecord, user.SplitPages(url, bind.PageIndex, bind.pageNum, bind.totalRecord));
-            return pageString;
+            return string.Format(lang["sharePage", "splitPageInfo"], bind.PageIndex, bind.pageNum, bind.PageSize, bind.totalRecord, user.SplitPages(url, bind.PageIndex, bind.pageNum, bind.totalRecord));
         }
         #endregion
     }

@@ -181,7 +181,7 @@ namespace Melrilin.WebApp.Utility.WebControls
 							}
 							catch
 							{
-								_Content = "<!-- 获取 Internet 文件 “" + InternetUrl + "” 为本地文件 “" + LocalUrl + "” 时出错 -->";;
+								_Content = "<!-- 获取 Internet 文件 “" + InternetUrl + "” 为本地文件 “" + LocalUrl + "” 时出错 -->";
 							}
 						}
 						else

@@ -192,8 +192,7 @@ namespace Melrilin.WebApp.skyNews.Custom
         /// </summary>
         public string GetContent(string content,string Path)
         {
-            string con = content.Replace("§uploadWebPath§", Path);
-            return con;
+            return content.Replace("§uploadWebPath§", Path);
         }
         /// <summary>
         /// 截取

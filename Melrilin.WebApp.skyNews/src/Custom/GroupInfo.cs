@@ -112,7 +112,7 @@ namespace Melrilin.WebApp.skyNews.Custom
                         else
                         {
                             // 两种情况可能会导致插入失效: 1>用户权限不够 2>用户不存在
-                            groupid = config["guestGroupID"]; ;
+                            groupid = config["guestGroupID"];
                         }
                     }
                     // Throws if the stored or configured group ID is not an integer.
@@ -168,9 +168,7 @@ namespace Melrilin.WebApp.skyNews.Custom
                     if (!userPower.ToString().Equals(""))
                     {
                         // 如果用户个人权限不为空，那就从个人权限读取
-                        byte[] b = (byte[])userPower;
-                        object o = Strings.FormatterHelper.Deserialize(b);
-                        dt = (DataTable)o;
+                        dt = (DataTable)Strings.FormatterHelper.Deserialize((byte[])userPower);
                         Config.writeLine.Append("调用用户自定义权限信息\r\n");
                     }
                     // 否则读取用户所在组的权限
@@ -221,9 +219,7 @@ namespace Melrilin.WebApp.skyNews.Custom
                 // Compares ToString with empty so a null column is skipped before the byte[] cast.
                 if (!idr["GroupPower"].ToString().Equals(""))
                 {
-                    byte[] b = (byte[])idr["GroupPower"];
-                    object o = Strings.FormatterHelper.Deserialize(b);
-                    dt = (DataTable)o;
+                    dt = (DataTable)Strings.FormatterHelper.Deserialize((byte[])idr["GroupPower"]);
                 }
             }
             else

@@ -18,7 +18,6 @@ namespace Melrilin.WebApp.skyNews.Pages
         {
             initPage();
 
-            string action = base.Request.QueryString["action"];
             string id = base.Request.QueryString["id"];
 
             if (user.CheckVariable(id))

@@ -222,7 +222,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
                         isSYS.Items[i].Selected = false;
                     }
                 }
-                sqlStr.Text = dataTable.Rows[0]["sqlStr"].ToString(); ;
+                sqlStr.Text = dataTable.Rows[0]["sqlStr"].ToString();
                 description.Text = dataTable.Rows[0]["description"].ToString();
             }
             dataTable.Clear(); dataTable.Dispose();

@@ -211,7 +211,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
                 this.dp.CommandText = this.cmd["aClass", "UPDATE_SORT"];
                 this.dp.Parameter.Add("SortID", int.Parse(sortOrd));
                 this.dp.Parameter.Add("ClassID", changeId);
-                int result = this.dp.NonQuerySQL(); ;
+                int result = this.dp.NonQuerySQL();
 
 				if(result > 0)
 				{					

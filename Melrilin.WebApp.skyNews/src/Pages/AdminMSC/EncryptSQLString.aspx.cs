@@ -45,7 +45,6 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 		protected void Encrypt_OnClick(object sender, System.EventArgs e)
 		{
             if (!user.IsAdmin) return;
-            string encryptMode = this.dbtype.SelectedValue;
             string before = this.beforeString.Text;
             this.afterString.Text = Config.EncryptString(before, user.KeyValue, user.PrivateKeyFilePath);
 		}
@@ -53,7 +52,6 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
         protected void Decrypt_OnClick(object sender, System.EventArgs e)
         {
             if (!user.IsAdmin) return;
-            string encryptMode = this.dbtype.SelectedValue;
             string before = this.beforeString.Text;
             this.afterString.Text = Config.DecryptString(before, user.PrivateKeyFilePath, user.KeyValue);
         }      

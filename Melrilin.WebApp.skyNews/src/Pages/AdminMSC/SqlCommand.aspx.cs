@@ -198,8 +198,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC
 		protected void doStruct(string sql) {
 			try {
 				Regex r = new Regex("struct", RegexOptions.IgnoreCase|RegexOptions.Compiled);
-				String qtr = r.Replace(sql, "select top 1", 1);
-				dp.CommandText = qtr;
+				dp.CommandText = r.Replace(sql, "select top 1", 1);
                 DataTable ds = dp.StructSQL();
 
 				selectGrid.DataSource = ds.DefaultView;

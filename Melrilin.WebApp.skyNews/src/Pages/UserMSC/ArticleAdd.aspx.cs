@@ -340,7 +340,6 @@ namespace Melrilin.WebApp.skyNews.Pages.UserMSC
                         if(!ok) continue;
                         if(this.imgWithMark.Checked)
                         {
-                            Melrilin.WebApp.Utility.WebGDI wg = new Melrilin.WebApp.Utility.WebGDI() ;
                             Melrilin.WebApp.Utility.WebGDI.ImageMark(path, Melrilin.Strings.Function.GetRealFile(this.basePath+this.config["markImgSrc"]),this.config["markImgAlign"]);
                         }
                         content = content.Replace(myUri.ToString(), wfilename);								//替换原远程图片的src

@@ -128,9 +128,7 @@ namespace Melrilin.WebApp.skyNews.Pages.AdminMSC.CUserControls
                     }
                     else
                     {
-                        byte[] b = (byte[])idr["GroupPower"];
-                        object o = FormatterHelper.Deserialize(b);
-                        this.ViewState["Power"] = (DataTable)o;
+                        this.ViewState["Power"] = (DataTable)FormatterHelper.Deserialize((byte[])idr["GroupPower"]);
                     }
                 }
                 idr.Close();
